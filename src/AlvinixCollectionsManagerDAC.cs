@@ -305,6 +305,17 @@ namespace Alvinix.CM
         [PXBool()]
         [PXUIField]
         public virtual Boolean? Selected { get; set; }
+        public abstract class selected : PX.Data.BQL.BqlBool.Field<selected> { }
+        #endregion
+        #region IsDefault
+        /// <summary>
+        /// Marks the customer's default collector; the publish step keeps exactly one per customer.
+        /// </summary>
+        [PXDBBool]
+        [PXDefault(false, PersistingCheck = PXPersistingCheck.Nothing)]
+        [PXUIField(DisplayName = "Default")]
+        public virtual bool? IsDefault { get; set; }
+        public abstract class isDefault : PX.Data.BQL.BqlBool.Field<isDefault> { }
         #endregion
         #region CreatedByID
         [PXDBCreatedByID()]

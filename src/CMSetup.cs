@@ -288,6 +288,14 @@ namespace Alvinix.CM
 		public abstract class dSOPeriod3 : PX.Data.BQL.BqlInt.Field<dSOPeriod3> { }
 		#endregion
 
+		#region DSOInclUnappliedPmts
+		[PXDBBool]
+		[PXDefault(false, PersistingCheck = PXPersistingCheck.Nothing)]
+		[PXUIField(DisplayName = "Include Unapplied Payments in DSO")]
+		public virtual bool? DSOInclUnappliedPmts { get; set; }
+		public abstract class dSOInclUnappliedPmts : PX.Data.BQL.BqlBool.Field<dSOInclUnappliedPmts> { }
+		#endregion
+
 		#region CreatedByID
 		protected Guid? _CreatedByID;
         [PXDBCreatedByID()]

@@ -4,16 +4,15 @@ using PX.Data.BQL;
 namespace Alvinix.CM
 {
 	/// <summary>
-	/// Constructor passes no values, so this list shows no entries by itself; only the constants
-	/// below are usable.
+	/// Customer level list: Parent, Child or None.
 	/// </summary>
 	public class CWCMPCustomerLevel : PXStringListAttribute
 	{
 		public const string Parent = "P";
 		public const string Child = "C";
-	
+		public const string None = "N";
 
-		public CWCMPCustomerLevel()
+		public CWCMPCustomerLevel() : base(new[] { Parent, Child, None }, new[] { "Parent", "Child", "None" })
 		{
 		}
 		#region CM_PromiseStatus

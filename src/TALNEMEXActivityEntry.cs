@@ -13,8 +13,6 @@ using System.Runtime;
 
 namespace Alvinix.CM
 {
-    using Alvinix.CM.DAC.CM;
-    using Alvinix.CM.Utilities;
     using PX.Common;
     using PX.Objects.CS;
     using PX.Objects.GL.FinPeriods;

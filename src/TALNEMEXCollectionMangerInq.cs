@@ -12,7 +12,7 @@ using PX.Objects.CR;
 using PX.Objects.GL;
 using PX.SM;
 
-using Alvinix.Collections.Common;
+using Collections.Common;
 
 namespace Alvinix.CM
 {

@@ -93,7 +93,7 @@ namespace Alvinix.CM
             }
         }
 
-        protected virtual void Contact_TALNEMEXCollectionsContact_FieldUpdated(PXCache cache, PXFieldUpdatedEventArgs e)
+        protected virtual void Contact_UsrTALNEMEXCollectionsContact_FieldUpdated(PXCache cache, PXFieldUpdatedEventArgs e)
         {
             if (e.Row == null)
                 return;
@@ -149,14 +149,14 @@ namespace Alvinix.CM
         /// documents' reference numbers and summing their balances. If the customer has no saved
         /// ID, or the ID is 0, the list is empty.
         /// </summary>
-        protected virtual IEnumerable cwcmcollectionActivities()
+        protected virtual IEnumerable talnemexcollectionActivities()
         {
             char[] trimChars = new char[] { ',', ' ' };
             List<TALNEMEXActivityInquiry> ret = new List<TALNEMEXActivityInquiry>();
             Customer customer = Base.CurrentCustomer.Current;
             if (customer.BAccountID != null && customer.BAccountID != 0)
             {
-                foreach (TALNEMEXActivity talnemexActivity in PXSelect<TALNEMEXActivity, Where<TALNEMEXActivity.customerID, Equal<Required<TALNEMEXActivity.customerID>>>>.Select(Base, customer.BAccountID))
+                foreach (TALNEMEXActivityInquiry talnemexActivity in PXSelect<TALNEMEXActivityInquiry, Where<TALNEMEXActivity.customerID, Equal<Required<TALNEMEXActivity.customerID>>>>.Select(Base, customer.BAccountID))
                 {
                     TALNEMEXActivityInquiry activityInquiry = (TALNEMEXActivityInquiry)talnemexActivity;
                     string strRefNbr = "";
@@ -191,7 +191,7 @@ namespace Alvinix.CM
         /// </summary>
         [PXUIField(DisplayName = "New Email")]
         [PXButton]
-        public virtual IEnumerable cwcmnewEmailActivity(PXAdapter adapter)
+        public virtual IEnumerable talnemexnewEmailActivity(PXAdapter adapter)
         {
             if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
                 return adapter.Get();
@@ -203,7 +203,7 @@ namespace Alvinix.CM
         /// </summary>
         [PXUIField(DisplayName = "New Note")]
         [PXButton(OnClosingPopup = PXSpecialButtonType.Refresh, Tooltip = "New Activity")]
-        public virtual IEnumerable cwcmnewNote(PXAdapter adapter)
+        public virtual IEnumerable talnemexnewNote(PXAdapter adapter)
         {
             if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
                 return adapter.Get();
@@ -216,7 +216,7 @@ namespace Alvinix.CM
         /// </summary>
         [PXUIField(DisplayName = "New Phone")]
         [PXButton(OnClosingPopup = PXSpecialButtonType.Refresh, Tooltip = "New Phone")]
-        public virtual IEnumerable cwcmnewPhone(PXAdapter adapter)
+        public virtual IEnumerable talnemexnewPhone(PXAdapter adapter)
         {
             TALNEMEXCommon.RedirectToActivityScreen(11, Base.CurrentCustomer.Current, Base);
             return adapter.Get();
@@ -226,7 +226,7 @@ namespace Alvinix.CM
         /// </summary>
         [PXUIField(DisplayName = "New Task")]
         [PXButton(OnClosingPopup = PXSpecialButtonType.Refresh, Tooltip = "New Task")]
-        public virtual IEnumerable cwcmnewTask(PXAdapter adapter)
+        public virtual IEnumerable talnemexnewTask(PXAdapter adapter)
         {
             if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
                 return adapter.Get();
@@ -238,7 +238,7 @@ namespace Alvinix.CM
         /// </summary>
         [PXUIField(DisplayName = "Edit Activity")]
         [PXButton(OnClosingPopup=PXSpecialButtonType.Refresh)]
-        public virtual void cwcmeditActivity()
+        public virtual void talnemexeditActivity()
         {
             TALNEMEXActivityInquiry act = TALNEMEXCollectionActivities.Current;
             if (act == null)
@@ -254,7 +254,7 @@ namespace Alvinix.CM
         /// </summary>
         [PXUIField(DisplayName = "Complete")]
         [PXButton(OnClosingPopup = PXSpecialButtonType.Refresh, Tooltip = "Complete")]
-        protected virtual void cwcmcomplete()
+        protected virtual void talnemexcomplete()
         {
             TALNEMEXActivityInquiry act = TALNEMEXCollectionActivities.Current;
             if (act == null)
@@ -373,7 +373,7 @@ namespace Alvinix.CM
             // current customer, the customer parameter is null.
             var returnValue = GraphHelper.RowCast<TALNEMEXCollectorCustomer>(PXSelect<TALNEMEXCollectorCustomer,
                 Where<TALNEMEXCollectorCustomer.userID, Equal<Required<TALNEMEXCollectorCustomer.userID>>,
-                And<TALNEMEXCollectorCustomer.customerID, Equal<Required<TALNEMEXCollectorCustomer.customerID>>>>
+                And<TALNEMEXCollectorCustomer.customerID, Equal<Required<TALNEMEXCollectorCustomer.customerID>>>>>
                 .Select(Base, collectorRow.UserID, Base.CurrentCustomer?.Current?.BAccountID));
 
             return returnValue.FirstOrDefault();

@@ -424,7 +424,7 @@ namespace Alvinix.CM
 
             if (results.Count > 0)
             {
-                graphTALNEMEXActivityMaint.SetStepDetais(planRow, step, out minDaysPastDue, out maxDaysPastDue);
+                graphTALNEMEXActivityMaint.SetStepDetais(planRow, step, ref minDaysPastDue, ref maxDaysPastDue);
             }
 
             foreach (ARInvoice arInvoiceRow in results)

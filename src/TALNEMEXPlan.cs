@@ -106,6 +106,25 @@ namespace Alvinix.CM
         }
 
          #endregion
+        #region OwnAsgnLineLevel
+        /// <summary>
+        /// When set, each step's ActivityNOwnerAssignCd picks the activity owner; otherwise
+        /// OwnerAssignCd applies to every step.
+        /// </summary>
+        [PXDBBool]
+        [PXDefault(false, PersistingCheck = PXPersistingCheck.Nothing)]
+        [PXUIField(DisplayName = "Owner Assignment at Step Level")]
+        public virtual bool? OwnAsgnLineLevel { get; set; }
+        public abstract class ownAsgnLineLevel : PX.Data.BQL.BqlBool.Field<ownAsgnLineLevel> { }
+        #endregion
+        #region OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string OwnerAssignCd { get; set; }
+        public abstract class ownerAssignCd : PX.Data.BQL.BqlString.Field<ownerAssignCd> { }
+        #endregion
         #region Activity1
 
         #region Activity1Days
@@ -319,6 +338,14 @@ namespace Alvinix.CM
         [PXUIField(DisplayName = "Report Type")]
         public virtual string ReportType1 { get; set; }
         #endregion
+        #region Activity1OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string Activity1OwnerAssignCd { get; set; }
+        public abstract class activity1OwnerAssignCd : PX.Data.BQL.BqlString.Field<activity1OwnerAssignCd> { }
+        #endregion
         #endregion
         #region Activity2
         #region Activity2Days
@@ -516,6 +543,14 @@ namespace Alvinix.CM
         [PXUIField(DisplayName ="Report Type")]
         public virtual string ReportType2 { get; set; }
         #endregion
+        #region Activity2OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string Activity2OwnerAssignCd { get; set; }
+        public abstract class activity2OwnerAssignCd : PX.Data.BQL.BqlString.Field<activity2OwnerAssignCd> { }
+        #endregion
         #endregion
         #region Activity3
         #region Activity3Days
@@ -690,6 +725,14 @@ namespace Alvinix.CM
                   new string[3] { "Customer Report", "Invoice Report - All Open", "Invoice Report - This Step"})]
         [PXUIField(DisplayName = "Report Type")]
         public virtual string ReportType3 { get; set; }
+        #endregion
+        #region Activity3OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string Activity3OwnerAssignCd { get; set; }
+        public abstract class activity3OwnerAssignCd : PX.Data.BQL.BqlString.Field<activity3OwnerAssignCd> { }
         #endregion
         #endregion
         #region Activity4
@@ -866,6 +909,14 @@ namespace Alvinix.CM
         [PXUIField(DisplayName = "Report Type")]
         public virtual string ReportType4 { get; set; }
         #endregion
+        #region Activity4OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string Activity4OwnerAssignCd { get; set; }
+        public abstract class activity4OwnerAssignCd : PX.Data.BQL.BqlString.Field<activity4OwnerAssignCd> { }
+        #endregion
         #endregion
         #region Activity5
         #region Activity5Days
@@ -1040,6 +1091,14 @@ namespace Alvinix.CM
                   new string[3] { "Customer Report", "Invoice Report - All Open", "Invoice Report - This Step"})]
         [PXUIField(DisplayName = "Report Type")]
         public virtual string ReportType5 { get; set; }
+        #endregion
+        #region Activity5OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string Activity5OwnerAssignCd { get; set; }
+        public abstract class activity5OwnerAssignCd : PX.Data.BQL.BqlString.Field<activity5OwnerAssignCd> { }
         #endregion
         #endregion
         #region Activity6
@@ -1216,6 +1275,14 @@ namespace Alvinix.CM
         [PXUIField(DisplayName = "Report Type")]
         public virtual string ReportType6 { get; set; }
         #endregion
+        #region Activity6OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string Activity6OwnerAssignCd { get; set; }
+        public abstract class activity6OwnerAssignCd : PX.Data.BQL.BqlString.Field<activity6OwnerAssignCd> { }
+        #endregion
         #endregion
         #region Activity7
         #region Activity7Days
@@ -1390,6 +1457,14 @@ namespace Alvinix.CM
                   new string[3] { "Customer Report", "Invoice Report - All Open", "Invoice Report - This Step"})]
         [PXUIField(DisplayName = "Report Type")]
         public virtual string ReportType7 { get; set; }
+        #endregion
+        #region Activity7OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string Activity7OwnerAssignCd { get; set; }
+        public abstract class activity7OwnerAssignCd : PX.Data.BQL.BqlString.Field<activity7OwnerAssignCd> { }
         #endregion
         #endregion
         #region Activity8
@@ -1566,6 +1641,14 @@ namespace Alvinix.CM
                   new string[3] { "Customer Report", "Invoice Report - All Open", "Invoice Report - This Step"})]
         [PXUIField(DisplayName = "Report Type")]
         public virtual string ReportType8 { get; set; }
+        #endregion
+        #region Activity8OwnerAssignCd
+        [TALNEMEXOwnerAssignCd]
+        [PXDBString(10, IsUnicode = true)]
+        [PXDefault(TALNEMEXOwnerAssignCd.RunAsUser)]
+        [PXUIField(DisplayName = "Owner")]
+        public virtual string Activity8OwnerAssignCd { get; set; }
+        public abstract class activity8OwnerAssignCd : PX.Data.BQL.BqlString.Field<activity8OwnerAssignCd> { }
         #endregion
         #endregion
 

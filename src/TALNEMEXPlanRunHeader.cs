@@ -227,7 +227,12 @@ namespace Alvinix.CM
         public abstract class noteCount : PX.Data.BQL.BqlInt.Field<noteCount> { }
         public abstract class phoneCount : PX.Data.BQL.BqlInt.Field<phoneCount> { }
         public abstract class selected : PX.Data.BQL.BqlBool.Field<selected> { }
-        public abstract class status : PX.Data.BQL.BqlString.Field<status> { }
+        public abstract class status : PX.Data.BQL.BqlString.Field<status>
+        {
+            public const string New = TALNEMEXPlanRunStatus.New;
+            public const string Calculated = TALNEMEXPlanRunStatus.Calculated;
+            public const string Executed = TALNEMEXPlanRunStatus.Executed;
+        }
         #region Fields
 
         protected String _PlanRefNbr;

@@ -1,0 +1,19 @@
+using System;
+using PX.Data;
+
+namespace CollectionsManagement.Tests
+{
+	/// <summary>Each test starts on an empty database, signed in as one user on a fixed business date.</summary>
+	public abstract class TestBase
+	{
+		protected static readonly Guid UserID = Guid.NewGuid();
+
+		protected TestBase()
+		{
+			PXDatabase.Reset();
+			PXHost.Accessinfo.UserID = UserID;
+			PXHost.Accessinfo.UserName = "admin";
+			PXHost.Accessinfo.BusinessDate = new DateTime(2025, 3, 14);
+		}
+	}
+}
