@@ -669,6 +669,7 @@ namespace Alvinix.CM
             // The original is completed and saved before the copy is made, so the follow-up cannot
             // be left pointing at an unsaved original.
             CMActivities.Current.CompletedDate = this.Accessinfo.BusinessDate;
+            CMActivities.Update(CMActivities.Current);
             this.Actions.PressSave();
             TALNEMEXActivityEntry activityEntry = PXGraph.CreateInstance<TALNEMEXActivityEntry>();
             // Cache.CreateCopy copies every field, including mail and body, into the new activity.

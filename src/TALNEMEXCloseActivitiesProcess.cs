@@ -137,8 +137,7 @@ namespace Alvinix.CM
 
             try
             {
-                // Each document overwrites the flag, so the last document read decides the result;
-                // an activity with no documents never closes.
+                // The first document still open decides; an activity with no documents never closes.
                 foreach (TALNEMEXActivityDocs doc in PXSelect<TALNEMEXActivityDocs, Where<TALNEMEXActivityDocs.activityNoteID, Equal<Required<TALNEMEXActivityDocs.activityNoteID>>>>.Select(graph, item.NoteID))
                 {
                     ARRegister armaster = PXSelect<ARRegister,
@@ -154,6 +153,7 @@ namespace Alvinix.CM
                         else
                         {
                             shouldClose = false;
+                            break;
                         }
                     }
                     else

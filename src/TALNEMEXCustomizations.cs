@@ -314,6 +314,11 @@ namespace Alvinix.CM
         #endregion
 
         #region TALNEMEXCollectors
+        // Deleting a collector here must not cascade to its links with other customers.
+        [PXMergeAttributes(Method = MergeMethod.Merge)]
+        [PXParent(typeof(Select<TALNEMEXCollectors, Where<TALNEMEXCollectors.userID, Equal<Current<TALNEMEXCollectorCustomer.userID>>>>), LeaveChildren = true)]
+        protected virtual void TALNEMEXCollectorCustomer_UserID_CacheAttached(PXCache sender) { }
+
         protected virtual void TALNEMEXCollectors_RowPersisting(PXCache cache, PXRowPersistingEventArgs e)
         {
             if (e.Row == null)

@@ -212,13 +212,12 @@ namespace Alvinix.CM
             }
         }
 
-        public virtual void TALNEMEXPlanRunDetails_RowDeleting(PXCache sender, PXRowDeletingEventArgs e)
+        public virtual void TALNEMEXPlanRunDetails_RowDeleted(PXCache sender, PXRowDeletedEventArgs e)
         {
             if (e.Row == null)
                 return;
 
-            // This runs before the row is removed, so the count includes the row being deleted.
-            // The reset to New happens only when the select already returns no rows.
+            // This runs once the row is removed, so deleting the last line puts the run back to New.
             if (this.PlanRunDetails.Select().Count == 0)
             {
                 PlanRun.Current.Status = TALNEMEXPlanRunHeader.status.New;

@@ -190,7 +190,6 @@ namespace Alvinix.CM
                             .And<ARPayment.docType.IsEqual<ARDocType.payment>
                             .And<ARPayment.docDate.IsLessEqual<@P.AsDateTime>
                             .And<ARPayment.docDate.IsGreaterEqual<@P.AsDateTime>>>>>
-                        .Aggregate<To<Sum<ARPayment.curyOrigDocAmt>>>
                         .View
                         .Select(this, promise.CustomerID, promise.PayByDate, promise.CreatedByDateTime))
                 {

@@ -21,6 +21,8 @@ static class Program
 	static int Main(string[] args)
 	{
 		if (args.Length != 1) { Console.Error.WriteLine("usage: Host <script>"); return 2; }
+		// The signed-in user's locale: amounts in mail templates print as the host's users see them.
+		CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
 		PXDatabase.Reset();
 		foreach (var line in File.ReadLines(args[0]).Select(l => l.Trim()).Where(l => l.Length > 0))
 		{
@@ -42,7 +44,13 @@ static class Program
 				var plain = PXGraph.CreateInstance<PXGraph>();
 				var type = Find(t[1], typeof(IBqlTable));
 				var cache = plain.Caches[type];
-				var row = Set(cache, cache.Insert(), pairs);
+				// Field=null leaves the column NULL, as in rows saved before the column existed.
+				var row = Set(cache, cache.Insert(), pairs.Where(p => p.Text != "null").ToList());
+				foreach (var name in pairs.Where(p => p.Text == "null").Select(p => Field(cache, p.Name)?.Name ?? p.Name))
+				{
+					cache.SetValue(row, name, null);
+					PXDefaultAttribute.SetPersistingCheck(cache, name, row, PXPersistingCheck.Nothing);
+				}
 				plain.Persist();
 				var keys = type.GetProperties().Where(p => p.GetCustomAttributes<PXDBFieldAttribute>(true).Any(a => a.IsKey) || p.IsDefined(typeof(PXDBIdentityAttribute), true));
 				Console.WriteLine($"  saved {type.Name}: {Format(cache, row, keys.Select(p => p.Name))}");

@@ -136,7 +136,10 @@ namespace PX.Data
 		readonly bool _generate;
 		public PXDBGuidAttribute() { }
 		public PXDBGuidAttribute(bool withDefaulting) { _generate = withDefaulting; }
-		public virtual void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e) { if (_generate && e.NewValue == null) e.NewValue = Guid.NewGuid(); }
+		public virtual void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e) { if (_generate && e.NewValue == null) e.NewValue = NewSequentialGuid(); }
+		static int _sequence;
+		/// <summary>Generated keys rise in the order they are made, as the host's sequential ids do.</summary>
+		internal static Guid NewSequentialGuid() => new Guid(System.Threading.Interlocked.Increment(ref _sequence), 0, 0, new byte[8]);
 	}
 	public class PXDBGuidNotNullAttribute : PXDBGuidAttribute { public PXDBGuidNotNullAttribute() : base(true) { } }
 
@@ -243,7 +246,7 @@ namespace PX.Data
 		public bool PopupTextEnabled { get; set; }
 		public void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
 		{
-			if (e.Operation != PXDBOperation.Delete && sender.GetValue(e.Row, _FieldName) == null) sender.SetValue(e.Row, _FieldName, Guid.NewGuid());
+			if (e.Operation != PXDBOperation.Delete && sender.GetValue(e.Row, _FieldName) == null) sender.SetValue(e.Row, _FieldName, PXDBGuidAttribute.NewSequentialGuid());
 		}
 		internal static void Reset() { lock (_notes) { _notes.Clear(); _files.Clear(); } }
 		static Guid? NoteID(PXCache cache, object row)
@@ -252,7 +255,7 @@ namespace PX.Data
 			var f = cache.Meta.Fields.FirstOrDefault(x => cache.GetAttributes(x.Name).OfType<PXNoteAttribute>().Any());
 			if (f == null) return null;
 			var v = (Guid?)f.Get(row);
-			if (v == null) { v = Guid.NewGuid(); f.Set(row, v); }
+			if (v == null) { v = PXDBGuidAttribute.NewSequentialGuid(); f.Set(row, v); }
 			return v;
 		}
 		public static Guid? GetNoteID<TField>(PXCache cache, object row) where TField : IBqlField => NoteID(cache, row);
@@ -408,11 +411,5 @@ namespace PX.Data
 		{
 			if (e.Row != null) sender.SetValue(e.Row, _FieldName, BqlInterpreter.EvaluateSource(sender, e.Row, _search, null));
 		}
-	}
-
-	public class PXDBCalcedAttribute : PXEventSubscriberAttribute
-	{
-		public PXDBCalcedAttribute(Type operand, Type type) { }
-		public bool Persistent { get; set; }
 	}
 }

@@ -47,7 +47,7 @@ namespace PX.Data
 		#endregion
 
 		#region Compile
-		static readonly Dictionary<Type, Query> _compiled = new Dictionary<Type, Query>();
+		static readonly Dictionary<object, Query> _compiled = new Dictionary<object, Query>();
 		static string Name(Type t) { var n = t.Name; int i = n.IndexOf('`'); return i < 0 ? n : n.Substring(0, i); }
 		static Type[] Args(Type t) => t.IsGenericType ? t.GetGenericArguments() : Type.EmptyTypes;
 
@@ -83,8 +83,8 @@ namespace PX.Data
 		public static Query Compile(Type cmdType) => Compile(CommandOf(cmdType));
 		public static Query Compile(BqlCommand cmd)
 		{
-			var key = cmd is PartsCommand ? null : cmd.GetType();
-			if (key != null && cmd.ExtraWheres.Count == 0) lock (_compiled) if (_compiled.TryGetValue(key, out var hit)) return hit;
+			object key = cmd is PartsCommand p0 ? (object)string.Join("|", new[] { p0.Main }.Concat(p0.Parts).Select(t => t.AssemblyQualifiedName)) : cmd.GetType();
+			if (cmd.ExtraWheres.Count == 0) lock (_compiled) if (_compiled.TryGetValue(key, out var hit)) return hit;
 			Type main; IEnumerable<Type> parts;
 			if (cmd is PartsCommand pc) { main = pc.Main; parts = pc.Parts; }
 			else { var a = Args(cmd.GetType()); main = a[0]; parts = a.Skip(1); }
@@ -94,7 +94,7 @@ namespace PX.Data
 			q.Main = main;
 			foreach (var p in parts.Concat(cmd.ExtraWheres)) AddPart(q, p, ref next);
 			q.ParamCount = next;
-			if (key != null && cmd.ExtraWheres.Count == 0) lock (_compiled) _compiled[key] = q;
+			if (cmd.ExtraWheres.Count == 0) lock (_compiled) _compiled[key] = q;
 			return q;
 		}
 
@@ -425,7 +425,10 @@ namespace PX.Data
 		public static List<object[]> Select(PXGraph graph, BqlCommand cmd, object[] pars, object outer, bool merge)
 		{
 			var q = Compile(cmd);
-			return Run(graph, q, pars ?? new object[0], outer, merge ? graph?.Caches[q.Main] : null, false);
+			var cache = merge ? graph?.Caches[q.Main] : null;
+			// Filter and virtual caches hold their rows only in the cache.
+			var none = cache != null && (graph.VirtualCaches.Contains(q.Main) || q.Main == typeof(AccessInfo)) ? new object[0] : null;
+			return Run(graph, q, pars ?? new object[0], outer, cache, false, none);
 		}
 		public static object Main(object[] tuple) => tuple[0];
 

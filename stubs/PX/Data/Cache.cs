@@ -37,7 +37,8 @@ namespace PX.Data
 		readonly ConditionalWeakTable<object, Dictionary<string, PXFieldState>> _rowStates = new ConditionalWeakTable<object, Dictionary<string, PXFieldState>>();
 		readonly ConditionalWeakTable<object, Dictionary<string, PXPersistingCheck>> _checks = new ConditionalWeakTable<object, Dictionary<string, PXPersistingCheck>>();
 		readonly Dictionary<string, Dictionary<string, object>> _remap = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase);
-		readonly List<(Item item, PXDBOperation op)> _persisted = new List<(Item, PXDBOperation)>();
+		readonly List<(Item item, PXDBOperation op, object before)> _persisted = new List<(Item, PXDBOperation, object)>();
+		internal bool Standalone;
 		int _tempId;
 		object _current;
 		bool _inSelected;
@@ -162,7 +163,7 @@ namespace PX.Data
 		public List<PXEventSubscriberAttribute> GetAttributes(object row, string field) => GetAttributes(field);
 		internal PXFieldState RowState(object row, string field)
 		{
-			var d = _rowStates.GetOrCreateValue(row);
+			var d = _rowStates.GetValue(row, _ => new Dictionary<string, PXFieldState>(StringComparer.OrdinalIgnoreCase));
 			if (!d.TryGetValue(field, out var s))
 			{
 				var ui = GetAttributes(field).OfType<PXUIFieldAttribute>().FirstOrDefault();
@@ -186,7 +187,7 @@ namespace PX.Data
 		}
 		public PXFieldState GetStateExt<TField>(object row) where TField : IBqlField => GetStateExt(row, typeof(TField).Name);
 		internal PXPersistingCheck? GetPersistingCheck(object row, string field) => row != null && _checks.TryGetValue(row, out var d) && d.TryGetValue(field, out var c) ? c : (PXPersistingCheck?)null;
-		internal void SetPersistingCheck(object row, string field, PXPersistingCheck check) => _checks.GetOrCreateValue(row)[field] = check;
+		internal void SetPersistingCheck(object row, string field, PXPersistingCheck check) => _checks.GetValue(row, _ => new Dictionary<string, PXPersistingCheck>(StringComparer.OrdinalIgnoreCase))[field] = check;
 		internal int NextTempIdentity() => --_tempId;
 		internal bool TryRemap(string field, object old, out object value)
 		{
@@ -320,7 +321,8 @@ namespace PX.Data
 			it.Status = status;
 		}
 		public void Clear() { _items.Clear(); _current = null; _persisted.Clear(); }
-		public void ClearQueryCache() { }
+		/// <summary>Forgets the rows read unchanged, so the next select reads them afresh.</summary>
+		public void ClearQueryCache() => _items.RemoveAll(i => i.Status == PXEntryStatus.Notchanged);
 		public void ClearQueryCacheObsolete() { }
 		public virtual void Normalize() { }
 		public bool IsInsertedUpdatedDeleted => IsDirty;
@@ -434,14 +436,14 @@ namespace PX.Data
 			var status = operation == PXDBOperation.Insert ? PXEntryStatus.Inserted : operation == PXDBOperation.Update ? PXEntryStatus.Updated : operation == PXDBOperation.Delete ? PXEntryStatus.Deleted : (PXEntryStatus)(-1);
 			int n = 0;
 			foreach (var item in _items.Where(i => i.Status == status).ToList()) { PersistItem(item, operation); n++; }
-			if (Graph == null || !Graph.InPersist) Persisted(false);
+			if (Graph == null || !Graph.InPersist || Standalone) Persisted(false);
 			return n;
 		}
 		public void Persist(object row, PXDBOperation operation)
 		{
 			var item = Find(row) ?? new Item { Row = row };
 			PersistItem(item, operation);
-			if (Graph == null || !Graph.InPersist) Persisted(false);
+			if (Graph == null || !Graph.InPersist || Standalone) Persisted(false);
 		}
 		public void PersistInserted(object row) => Persist(row, PXDBOperation.Insert);
 		public void PersistUpdated(object row) => Persist(row, PXDBOperation.Update);
@@ -450,6 +452,7 @@ namespace PX.Data
 		void PersistItem(Item item, PXDBOperation op)
 		{
 			var row = item.Row;
+			var copy = CreateCopy(row);
 			var before = Meta.Fields.Where(f => f.IsDB).ToDictionary(f => f.Name, f => f.Get(row), StringComparer.OrdinalIgnoreCase);
 			var ep = new PXRowPersistingEventArgs(op, row);
 			Raise(EvKind.RowPersisting, null, ep);
@@ -494,7 +497,7 @@ namespace PX.Data
 				}
 			}
 			Raise(EvKind.RowPersisted, null, new PXRowPersistedEventArgs(row, op, PXTranStatus.Open, null));
-			_persisted.Add((item, op));
+			_persisted.Add((item, op, copy));
 		}
 		Record FindRecord(Table table, object row)
 		{
@@ -507,10 +510,10 @@ namespace PX.Data
 		{
 			var list = _persisted.ToList();
 			_persisted.Clear();
-			foreach (var (item, op) in list)
+			foreach (var (item, op, before) in list)
 			{
 				Raise(EvKind.RowPersisted, null, new PXRowPersistedEventArgs(item.Row, op, isAborted ? PXTranStatus.Aborted : PXTranStatus.Completed, null));
-				if (isAborted) continue;
+				if (isAborted) { CopyValues(before, item.Row); continue; } // numbering undone with the transaction
 				if (op == PXDBOperation.Delete) _items.Remove(item);
 				else if (_items.Contains(item)) { item.Status = PXEntryStatus.Notchanged; item.Snapshot = CreateCopy(item.Row); }
 			}
@@ -523,7 +526,7 @@ namespace PX.Data
 
 	public class PXCache<TNode> : PXCache where TNode : class, IBqlTable, new()
 	{
-		public PXCache(PXGraph graph) : base(graph, typeof(TNode)) { }
+		public PXCache(PXGraph graph) : base(graph, typeof(TNode)) { Standalone = true; }
 		internal PXCache(PXGraph graph, Type type) : base(graph, type) { }
 		public override Type GetItemType() => Meta.Type;
 		public new TNode Current { get => (TNode)base.Current; set => base.Current = value; }
@@ -542,6 +545,7 @@ namespace PX.Data
 		static readonly ConditionalWeakTable<object, Dictionary<Type, PXCacheExtension>> _ext = new ConditionalWeakTable<object, Dictionary<Type, PXCacheExtension>>();
 		static readonly Dictionary<Type, List<Type>> _byDac = new Dictionary<Type, List<Type>>();
 		internal object _base;
+		internal static void Forget() { lock (_byDac) _byDac.Clear(); }
 		internal static PXCacheExtension Get(object row, Type extType)
 		{
 			var d = _ext.GetOrCreateValue(row);
@@ -599,17 +603,29 @@ namespace PX.Data
 	/// <summary>Types of the loaded assemblies (for cache/graph extensions and dependency injection).</summary>
 	internal static class TypeScan
 	{
+		static List<Type> _all;
+		static TypeScan()
+		{
+			// A newly loaded assembly may bring cache or graph extensions: forget what was scanned.
+			AppDomain.CurrentDomain.AssemblyLoad += (s, e) => { if (!Skip(e.LoadedAssembly)) { _all = null; PXCacheExtension.Forget(); DacInfo.Forget(); } };
+		}
 		public static IEnumerable<Type> All()
 		{
+			var all = _all;
+			if (all != null) return all;
+			all = new List<Type>();
 			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				if (a.IsDynamic) continue;
-				var n = a.GetName().Name;
-				if (n.StartsWith("System") || n.StartsWith("Microsoft") || n == "mscorlib" || n == "netstandard" || n.StartsWith("xunit")) continue;
-				Type[] types;
-				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-				foreach (var t in types) yield return t;
+				if (Skip(a)) continue;
+				try { all.AddRange(a.GetTypes()); } catch (ReflectionTypeLoadException e) { all.AddRange(e.Types.Where(t => t != null)); }
 			}
+			return _all = all;
+		}
+		static bool Skip(Assembly a)
+		{
+			if (a.IsDynamic) return true;
+			var n = a.GetName().Name;
+			return n.StartsWith("System") || n.StartsWith("Microsoft") || n == "mscorlib" || n == "netstandard" || n.StartsWith("xunit") || n.StartsWith("testhost");
 		}
 	}
 }

@@ -86,19 +86,6 @@ namespace PX.Data
 		// Links a row instance to the record it was read from (for keyless DACs).
 		internal static readonly ConditionalWeakTable<object, Record> Origin = new ConditionalWeakTable<object, Record>();
 
-		public static bool Delete<Table>(params PXDataFieldRestrict[] pars) where Table : IBqlTable
-		{
-			var t = GetTable(typeof(Table));
-			foreach (var r in t.Rows.Where(r => DacInfo.Get(typeof(Table)).Sees(r) && pars.All(p => Equals(r.Values.TryGetValue(p.Column, out var v) ? v : null, p.Value))).ToList())
-				DeleteRecord(t, r);
-			return true;
-		}
-	}
-
-	public class PXDataFieldRestrict
-	{
-		public string Column; public object Value;
-		public PXDataFieldRestrict(string column, object value) { Column = column; Value = value; }
 	}
 
 	/// <summary>Rolls back what was written inside it unless Complete() ran.</summary>
@@ -173,6 +160,7 @@ namespace PX.Data
 		public List<FieldMeta> Identity => _identity ??= Fields.Where(f => f.IsKey || f.IsDB && f.Attributes.Any(a => a is PXDBDefaultAttribute || a is PXParentAttribute)).ToList();
 		public FieldMeta Field(string name) => name != null && ByName.TryGetValue(name, out var f) ? f : null;
 
+		internal static void Forget() { lock (_cache) _cache.Clear(); }
 		public static DacInfo Get(Type t)
 		{
 			lock (_cache)

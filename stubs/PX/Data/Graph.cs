@@ -43,9 +43,10 @@ namespace PX.Data
 
 	public class PXActionCollection : Dictionary<string, PXAction>
 	{
-		public PXActionCollection() : base(StringComparer.OrdinalIgnoreCase) { }
+		readonly PXGraph _graph;
+		internal PXActionCollection(PXGraph graph) : base(StringComparer.OrdinalIgnoreCase) { _graph = graph; }
 		public new PXAction this[string name] { get => TryGetValue(name, out var v) ? v : null; set => base[name] = value; }
-		public void PressSave() { var a = this["Save"]; if (a != null) a.Press(); else Values.FirstOrDefault()?.Graph.Persist(); }
+		public void PressSave() { var a = this["Save"]; if (a != null) a.Press(); else _graph.Persist(); }
 		public void PressCancel() => this["Cancel"]?.Press();
 		public void PressDelete() => this["Delete"]?.Press();
 		public void PressInsert() => this["Insert"]?.Press();
@@ -121,7 +122,7 @@ namespace PX.Data
 		{
 			Caches = new PXCacheCollection(this);
 			Views = new PXViewCollection { Caches = Caches };
-			Actions = new PXActionCollection();
+			Actions = new PXActionCollection(this);
 			RowSelecting = new PXRowEvents<PXRowSelecting>(this, EvKind.RowSelecting); RowSelected = new PXRowEvents<PXRowSelected>(this, EvKind.RowSelected);
 			RowInserting = new PXRowEvents<PXRowInserting>(this, EvKind.RowInserting); RowInserted = new PXRowEvents<PXRowInserted>(this, EvKind.RowInserted);
 			RowUpdating = new PXRowEvents<PXRowUpdating>(this, EvKind.RowUpdating); RowUpdated = new PXRowEvents<PXRowUpdated>(this, EvKind.RowUpdated);

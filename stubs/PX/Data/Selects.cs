@@ -319,9 +319,5 @@ namespace PX.Data
 	{
 		public PXSetup(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new[] { typeof(W) })) { }
 	}
-	public class PXSetupOptional<T> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public PXSetupOptional(PXGraph graph) : base(graph, new PartsCommand(typeof(T), Type.EmptyTypes), false) { }
-	}
 
 }

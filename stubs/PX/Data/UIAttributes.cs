@@ -127,6 +127,8 @@ namespace PX.Data
 			if (!ValidateValue || !e.ExternalCall || e.NewValue == null || e.NewValue is string s0 && s0.Length == 0) return;
 			var key = KeyField;
 			if (key == null) return;
+			// A selector over the row's own key lets a new value be typed: it starts a new record.
+			if (sender.Meta.Field(_FieldName)?.IsKey == true && key.DeclaringType.IsAssignableFrom(sender.GetItemType())) return;
 			if (!Records(sender, e.Row).Any(r => DacInfo.Norm(DacInfo.Get(r.GetType()).Field(key.Name)?.Get(r)) == DacInfo.Norm(e.NewValue)))
 				throw new PXSetPropertyException($"'{PXUIFieldAttribute.GetDisplayName(sender, _FieldName) ?? _FieldName}' cannot be found in the system.");
 		}
@@ -216,7 +218,6 @@ namespace PX.Data
 	[AttributeUsage(AttributeTargets.Class)] public class PXTableAttribute : Attribute { public PXTableAttribute() { } public PXTableAttribute(params Type[] links) { } public bool IsOptional { get; set; } }
 	[AttributeUsage(AttributeTargets.Class)] public class PXBreakInheritanceAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public class PXHiddenAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class PXAccumulatorAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class PXFilterableAttribute : Attribute { public PXFilterableAttribute() { } public PXFilterableAttribute(params Type[] t) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class PXImportAttribute : Attribute { public PXImportAttribute() { } public PXImportAttribute(Type primary) { } public PXImportAttribute(Type primary, object handler) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class PXViewNameAttribute : Attribute { public string Name; public PXViewNameAttribute(string name) { Name = name; } }

@@ -51,6 +51,8 @@ namespace PX.Data
 		internal List<object> SelectDirect(object[] pars)
 		{
 			var q = BqlInterpreter.Compile(BqlSelect);
+			// A filter's row exists once it is asked for: selecting the filter shows it.
+			if (Graph.VirtualCaches.Contains(q.Main)) _ = Graph.Caches[q.Main].Current;
 			var tuples = BqlInterpreter.Select(Graph, BqlSelect, pars, null, !IsReadOnly);
 			var types = q.Tables;
 			var list = tuples.Select(t => types.Count == 1 ? t[0] : (object)PXResult.Create(types, t)).ToList();
@@ -343,7 +345,13 @@ namespace PX.Data
 			foreach (var o in Handler(adapter)) list.Add(o);
 			return list;
 		}
-		public void Press() => Press(new PXAdapter(Graph.Views[Graph.PrimaryView ?? ""]));
+		// Pressed on a screen that has shown its current row, so RowSelected has run for that row.
+		public void Press()
+		{
+			var view = Graph.Views[Graph.PrimaryView ?? ""];
+			if (view?.Cache.Current != null) view.Cache.RaiseRowSelected(view.Cache.Current);
+			Press(new PXAdapter(view));
+		}
 		public void PressButton() => Press();
 		public void PressButton(PXAdapter adapter) => Press(adapter);
 		public void PressImpl(bool internalCall = true) => Press();

@@ -31,14 +31,12 @@ namespace PX.Objects.AR
 		#endregion
 		#region BranchID
 		public abstract class branchID : PX.Data.BQL.BqlInt.Field<branchID> { }
-		[PXDBInt]
-		[PXUIField(DisplayName = "Branch")]
+		[PX.Objects.GL.Branch]
 		public virtual int? BranchID { get; set; }
 		#endregion
 		#region CustomerID
 		public abstract class customerID : PX.Data.BQL.BqlInt.Field<customerID> { }
-		[PXDBInt]
-		[PXUIField(DisplayName = "Customer")]
+		[Customer]
 		public virtual int? CustomerID { get; set; }
 		#endregion
 		#region Status

@@ -33,6 +33,7 @@ namespace PX.Objects.AR
 		#region DefBillContactID
 		public abstract class defBillContactID : PX.Data.BQL.BqlInt.Field<defBillContactID> { }
 		[PXDBInt]
+		[PXSelector(typeof(Search<Contact.contactID>), SubstituteKey = typeof(Contact.displayName))]
 		[PXUIField(DisplayName = "Billing Contact")]
 		public virtual int? DefBillContactID { get; set; }
 		#endregion

@@ -30,6 +30,7 @@ namespace PX.Objects.CR
 		#endregion
 		#region ParentBAccountID
 		public abstract class parentBAccountID : PX.Data.BQL.BqlInt.Field<parentBAccountID> { }
+		[PXSelector(typeof(Search<BAccountR.bAccountID>), SubstituteKey = typeof(BAccountR.acctCD))]
 		[PXDBInt]
 		[PXUIField(DisplayName = "Parent Account")]
 		public virtual int? ParentBAccountID { get; set; }
@@ -37,6 +38,7 @@ namespace PX.Objects.CR
 		#region DefContactID
 		public abstract class defContactID : PX.Data.BQL.BqlInt.Field<defContactID> { }
 		[PXDBInt]
+		[PXSelector(typeof(Search<Contact.contactID>), SubstituteKey = typeof(Contact.displayName))]
 		[PXUIField(DisplayName = "Default Contact")]
 		public virtual int? DefContactID { get; set; }
 		#endregion

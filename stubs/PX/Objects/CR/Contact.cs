@@ -17,6 +17,7 @@ namespace PX.Objects.CR
 		#region BAccountID
 		public abstract class bAccountID : PX.Data.BQL.BqlInt.Field<bAccountID> { }
 		[PXDBInt]
+		[PXSelector(typeof(Search<BAccount.bAccountID>), SubstituteKey = typeof(BAccount.acctCD))]
 		[PXUIField(DisplayName = "Business Account")]
 		public virtual int? BAccountID { get; set; }
 		#endregion
