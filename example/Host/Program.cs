@@ -77,8 +77,9 @@ static class Program
 			case "insert":
 			case "set":
 				view = View(t[1]);
+				if (t[0] == "insert" && !Shown(view.Cache, view.Cache.Current).AllowInsert) throw new Exception($"{t[1]}: new rows cannot be added");
 				row = t[0] == "insert" ? view.Cache.Insert() : view.Cache.Current ?? throw new Exception($"{t[1]} has no current row");
-				view.Cache.Current = Set(view.Cache, row, pairs);
+				view.Cache.Current = Set(view.Cache, row, pairs, true);
 				Console.WriteLine("  " + Format(view.Cache, view.Cache.Current, t[0] == "set" ? pairs.Select(p => p.Name) : null));
 				break;
 			case "find":
@@ -89,7 +90,7 @@ static class Program
 			case "check":
 				view = View(t[1]);
 				var ticked = Rows(view).Where(r => Matches(view.Cache, r, pairs)).ToList();
-				foreach (var r in ticked) Set(view.Cache, r, new() { ("Selected", "true") });
+				foreach (var r in ticked) Set(view.Cache, r, new() { ("Selected", "true") }, true);
 				Console.WriteLine($"  ticked {ticked.Count} row(s)");
 				break;
 			case "answer":
@@ -144,13 +145,34 @@ static class Program
 
 	static PropertyInfo Field(PXCache cache, string name) => Fields(cache.GetItemType()).FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
 
-	// Sets the values as a user types them (defaults, selectors and verifying run), then updates the row.
-	static object Set(PXCache cache, object row, List<(string Name, string Text)> pairs)
+	// The screen shows its current record and the row (RowSelected runs), as before a user types or clicks.
+	static PXCache Shown(PXCache cache, object row)
+	{
+		var primary = graph.Views[graph.PrimaryView ?? ""]?.Cache;
+		if (primary != null && primary != cache && primary.Current != null) primary.RaiseRowSelected(primary.Current);
+		if (row != null) cache.RaiseRowSelected(row);
+		return cache;
+	}
+
+	// Sets the values as a user types them (defaults, selectors and verifying run; an empty value is null), then updates
+	// the row. On a screen, a field takes a value only while the shown row lets the user type into it.
+	static object Set(PXCache cache, object row, List<(string Name, string Text)> pairs, bool screen = false)
 	{
 		foreach (var (name, text) in pairs)
 		{
 			var field = Field(cache, name);
-			try { cache.SetValueExt(row, field?.Name ?? name, Value(field?.PropertyType, text)); }
+			// A saved row the screen shows read-only takes no more values (a new row is typed in while inserts are
+			// allowed); values typed before it made the row read-only are kept.
+			if (screen && !Shown(cache, row).AllowUpdate && cache.GetStatus(row) != PXEntryStatus.Inserted)
+			{
+				if (name != pairs[0].Name) cache.Update(row);
+				throw new Exception($"{cache.GetItemType().Name}: the row cannot be changed");
+			}
+			try
+			{
+				if (screen && !cache.GetStateExt(row, field?.Name ?? name).Enabled) throw new Exception("the field is disabled");
+				cache.SetValueExt(row, field?.Name ?? name, text.Length == 0 ? null : Value(field?.PropertyType, text));
+			}
 			catch (Exception e) { Error(e, name + ": "); }
 		}
 		return cache.Update(row);

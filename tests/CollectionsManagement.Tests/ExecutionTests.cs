@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CollectionsManagement.Tests
 {
-	public class ExecutionTests : TestBase, IDisposable
+	public class ExecutionTests : TestBase
 	{
 		static readonly DateTime Today = DateTime.Today;
 		readonly int parent, child;
@@ -40,8 +40,6 @@ namespace CollectionsManagement.Tests
 			parent = Customer("PARENT");
 			child = Customer("CHILD", parent);
 		}
-
-		public void Dispose() => PXHost.Accessinfo.ScreenID = null;
 
 		static T Row<T>(T row) where T : class, IBqlTable, new()
 		{

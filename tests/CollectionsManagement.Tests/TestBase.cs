@@ -10,7 +10,8 @@ namespace CollectionsManagement.Tests
 
 		protected TestBase()
 		{
-			PXDatabase.Reset();
+			PXHost.Reset();
+			PXHost.Accessinfo.ScreenID = null;
 			PXHost.Accessinfo.UserID = UserID;
 			PXHost.Accessinfo.UserName = "admin";
 			PXHost.Accessinfo.BusinessDate = new DateTime(2025, 3, 14);

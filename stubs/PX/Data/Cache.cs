@@ -29,12 +29,14 @@ namespace PX.Data
 	{
 		internal sealed class Item { public object Row; public PXEntryStatus Status; public object Snapshot; public HashSet<string> Raised = new HashSet<string>(StringComparer.OrdinalIgnoreCase); }
 		sealed class Handler { public Action<PXCache, PXEventArgs> Fn; public bool FromAttribute; }
+		// A row's own UI state: Enabled/Visible null = as the field's (cache-level) attribute says.
+		internal sealed class RowUI { public bool? Enabled, Visible; public string Error; public PXErrorLevel ErrorLevel; }
 
 		internal readonly DacInfo Meta;
 		readonly List<Item> _items = new List<Item>();
 		readonly Dictionary<string, List<PXEventSubscriberAttribute>> _attrs = new Dictionary<string, List<PXEventSubscriberAttribute>>(StringComparer.OrdinalIgnoreCase);
 		readonly Dictionary<(EvKind, string), List<Handler>> _handlers = new Dictionary<(EvKind, string), List<Handler>>();
-		readonly ConditionalWeakTable<object, Dictionary<string, PXFieldState>> _rowStates = new ConditionalWeakTable<object, Dictionary<string, PXFieldState>>();
+		readonly ConditionalWeakTable<object, Dictionary<string, RowUI>> _rowStates = new ConditionalWeakTable<object, Dictionary<string, RowUI>>();
 		readonly ConditionalWeakTable<object, Dictionary<string, PXPersistingCheck>> _checks = new ConditionalWeakTable<object, Dictionary<string, PXPersistingCheck>>();
 		readonly Dictionary<string, Dictionary<string, object>> _remap = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase);
 		readonly List<(Item item, PXDBOperation op, object before)> _persisted = new List<(Item, PXDBOperation, object)>();
@@ -161,14 +163,10 @@ namespace PX.Data
 		public List<PXEventSubscriberAttribute> GetAttributes(string field) => field != null && _attrs.TryGetValue(field, out var l) ? l : new List<PXEventSubscriberAttribute>();
 		public List<PXEventSubscriberAttribute> GetAttributes<TField>() where TField : IBqlField => GetAttributes(typeof(TField).Name);
 		public List<PXEventSubscriberAttribute> GetAttributes(object row, string field) => GetAttributes(field);
-		internal PXFieldState RowState(object row, string field)
+		internal RowUI RowState(object row, string field)
 		{
-			var d = _rowStates.GetValue(row, _ => new Dictionary<string, PXFieldState>(StringComparer.OrdinalIgnoreCase));
-			if (!d.TryGetValue(field, out var s))
-			{
-				var ui = GetAttributes(field).OfType<PXUIFieldAttribute>().FirstOrDefault();
-				d[field] = s = new PXFieldState { Name = field, Enabled = ui?.Enabled ?? true, Visible = ui?.Visible ?? true };
-			}
+			var d = _rowStates.GetValue(row, _ => new Dictionary<string, RowUI>(StringComparer.OrdinalIgnoreCase));
+			if (!d.TryGetValue(field, out var s)) d[field] = s = new RowUI();
 			return s;
 		}
 		/// <summary>The field's UI state for a row (after RowSelected), as the host's screen shows it.</summary>
@@ -178,7 +176,7 @@ namespace PX.Data
 			var ui = GetAttributes(field).OfType<PXUIFieldAttribute>().FirstOrDefault();
 			var st = new PXFieldState { Name = field, DisplayName = ui?.DisplayName ?? field, Enabled = ui?.Enabled ?? true, Visible = ui?.Visible ?? true, Required = ui?.Required ?? false, Value = row == null ? null : GetValue(row, field) };
 			if (row != null && _rowStates.TryGetValue(row, out var d) && d.TryGetValue(field, out var s))
-			{ st.Enabled = s.Enabled; st.Visible = s.Visible; st.Error = s.Error; st.ErrorLevel = s.ErrorLevel; }
+			{ st.Enabled = s.Enabled ?? st.Enabled; st.Visible = s.Visible ?? st.Visible; st.Error = s.Error; st.ErrorLevel = s.ErrorLevel; }
 			var sl = GetAttributes(field).OfType<PXStringListAttribute>().FirstOrDefault();
 			if (sl != null) { st.AllowedValues = sl.Values; st.AllowedLabels = sl.Labels; }
 			var il = GetAttributes(field).OfType<PXIntListAttribute>().FirstOrDefault();

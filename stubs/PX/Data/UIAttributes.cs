@@ -40,7 +40,7 @@ namespace PX.Data
 		public PXErrorHandling ErrorHandling { get; set; }
 		public int TabOrder { get; set; }
 
-		static void Set(PXCache cache, object row, string field, Action<PXFieldState> set, Action<PXUIFieldAttribute> setAttr)
+		static void Set(PXCache cache, object row, string field, Action<PXCache.RowUI> set, Action<PXUIFieldAttribute> setAttr)
 		{
 			if (cache == null) return;
 			if (field == null) { foreach (var f in cache.Meta.Fields) Set(cache, row, f.Name, set, setAttr); return; }
@@ -54,7 +54,7 @@ namespace PX.Data
 		public static void SetReadOnly<TField>(PXCache cache, object row, bool readOnly = true) where TField : IBqlField => SetEnabled(cache, row, typeof(TField).Name, !readOnly);
 		public static void SetVisible(PXCache cache, object row, string field, bool visible) => Set(cache, row, field, s => s.Visible = visible, a => a.Visible = visible);
 		public static void SetVisible<TField>(PXCache cache, object row, bool visible = true) where TField : IBqlField => SetVisible(cache, row, typeof(TField).Name, visible);
-		public static void SetRequired<TField>(PXCache cache, bool required) where TField : IBqlField => Set(cache, null, typeof(TField).Name, s => s.Required = required, a => a.Required = required);
+		public static void SetRequired<TField>(PXCache cache, bool required) where TField : IBqlField => Set(cache, null, typeof(TField).Name, s => { }, a => a.Required = required);
 		public static void SetVisibility<TField>(PXCache cache, object row, PXUIVisibility v) where TField : IBqlField => Set(cache, null, typeof(TField).Name, s => { }, a => a.Visibility = v);
 		public static void SetDisplayName(PXCache cache, string field, string name) => Set(cache, null, field, s => { }, a => a.DisplayName = name);
 		public static void SetDisplayName<TField>(PXCache cache, string name) where TField : IBqlField => SetDisplayName(cache, typeof(TField).Name, name);

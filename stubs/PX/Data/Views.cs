@@ -375,6 +375,13 @@ namespace PX.Data
 		public PXAction(PXGraph graph, Delegate handler) : base(graph, handler) { }
 		public override Type GetRowType() => typeof(TNode);
 		protected PXCache PrimaryCache => Graph.Caches[typeof(TNode)];
+		// A standard button is disabled (and refuses) while the primary cache, after RowSelected of its current row, forbids its operation.
+		protected void CheckAllowed(Func<PXCache, bool> allowed)
+		{
+			var c = PrimaryCache;
+			if (c.Current != null) c.RaiseRowSelected(c.Current);
+			if (!allowed(c)) throw new PXException($"The {Name} button is disabled.");
+		}
 	}
 
 	public class PXSave<TNode> : PXAction<TNode> where TNode : class, IBqlTable, new()
@@ -393,7 +400,7 @@ namespace PX.Data
 	{
 		public PXInsert(PXGraph graph, string name) : base(graph, name) { }
 		internal override bool HasBuiltInHandler => true;
-		protected override IEnumerable Handler(PXAdapter adapter) { Graph.Clear(); PrimaryCache.Insert(); return adapter.Get(); }
+		protected override IEnumerable Handler(PXAdapter adapter) { CheckAllowed(c => c.AllowInsert); Graph.Clear(); PrimaryCache.Insert(); return adapter.Get(); }
 	}
 	public class PXDelete<TNode> : PXAction<TNode> where TNode : class, IBqlTable, new()
 	{
@@ -402,7 +409,10 @@ namespace PX.Data
 		protected override IEnumerable Handler(PXAdapter adapter)
 		{
 			var c = PrimaryCache;
-			if (c.Current != null) { c.Delete(c.Current); Graph.Persist(); }
+			if (c.Current == null) return adapter.Get();
+			CheckAllowed(x => x.AllowDelete);
+			c.Delete(c.Current);
+			Graph.Persist();
 			return adapter.Get();
 		}
 	}

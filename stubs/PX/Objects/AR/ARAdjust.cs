@@ -41,20 +41,17 @@ namespace PX.Objects.AR
 		public virtual int? AdjdLineNbr { get; set; }
 		#endregion
 		#region DisplayDocType
-		public abstract class displayDocType : PX.Data.BQL.BqlString.Field<displayDocType> { }
 		/// <summary>The document shown on the application line: the adjusted one.</summary>
 		[PXString(3, IsFixed = true)]
 		[PXUIField(DisplayName = "Doc. Type", Enabled = false)]
 		public virtual string DisplayDocType { get { return AdjdDocType; } set { } }
 		#endregion
 		#region DisplayRefNbr
-		public abstract class displayRefNbr : PX.Data.BQL.BqlString.Field<displayRefNbr> { }
 		[PXString(15, IsUnicode = true)]
 		[PXUIField(DisplayName = "Doc. Nbr.", Enabled = false)]
 		public virtual string DisplayRefNbr { get { return AdjdRefNbr; } set { } }
 		#endregion
 		#region AdjBatchNbr
-		public abstract class adjBatchNbr : PX.Data.BQL.BqlString.Field<adjBatchNbr> { }
 		[PXDBString(15, IsUnicode = true)]
 		[PXUIField(DisplayName = "Batch Nbr.")]
 		public virtual string AdjBatchNbr { get; set; }
@@ -144,7 +141,6 @@ namespace PX.Objects.AR
 		public virtual DateTime? OldInvoiceDate { get; set; }
 		#endregion
 		#region LastInvoiceDate
-		public abstract class lastInvoiceDate : PX.Data.BQL.BqlDateTime.Field<lastInvoiceDate> { }
 		[PXDBDate]
 		public virtual DateTime? LastInvoiceDate { get; set; }
 		#endregion

@@ -79,7 +79,6 @@ namespace PX.Objects.AR
 	/// <summary>Credit verification rules of a customer.</summary>
 	public static class CreditRuleTypes
 	{
-		public const string CS_DAYS_PAST_DUE = "D";
 		public const string CS_CREDIT_LIMIT = "C";
 		public const string CS_BOTH = "B";
 		public const string CS_NO_CHECKING = "N";

@@ -36,7 +36,6 @@ namespace PX.Objects.AR
 		public virtual string FinPeriodID { get; set; }
 		#endregion
 		#region FinPtdSales
-		public abstract class finPtdSales : PX.Data.BQL.BqlDecimal.Field<finPtdSales> { }
 		[PXDBDecimal(4)]
 		[PXDefault(TypeCode.Decimal, "0.0")]
 		public virtual decimal? FinPtdSales { get; set; }

@@ -60,7 +60,6 @@ namespace PX.Objects.AR
 		public virtual DateTime? DueDate { get; set; }
 		#endregion
 		#region ClosedDate
-		public abstract class closedDate : PX.Data.BQL.BqlDateTime.Field<closedDate> { }
 		[PXDBDate]
 		[PXUIField(DisplayName = "Closed Date")]
 		public virtual DateTime? ClosedDate { get; set; }
@@ -85,7 +84,6 @@ namespace PX.Objects.AR
 		public virtual bool? Released { get; set; }
 		#endregion
 		#region OpenDoc
-		public abstract class openDoc : PX.Data.BQL.BqlBool.Field<openDoc> { }
 		[PXDBBool]
 		[PXDefault(true)]
 		[PXUIField(DisplayName = "Open")]
@@ -143,12 +141,9 @@ namespace PX.Objects.AR
 		public new abstract class status : PX.Data.BQL.BqlString.Field<status> { }
 		public new abstract class docDate : PX.Data.BQL.BqlDateTime.Field<docDate> { }
 		public new abstract class dueDate : PX.Data.BQL.BqlDateTime.Field<dueDate> { }
-		public new abstract class closedDate : PX.Data.BQL.BqlDateTime.Field<closedDate> { }
-		public new abstract class released : PX.Data.BQL.BqlBool.Field<released> { }
+		public abstract class closedDate : PX.Data.BQL.BqlDateTime.Field<closedDate> { }
 		public new abstract class docBal : PX.Data.BQL.BqlDecimal.Field<docBal> { }
-		public new abstract class curyDocBal : PX.Data.BQL.BqlDecimal.Field<curyDocBal> { }
 		public new abstract class curyOrigDocAmt : PX.Data.BQL.BqlDecimal.Field<curyOrigDocAmt> { }
-		public new abstract class origDocAmt : PX.Data.BQL.BqlDecimal.Field<origDocAmt> { }
 
 		#region InvoiceNbr
 		public abstract class invoiceNbr : PX.Data.BQL.BqlString.Field<invoiceNbr> { }
@@ -180,11 +175,9 @@ namespace PX.Objects.AR
 		public new abstract class refNbr : PX.Data.BQL.BqlString.Field<refNbr> { }
 		public new abstract class customerID : PX.Data.BQL.BqlInt.Field<customerID> { }
 		public new abstract class docDate : PX.Data.BQL.BqlDateTime.Field<docDate> { }
-		public new abstract class curyOrigDocAmt : PX.Data.BQL.BqlDecimal.Field<curyOrigDocAmt> { }
 
 		// A payment field of its own, so that selecting ARPayment reads payment rows only.
 		#region AdjDate
-		public abstract class adjDate : PX.Data.BQL.BqlDateTime.Field<adjDate> { }
 		[PXDBDate]
 		[PXUIField(DisplayName = "Application Date")]
 		public virtual DateTime? AdjDate { get; set; }

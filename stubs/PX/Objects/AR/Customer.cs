@@ -15,7 +15,6 @@ namespace PX.Objects.AR
 		public new abstract class acctName : PX.Data.BQL.BqlString.Field<acctName> { }
 		public new abstract class parentBAccountID : PX.Data.BQL.BqlInt.Field<parentBAccountID> { }
 		public new abstract class defContactID : PX.Data.BQL.BqlInt.Field<defContactID> { }
-		public new abstract class status : PX.Data.BQL.BqlString.Field<status> { }
 		public new abstract class noteID : PX.Data.BQL.BqlGuid.Field<noteID> { }
 
 		#region CustomerClassID
@@ -25,7 +24,6 @@ namespace PX.Objects.AR
 		public virtual string CustomerClassID { get; set; }
 		#endregion
 		#region TermsID
-		public abstract class termsID : PX.Data.BQL.BqlString.Field<termsID> { }
 		[PXDBString(10, IsUnicode = true)]
 		[PXUIField(DisplayName = "Terms")]
 		public virtual string TermsID { get; set; }
@@ -38,7 +36,6 @@ namespace PX.Objects.AR
 		public virtual int? DefBillContactID { get; set; }
 		#endregion
 		#region OverrideBillContact
-		public abstract class overrideBillContact : PX.Data.BQL.BqlBool.Field<overrideBillContact> { }
 		/// <summary>When false the billing contact is the account's own default contact.</summary>
 		[PXDBBool]
 		[PXDefault(false)]
@@ -46,14 +43,12 @@ namespace PX.Objects.AR
 		public virtual bool? OverrideBillContact { get; set; }
 		#endregion
 		#region CreditRule
-		public abstract class creditRule : PX.Data.BQL.BqlString.Field<creditRule> { }
 		[PXDBString(1, IsFixed = true)]
 		[PXDefault(CreditRuleTypes.CS_NO_CHECKING)]
 		[PXUIField(DisplayName = "Credit Verification")]
 		public virtual string CreditRule { get; set; }
 		#endregion
 		#region CreditLimit
-		public abstract class creditLimit : PX.Data.BQL.BqlDecimal.Field<creditLimit> { }
 		[PXDBDecimal(4)]
 		[PXUIField(DisplayName = "Credit Limit")]
 		public virtual decimal? CreditLimit { get; set; }
@@ -66,7 +61,6 @@ namespace PX.Objects.AR
 		public virtual int? SharedCreditCustomerID { get; set; }
 		#endregion
 		#region SharedCreditChild
-		public abstract class sharedCreditChild : PX.Data.BQL.BqlBool.Field<sharedCreditChild> { }
 		[PXDBBool]
 		[PXDefault(false)]
 		[PXUIField(DisplayName = "Share Credit With Parent")]
@@ -119,7 +113,6 @@ namespace PX.Objects.CS
 		public virtual string TermsID { get; set; }
 		#endregion
 		#region Descr
-		public abstract class descr : PX.Data.BQL.BqlString.Field<descr> { }
 		[PXDBString(60, IsUnicode = true)]
 		[PXUIField(DisplayName = "Description")]
 		public virtual string Descr { get; set; }

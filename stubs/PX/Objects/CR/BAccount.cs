@@ -43,7 +43,6 @@ namespace PX.Objects.CR
 		public virtual int? DefContactID { get; set; }
 		#endregion
 		#region Status
-		public abstract class status : PX.Data.BQL.BqlString.Field<status> { }
 		[PXDBString(1, IsFixed = true)]
 		[PXDefault("A")]
 		[PXUIField(DisplayName = "Status")]
@@ -64,7 +63,6 @@ namespace PX.Objects.CR
 		public new abstract class bAccountID : PX.Data.BQL.BqlInt.Field<bAccountID> { }
 		public new abstract class acctCD : PX.Data.BQL.BqlString.Field<acctCD> { }
 		public new abstract class acctName : PX.Data.BQL.BqlString.Field<acctName> { }
-		public new abstract class parentBAccountID : PX.Data.BQL.BqlInt.Field<parentBAccountID> { }
 	}
 }
 
@@ -75,11 +73,6 @@ namespace PX.Objects.CR.Standalone
 	[PXCacheName("Employee")]
 	public class EPEmployee : BAccount
 	{
-		public new abstract class bAccountID : PX.Data.BQL.BqlInt.Field<bAccountID> { }
-		public new abstract class acctCD : PX.Data.BQL.BqlString.Field<acctCD> { }
-		public new abstract class parentBAccountID : PX.Data.BQL.BqlInt.Field<parentBAccountID> { }
-		public new abstract class defContactID : PX.Data.BQL.BqlInt.Field<defContactID> { }
-
 		#region UserID
 		public abstract class userID : PX.Data.BQL.BqlGuid.Field<userID> { }
 		[PXDBGuid(false)]
@@ -103,11 +96,8 @@ namespace PX.Objects.EP
 	[PXCacheName("Employee")]
 	public class EPEmployee : PX.Objects.CR.Standalone.EPEmployee
 	{
-		public new abstract class bAccountID : PX.Data.BQL.BqlInt.Field<bAccountID> { }
 		public new abstract class acctCD : PX.Data.BQL.BqlString.Field<acctCD> { }
 		public new abstract class parentBAccountID : PX.Data.BQL.BqlInt.Field<parentBAccountID> { }
 		public new abstract class defContactID : PX.Data.BQL.BqlInt.Field<defContactID> { }
-		public new abstract class userID : PX.Data.BQL.BqlGuid.Field<userID> { }
-		public new abstract class supervisorID : PX.Data.BQL.BqlInt.Field<supervisorID> { }
 	}
 }

@@ -39,7 +39,7 @@ namespace PX.Objects.CR
 		#endregion
 	}
 
-	/// <summary>An attribute value of a record, keyed by the record's NoteID.</summary>
+	/// <summary>An attribute answer of a record, keyed by the record's NoteID.</summary>
 	[Serializable]
 	[PXCacheName("Attribute Answer")]
 	public class CSAnswers : IBqlTable
@@ -54,12 +54,6 @@ namespace PX.Objects.CR
 		[PXDBString(10, IsUnicode = true, IsKey = true)]
 		[PXUIField(DisplayName = "Attribute")]
 		public virtual string AttributeID { get; set; }
-		#endregion
-		#region Value
-		public abstract class value : PX.Data.BQL.BqlString.Field<value> { }
-		[PXDBString(255, IsUnicode = true)]
-		[PXUIField(DisplayName = "Value")]
-		public virtual string Value { get; set; }
 		#endregion
 	}
 

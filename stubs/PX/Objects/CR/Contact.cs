@@ -42,7 +42,6 @@ namespace PX.Objects.CR
 		public virtual string EMail { get; set; }
 		#endregion
 		#region Phone1Type
-		public abstract class phone1Type : PX.Data.BQL.BqlString.Field<phone1Type> { }
 		[PXDBString(3)]
 		[PXDefault(PhoneTypesAttribute.Business1)]
 		[PhoneTypes]
@@ -50,13 +49,11 @@ namespace PX.Objects.CR
 		public virtual string Phone1Type { get; set; }
 		#endregion
 		#region Phone1
-		public abstract class phone1 : PX.Data.BQL.BqlString.Field<phone1> { }
 		[PXDBString(50, IsUnicode = true)]
 		[PXUIField(DisplayName = "Phone 1")]
 		public virtual string Phone1 { get; set; }
 		#endregion
 		#region Phone2Type
-		public abstract class phone2Type : PX.Data.BQL.BqlString.Field<phone2Type> { }
 		[PXDBString(3)]
 		[PXDefault(PhoneTypesAttribute.Cell)]
 		[PhoneTypes]
@@ -64,13 +61,11 @@ namespace PX.Objects.CR
 		public virtual string Phone2Type { get; set; }
 		#endregion
 		#region Phone2
-		public abstract class phone2 : PX.Data.BQL.BqlString.Field<phone2> { }
 		[PXDBString(50, IsUnicode = true)]
 		[PXUIField(DisplayName = "Phone 2")]
 		public virtual string Phone2 { get; set; }
 		#endregion
 		#region Phone3Type
-		public abstract class phone3Type : PX.Data.BQL.BqlString.Field<phone3Type> { }
 		[PXDBString(3)]
 		[PXDefault(PhoneTypesAttribute.Home1)]
 		[PhoneTypes]
@@ -78,13 +73,11 @@ namespace PX.Objects.CR
 		public virtual string Phone3Type { get; set; }
 		#endregion
 		#region Phone3
-		public abstract class phone3 : PX.Data.BQL.BqlString.Field<phone3> { }
 		[PXDBString(50, IsUnicode = true)]
 		[PXUIField(DisplayName = "Phone 3")]
 		public virtual string Phone3 { get; set; }
 		#endregion
 		#region FaxType
-		public abstract class faxType : PX.Data.BQL.BqlString.Field<faxType> { }
 		[PXDBString(3)]
 		[PXDefault(PhoneTypesAttribute.BusinessFax)]
 		[PhoneTypes]
@@ -92,7 +85,6 @@ namespace PX.Objects.CR
 		public virtual string FaxType { get; set; }
 		#endregion
 		#region Fax
-		public abstract class fax : PX.Data.BQL.BqlString.Field<fax> { }
 		[PXDBString(50, IsUnicode = true)]
 		[PXUIField(DisplayName = "Fax")]
 		public virtual string Fax { get; set; }

@@ -11,9 +11,6 @@ namespace PX.Objects.CS
 		public const string Contact = "C";
 		public const string Employee = "E";
 
-		public class primary : PX.Data.BQL.BqlString.Constant<primary> { public primary() : base(Primary) { } }
-		public class billing : PX.Data.BQL.BqlString.Constant<billing> { public billing() : base(Billing) { } }
-		public class shipping : PX.Data.BQL.BqlString.Constant<shipping> { public shipping() : base(Shipping) { } }
 		public class contact : PX.Data.BQL.BqlString.Constant<contact> { public contact() : base(Contact) { } }
 		public class employee : PX.Data.BQL.BqlString.Constant<employee> { public employee() : base(Employee) { } }
 

@@ -16,13 +16,11 @@ namespace PX.Objects.CS
 		public virtual string NumberingID { get; set; }
 		#endregion
 		#region Descr
-		public abstract class descr : PX.Data.BQL.BqlString.Field<descr> { }
 		[PXDBString(60, IsUnicode = true)]
 		[PXUIField(DisplayName = "Description")]
 		public virtual string Descr { get; set; }
 		#endregion
 		#region UserNumbering
-		public abstract class userNumbering : PX.Data.BQL.BqlBool.Field<userNumbering> { }
 		/// <summary>When true the user types the number; nothing is drawn.</summary>
 		[PXDBBool]
 		[PXDefault(false)]
@@ -30,7 +28,6 @@ namespace PX.Objects.CS
 		public virtual bool? UserNumbering { get; set; }
 		#endregion
 		#region NewSymbol
-		public abstract class newSymbol : PX.Data.BQL.BqlString.Field<newSymbol> { }
 		/// <summary>The placeholder a new document shows until it is saved and numbered.</summary>
 		[PXDBString(15, IsUnicode = true)]
 		[PXDefault("<NEW>")]
@@ -64,34 +61,29 @@ namespace PX.Objects.CS
 		public virtual DateTime? StartDate { get; set; }
 		#endregion
 		#region StartNbr
-		public abstract class startNbr : PX.Data.BQL.BqlString.Field<startNbr> { }
 		[PXDBString(15, IsUnicode = true)]
 		[PXDefault]
 		[PXUIField(DisplayName = "Start Number")]
 		public virtual string StartNbr { get; set; }
 		#endregion
 		#region EndNbr
-		public abstract class endNbr : PX.Data.BQL.BqlString.Field<endNbr> { }
 		[PXDBString(15, IsUnicode = true)]
 		[PXDefault]
 		[PXUIField(DisplayName = "End Number")]
 		public virtual string EndNbr { get; set; }
 		#endregion
 		#region LastNbr
-		public abstract class lastNbr : PX.Data.BQL.BqlString.Field<lastNbr> { }
 		/// <summary>The number drawn last (the start number minus one before the first draw).</summary>
 		[PXDBString(15, IsUnicode = true)]
 		[PXUIField(DisplayName = "Last Number")]
 		public virtual string LastNbr { get; set; }
 		#endregion
 		#region WarnNbr
-		public abstract class warnNbr : PX.Data.BQL.BqlString.Field<warnNbr> { }
 		[PXDBString(15, IsUnicode = true)]
 		[PXUIField(DisplayName = "Warning Number")]
 		public virtual string WarnNbr { get; set; }
 		#endregion
 		#region NbrStep
-		public abstract class nbrStep : PX.Data.BQL.BqlInt.Field<nbrStep> { }
 		[PXDBInt]
 		[PXDefault(1)]
 		[PXUIField(DisplayName = "Numbering Step")]

@@ -26,7 +26,5 @@ namespace PX.Objects.GL
 		}
 
 		public bool IsKey { get => _field.IsKey; set => _field.IsKey = value; }
-		public string DisplayName { get => _ui.DisplayName; set => _ui.DisplayName = value; }
-		public bool Enabled { get => _ui.Enabled; set => _ui.Enabled = value; }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the ERP host: report loading and rendering. A rendered report is a small text document naming the report, its parameters and filters. Not the host's code.
+// Stand-in for the ERP host: report loading and rendering. A rendered report is a small text document naming the report and its parameters. Not the host's code.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,12 +13,9 @@ namespace PX.Reports
 	{
 	}
 
-	/// <summary>A filter condition added to a report: field, condition, value.</summary>
+	/// <summary>A filter condition added to a report.</summary>
 	public class FilterExp
 	{
-		public string DataField { get; set; }
-		public string Condition { get; set; }
-		public string Value { get; set; }
 	}
 
 	public class FilterExpCollection : List<FilterExp>
@@ -52,7 +49,7 @@ namespace PX.Reports
 		}
 	}
 
-	/// <summary>Writes the report as text: its name, the format, then one line per parameter and filter.</summary>
+	/// <summary>Writes the report as text: its name, the format, then one line per parameter.</summary>
 	public class ReportRenderer : IReportRenderer
 	{
 		public void Render(string format, Report report, Dictionary<string, string> deviceInfo, StreamManager streamManager)
@@ -61,8 +58,6 @@ namespace PX.Reports
 			text.AppendLine("Report " + report.ReportName + " (" + format + ")");
 			foreach (var p in report.Parameters.OrderBy(p => p.Key, StringComparer.OrdinalIgnoreCase))
 				text.AppendLine("  " + p.Key + " = " + p.Value);
-			foreach (var f in report.Filters)
-				text.AppendLine("  filter " + f.DataField + " " + f.Condition + " " + f.Value);
 			streamManager.MainStream.Write(Encoding.UTF8.GetBytes(text.ToString()));
 		}
 	}

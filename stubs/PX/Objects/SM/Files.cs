@@ -11,19 +11,17 @@ namespace PX.SM
 		CreateVersion
 	}
 
-	/// <summary>A file to save: its name, comment and bytes; UID is set once it is saved.</summary>
+	/// <summary>A file to save: its name and bytes; UID is set once it is saved.</summary>
 	public class FileInfo
 	{
 		public FileInfo(string name, string comment, byte[] binData)
 		{
 			Name = name;
-			Comment = comment;
 			BinData = binData;
 		}
 
 		public Guid? UID { get; set; }
 		public string Name { get; }
-		public string Comment { get; }
 		public byte[] BinData { get; }
 	}
 
@@ -44,7 +42,6 @@ namespace PX.SM
 		public virtual string Name { get; set; }
 		#endregion
 		#region LastRevisionID
-		public abstract class lastRevisionID : PX.Data.BQL.BqlInt.Field<lastRevisionID> { }
 		[PXDBInt]
 		[PXUIField(DisplayName = "Version")]
 		public virtual int? LastRevisionID { get; set; }
@@ -66,19 +63,12 @@ namespace PX.SM
 		[PXDBInt(IsKey = true)]
 		public virtual int? FileRevisionID { get; set; }
 		#endregion
-		#region Comment
-		public abstract class comment : PX.Data.BQL.BqlString.Field<comment> { }
-		[PXDBString(255, IsUnicode = true)]
-		public virtual string Comment { get; set; }
-		#endregion
 		#region Size
-		public abstract class size : PX.Data.BQL.BqlInt.Field<size> { }
 		[PXDBInt]
 		[PXUIField(DisplayName = "Size")]
 		public virtual int? Size { get; set; }
 		#endregion
 		#region Data
-		public abstract class data : PX.Data.BQL.BqlByteArray.Field<data> { }
 		[PXDBBinary]
 		public virtual byte[] Data { get; set; }
 		#endregion
@@ -108,7 +98,6 @@ namespace PX.SM
 			{
 				FileID = head.FileID,
 				FileRevisionID = head.LastRevisionID,
-				Comment = file.Comment,
 				Size = file.BinData?.Length ?? 0,
 				Data = file.BinData
 			});

@@ -29,38 +29,32 @@ namespace PX.SM
 		public virtual string ScreenID { get; set; }
 		#endregion
 		#region NFrom
-		public abstract class nFrom : PX.Data.BQL.BqlInt.Field<nFrom> { }
 		/// <summary>The EMailAccount the mail is sent from.</summary>
 		[PXDBInt]
 		[PXUIField(DisplayName = "From")]
 		public virtual int? NFrom { get; set; }
 		#endregion
 		#region NTo
-		public abstract class nTo : PX.Data.BQL.BqlString.Field<nTo> { }
 		[PXDBString(1000, IsUnicode = true)]
 		[PXUIField(DisplayName = "To")]
 		public virtual string NTo { get; set; }
 		#endregion
 		#region NCc
-		public abstract class nCc : PX.Data.BQL.BqlString.Field<nCc> { }
 		[PXDBString(1000, IsUnicode = true)]
 		[PXUIField(DisplayName = "CC")]
 		public virtual string NCc { get; set; }
 		#endregion
 		#region NBcc
-		public abstract class nBcc : PX.Data.BQL.BqlString.Field<nBcc> { }
 		[PXDBString(1000, IsUnicode = true)]
 		[PXUIField(DisplayName = "BCC")]
 		public virtual string NBcc { get; set; }
 		#endregion
 		#region Subject
-		public abstract class subject : PX.Data.BQL.BqlString.Field<subject> { }
 		[PXDBString(255, IsUnicode = true)]
 		[PXUIField(DisplayName = "Subject")]
 		public virtual string Subject { get; set; }
 		#endregion
 		#region Body
-		public abstract class body : PX.Data.BQL.BqlString.Field<body> { }
 		[PXDBText(IsUnicode = true)]
 		[PXUIField(DisplayName = "Body")]
 		public virtual string Body { get; set; }

@@ -116,6 +116,5 @@ namespace PX.SM
 	public class Branch : PX.Objects.GL.Branch
 	{
 		public new abstract class branchID : PX.Data.BQL.BqlInt.Field<branchID> { }
-		public new abstract class branchCD : PX.Data.BQL.BqlString.Field<branchCD> { }
 	}
 }
