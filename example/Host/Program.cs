@@ -52,8 +52,8 @@ static class Program
 					PXDefaultAttribute.SetPersistingCheck(cache, name, row, PXPersistingCheck.Nothing);
 				}
 				plain.Persist();
-				var keys = type.GetProperties().Where(p => p.GetCustomAttributes<PXDBFieldAttribute>(true).Any(a => a.IsKey) || p.IsDefined(typeof(PXDBIdentityAttribute), true));
-				Console.WriteLine($"  saved {type.Name}: {Format(cache, row, keys.Select(p => p.Name))}");
+				var keys = cache.Keys.Concat(type.GetProperties().Where(p => p.IsDefined(typeof(PXDBIdentityAttribute), true)).Select(p => p.Name));
+				Console.WriteLine($"  saved {type.Name}: {Format(cache, row, keys.Distinct(StringComparer.OrdinalIgnoreCase))}");
 				break;
 			case "user":
 				var user = User(t[1]);

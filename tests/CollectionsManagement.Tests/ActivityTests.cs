@@ -164,13 +164,25 @@ namespace CollectionsManagement.Tests
 
 			var mail = (CRSMEmail)Assert.Single(PXGraph.CreateInstance<CREmailActivityMaint>().Message.Select());
 			Assert.Equal(("admin@example.com", 2, "ar@cust.example", MailStatusListAttribute.PreProcess), (mail.MailFrom, mail.MailAccountID, mail.MailTo, mail.MPStatus));
-			var file = (UploadFile)Assert.Single(PXGraph.CreateInstance<UploadFileMaintenance>().Files.Select());
+			var files = PXGraph.CreateInstance<UploadFileMaintenance>();
+			var file = (UploadFile)Assert.Single(files.Files.Select());
 			Assert.Equal("Invoice ACT001.PDF", file.Name);
+			Assert.StartsWith("Report AR641000 (PDF)", System.Text.Encoding.UTF8.GetString(((UploadFileRevision)Assert.Single(files.Revisions.Select())).Data));
 			var mailCache = PXGraph.CreateInstance<CREmailActivityMaint>().Message.Cache;
 			Assert.Equal(new[] { file.FileID.Value }, PXNoteAttribute.GetFileNotes(mailCache, mail));
 			var act = Assert.Single(Activities());
 			Assert.Equal(new[] { file.FileID.Value }, PXNoteAttribute.GetFileNotes(graph.CMActivities.Cache, act));
 			Assert.Equal((BusinessDate, "COMPLETED"), (act.CompletedDate, act.Status));
+
+			// Without the setup's auto-complete the sent activity is completed but keeps its status.
+			var setup = PXGraph.CreateInstance<TALNEMEXSetupMtce>();
+			TALNEMEXSetup row = setup.SetupRecord.Select();
+			row.AutoCompleteSentEmailActivities = false;
+			setup.SetupRecord.Update(row);
+			setup.Actions["Save"].Press();
+			NewActivity(13).Actions["Send"].Press();
+			var second = Activities().Single(a => a.NoteID != act.NoteID);
+			Assert.Equal((BusinessDate, "OPEN"), (second.CompletedDate, second.Status));
 		}
 
 		[Fact]
@@ -244,7 +256,8 @@ namespace CollectionsManagement.Tests
 			var boss = new PX.Objects.CR.Standalone.EPEmployee { AcctCD = "BOSS", AcctName = "Bea Boss" };
 			Save(new Users { PKID = UserID, Username = "admin", FullName = "Ada Admin" }, boss);
 			Save(new PX.Objects.CR.Standalone.EPEmployee { AcctCD = "ADA", UserID = UserID, SupervisorID = boss.BAccountID });
-			var older = NewActivity(10, "ACT001", "ACT002").CMActivities.Current;
+			Save(Invoice("ACT003", "N", 300m));
+			var older = NewActivity(10, "ACT001", "ACT003").CMActivities.Current;
 			var newer = NewActivity(11).CMActivities.Current;
 			foreach (var (act, day) in new[] { (older, 1), (newer, 2) })
 			{
@@ -257,7 +270,7 @@ namespace CollectionsManagement.Tests
 
 			var rows = Licensed(PXGraph.CreateInstance<TALNEMEXActivityListInq>()).CMActivities.Select().RowCast<TALNEMEXActivityInquiry>().ToList();
 			Assert.Equal(new[] { newer.NoteID, older.NoteID }, rows.Select(r => r.NoteID));
-			Assert.Equal(("Ada Admin", "Bea Boss", "ACT001, ACT002", 500m, UserID), (rows[1].OwnerName, rows[1].ReportsTo, rows[1].Invoices, rows[1].Balance, rows[1].CollectorID));
+			Assert.Equal(("Ada Admin", "Bea Boss", "ACT001, ACT003", 800m, UserID), (rows[1].OwnerName, rows[1].ReportsTo, rows[1].Invoices, rows[1].Balance, rows[1].CollectorID));
 			Assert.Equal((null, null), (rows[0].Invoices, rows[0].Balance));
 		}
 
@@ -273,17 +286,7 @@ namespace CollectionsManagement.Tests
 		}
 
 		[Fact]
-		public void ListCompletesTheSelectedActivity()
-		{
-			var act = NewActivity(10).CMActivities.Current;
-			var list = Licensed(PXGraph.CreateInstance<TALNEMEXActivityListInq>());
-			list.CMActivities.Current = list.CMActivities.Select().RowCast<TALNEMEXActivityInquiry>().Single();
-			list.Actions["CompleteActivity"].Press();
-			Assert.Equal(BusinessDate, Assert.Single(Activities()).CompletedDate);
-		}
-
-		[Fact]
-		public void ListOpensCollectionsCustomerAndCollector()
+		public void ListOpensAndCompletesTheSelectedActivity()
 		{
 			NewActivity(11);
 			var list = Licensed(PXGraph.CreateInstance<TALNEMEXActivityListInq>());
@@ -291,6 +294,8 @@ namespace CollectionsManagement.Tests
 			Assert.Equal(customer, Redirect<TALNEMEXCollectionMangerInq>(list, "OpenCollections").Filter.Current.CustomerID);
 			Assert.Equal(customer, Redirect<CustomerMaint>(list, "OpenCustomer").CurrentCustomer.Current.BAccountID);
 			Assert.Equal(UserID, Redirect<TALNEMEXCollectorMaint>(list, "OpenCollector").Collectors.Current.UserID);
+			list.Actions["CompleteActivity"].Press();
+			Assert.Equal(BusinessDate, Assert.Single(Activities()).CompletedDate);
 		}
 
 		[Fact]

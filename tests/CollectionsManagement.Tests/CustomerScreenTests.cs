@@ -76,12 +76,18 @@ namespace CollectionsManagement.Tests
 			Assert.Null(det.Email);
 			det = Set<TALNEMEXRecipientDet.contactID>(cache, det, "pat");
 			Assert.Equal((pat, "pat@example.com"), (det.ContactID, det.Email));
+			// An employee: the default contact of an employee of the company.
+			int company = Save(new BAccount { AcctCD = "COMPANY" }).BAccountID.Value, eve = Contact(company, "eve");
+			Save(new PX.Objects.EP.EPEmployee { AcctCD = "EVE", ParentBAccountID = company, DefContactID = eve });
+			var emp = Set<TALNEMEXRecipientDet.contactType>(cache, ext.TALNEMEXCollectionRecipientDet.Insert(new TALNEMEXRecipientDet()), NotificationContactType.Employee);
+			emp = Set<TALNEMEXRecipientDet.contactID>(cache, emp, "eve");
+			Assert.Equal((eve, "eve@example.com"), (emp.ContactID, emp.Email));
 			graph.Actions["Save"].Press();
 
 			Open(customer, out ext);
 			ext.TALNEMEXCollectionRecipient.Current = ext.TALNEMEXCollectionRecipient.Select();
-			var saved = Assert.Single(ext.TALNEMEXCollectionRecipientDet.Select().RowCast<TALNEMEXRecipientDet>());
-			Assert.Equal(("STATEMENT", "pat@example.com"), (saved.MailingID, saved.Email));
+			var saved = ext.TALNEMEXCollectionRecipientDet.Select().RowCast<TALNEMEXRecipientDet>();
+			Assert.Equal(new[] { ("STATEMENT", "pat@example.com"), ("STATEMENT", "eve@example.com") }, saved.Select(d => (d.MailingID, d.Email)));
 		}
 
 		[Fact]

@@ -246,6 +246,10 @@ namespace CollectionsManagement.Tests
 			Invoice(parent, "CM", 0, type: "CRM");
 			Invoice(child, "K4", 200);
 			Invoice(child, "KUP", -3);
+			// The host's running balances (kept at release): the full balances add them up.
+			Row(new ARBalances { BranchID = 1, CustomerID = parent, CurrentBal = 700 });
+			Row(new ARBalances { BranchID = 2, CustomerID = parent, CurrentBal = 50 });
+			Row(new ARBalances { BranchID = 1, CustomerID = child, CurrentBal = 200 });
 
 			var g = PXGraph.CreateInstance<TALNEMEXTemplateCustomer>();
 			g.Customers.Current = g.Customers.Search<Customer.bAccountID>(parent);
@@ -263,6 +267,8 @@ namespace CollectionsManagement.Tests
 			Assert.Equal("B0,B1,B2,B3,B4", Refs("AllLateInvcs"));
 			Assert.Equal(string.Format("{0:C}", 500m), Late(g, "AllLateInvcs").PastDueBalance);
 			Assert.Equal(string.Format("{0:C}", 600m), Late(g, "AllLateInvcsWithChildren").PastDueBalance);
+			Assert.Equal(string.Format("{0:C}", 750m), Late(g, "AllLateInvcs").FullCustomerBalance);
+			Assert.Equal(string.Format("{0:C}", 950m), Late(g, "AllLateInvcsWithChildren").FullCustomerBalance);
 		}
 
 		[Fact]

@@ -123,10 +123,11 @@ namespace CollectionsManagement.Tests
 		public void PlanRunIsNumberedThenCalculatedAndSummed()
 		{
 			SavePlan(new TALNEMEXPlan { CMPlanID = "P", ActiveStep1 = true, activity1Days = 1, activity1DaysMax = 30, activity1Type = "PHONE", activity1Note = "Call",
-				ActiveStep2 = true, activity2Days = 31, activity2DaysMax = 90, activity2Type = "NOTE", activity2Note = "Noted" });
-			Customer("C1", "P", 10);
-			Customer("C2", "P", 20);
-			Customer("C3", "P", 40);
+				ActiveStep2 = true, activity2Days = 31, activity2DaysMax = 60, activity2Type = "TASK", activity2Note = "Chase",
+				ActiveStep3 = true, activity3Days = 61, activity3DaysMax = 90, activity3Type = "NOTE", activity3Note = "Noted" });
+			// One phone call, two tasks, three notes: each count tells its type apart.
+			foreach (var (cd, days) in new[] { ("C1", 10), ("C2", 40), ("C3", 45), ("C4", 70), ("C5", 75), ("C6", 80) })
+				Customer(cd, "P", days);
 
 			var graph = NewRun("P");
 			var run = graph.PlanRun.Current;
@@ -137,11 +138,11 @@ namespace CollectionsManagement.Tests
 			graph.Actions["CalculatePlan"].Press();
 			Assert.Null(PXHost.LastOperationError);
 			run = Open("COL000001").PlanRun.Current;
-			Assert.Equal(("C", 3, 2, 1, 0, 0), (run.Status, run.CustomerCount, run.PhoneCount, run.NoteCount, run.EmailCount, run.FollowUpCount));
+			Assert.Equal(("C", 6, 1, 3, 0, 2), (run.Status, run.CustomerCount, run.PhoneCount, run.NoteCount, run.EmailCount, run.FollowUpCount));
 
 			graph = Open("COL000001");
 			graph.Actions["CalculatePlan"].Press();
-			Assert.Equal(3, Open("COL000001").PlanRunDetails.Select().Count);
+			Assert.Equal(6, Open("COL000001").PlanRunDetails.Select().Count);
 		}
 
 		[Fact]

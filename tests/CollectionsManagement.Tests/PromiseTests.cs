@@ -134,7 +134,8 @@ namespace CollectionsManagement.Tests
 		[Fact]
 		public void CollectorIsTheUserWhenCollectorOfTheCustomerElseTheCustomersFirstCollector()
 		{
-			Guid carl = Guid.NewGuid(), dora = Guid.NewGuid();
+			// Carl's key sorts first, and Carl is linked first: the customer's first collector either way.
+			Guid carl = new Guid("00000000-0000-0000-0000-000000000001"), dora = new Guid("00000000-0000-0000-0000-000000000002");
 			int other = NewCustomer("OTHER"), none = NewCustomer("NOCOLL");
 			Save(new TALNEMEXCollectors { UserID = carl }, new TALNEMEXCollectors { UserID = dora },
 				new TALNEMEXCollectorCustomer { UserID = carl, CustomerID = customer }, new TALNEMEXCollectorCustomer { UserID = dora, CustomerID = customer },
@@ -144,7 +145,7 @@ namespace CollectionsManagement.Tests
 			Assert.Equal(carl, graph.GetCollectorFromUser(carl, customer));
 			Assert.Equal(dora, graph.GetCollectorFromUser(dora, customer));
 			Assert.Equal(dora, graph.GetCollectorFromUser(carl, other));
-			Assert.Equal(dora, graph.GetCollectorFromUser(UserID, other));
+			Assert.Equal(carl, graph.GetCollectorFromUser(UserID, customer));
 			Assert.Null(graph.GetCollectorFromUser(carl, none));
 		}
 

@@ -106,7 +106,7 @@ namespace PX.Objects.AR
 		#endregion
 		#region CustomerID
 		public abstract class customerID : PX.Data.BQL.BqlInt.Field<customerID> { }
-		[PXDBInt(IsKey = true)]
+		[Customer(IsKey = true)]
 		[PXDefault]
 		public virtual int? CustomerID { get; set; }
 		#endregion
