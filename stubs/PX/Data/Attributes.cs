@@ -21,25 +21,22 @@ namespace PX.Data
 	public interface IPXRowPersistingSubscriber { void RowPersisting(PXCache sender, PXRowPersistingEventArgs e); }
 	public interface IPXRowPersistedSubscriber { void RowPersisted(PXCache sender, PXRowPersistedEventArgs e); }
 
-	public enum PXAttributeLevel { Type, Cache, Item }
+	public enum PXAttributeLevel { Cache }
 
 	/// <summary>Base of every field attribute; the cache calls its subscriber methods in event order.</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Class | AttributeTargets.Parameter | AttributeTargets.Field, AllowMultiple = true)]
 	public abstract class PXEventSubscriberAttribute : Attribute
 	{
 		protected string _FieldName;
-		protected int _FieldOrdinal;
 		protected Type _BqlTable;
 		protected PXGraph _Graph;
 		public string FieldName { get => _FieldName; set => _FieldName = value; }
-		public int FieldOrdinal => _FieldOrdinal;
-		public Type BqlTable => _BqlTable;
 		public virtual void CacheAttached(PXCache sender) { }
 		public virtual PXEventSubscriberAttribute Clone(PXAttributeLevel level) => (PXEventSubscriberAttribute)MemberwiseClone();
 		internal virtual IEnumerable<PXEventSubscriberAttribute> Expand() { yield return this; }
-		internal void Attach(PXCache cache, string field, int ordinal)
+		internal void Attach(PXCache cache, string field)
 		{
-			_FieldName = field; _FieldOrdinal = ordinal; _BqlTable = cache.GetItemType(); _Graph = cache.Graph;
+			_FieldName = field; _BqlTable = cache.GetItemType(); _Graph = cache.Graph;
 		}
 	}
 
@@ -90,47 +87,35 @@ namespace PX.Data
 	public class PXDBFieldAttribute : PXFieldAttributeBase
 	{
 		public virtual Type BqlField { get; set; }
-		public virtual string DatabaseFieldName { get; set; }
 	}
 	public class PXDBStringAttribute : PXDBFieldAttribute
 	{
 		protected int _Length = -1;
 		public PXDBStringAttribute() { }
 		public PXDBStringAttribute(int length) { _Length = length; }
-		public int Length => _Length;
 		public bool IsUnicode { get; set; }
 		public bool IsFixed { get; set; }
 		public string InputMask { get; set; }
 	}
 	public class PXDBTextAttribute : PXDBStringAttribute { }
-	public class PXDBLocalizableStringAttribute : PXDBStringAttribute { public PXDBLocalizableStringAttribute() { } public PXDBLocalizableStringAttribute(int length) : base(length) { } }
-	public class PXDBIntAttribute : PXDBFieldAttribute { public int MinValue { get; set; } public int MaxValue { get; set; } }
-	public class PXDBShortAttribute : PXDBFieldAttribute { }
-	public class PXDBByteAttribute : PXDBFieldAttribute { }
-	public class PXDBLongAttribute : PXDBFieldAttribute { }
+	public class PXDBIntAttribute : PXDBFieldAttribute { }
 	public class PXDBBoolAttribute : PXDBFieldAttribute { }
-	public class PXDBDoubleAttribute : PXDBFieldAttribute { public PXDBDoubleAttribute() { } public PXDBDoubleAttribute(int precision) { } }
-	public class PXDBBinaryAttribute : PXDBFieldAttribute { public PXDBBinaryAttribute() { } public PXDBBinaryAttribute(int length) { } }
+	public class PXDBBinaryAttribute : PXDBFieldAttribute { public PXDBBinaryAttribute() { } }
 	public class PXDBDecimalAttribute : PXDBFieldAttribute
 	{
 		public PXDBDecimalAttribute() { }
 		public PXDBDecimalAttribute(int precision) { }
-		public decimal MinValue { get; set; }
-		public decimal MaxValue { get; set; }
 	}
 	public class PXDBDateAttribute : PXDBFieldAttribute
 	{
 		public bool PreserveTime { get; set; }
-		public bool UseTimeZone { get; set; }
 		public string InputMask { get; set; }
-		public string DisplayMask { get; set; }
 		public override void FieldUpdating(PXCache sender, PXFieldUpdatingEventArgs e)
 		{
 			base.FieldUpdating(sender, e);
 			if (!PreserveTime && e.NewValue is DateTime d) e.NewValue = d.Date;
 		}
 	}
-	public class PXDBDateAndTimeAttribute : PXDBDateAttribute { public PXDBDateAndTimeAttribute() { PreserveTime = true; } }
 	public class PXDBGuidAttribute : PXDBFieldAttribute, IPXFieldDefaultingSubscriber
 	{
 		readonly bool _generate;
@@ -148,13 +133,8 @@ namespace PX.Data
 	{
 		public void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e) { e.NewValue = sender.NextTempIdentity(); e.Cancel = true; }
 	}
-	public class PXDBLongIdentityAttribute : PXDBLongAttribute, IPXFieldDefaultingSubscriber
-	{
-		public void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e) { e.NewValue = (long)sender.NextTempIdentity(); e.Cancel = true; }
-	}
 	public class PXDBTimestampAttribute : PXDBFieldAttribute, IPXRowPersistingSubscriber
 	{
-		public bool RecordComesFirst { get; set; }
 		public void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
 		{
 			if (e.Operation != PXDBOperation.Delete) sender.SetValue(e.Row, _FieldName, BitConverter.GetBytes(DateTime.UtcNow.Ticks));
@@ -177,7 +157,6 @@ namespace PX.Data
 	}
 	public class PXDBCreatedByIDAttribute : PXDBGuidAttribute, IPXRowPersistingSubscriber
 	{
-		public bool DontOverrideValue { get; set; }
 		public override void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e) => e.NewValue = PXAuditAttributeHelper.Value("user", sender);
 		public void RowPersisting(PXCache sender, PXRowPersistingEventArgs e) { if (e.Operation == PXDBOperation.Insert && sender.GetValue(e.Row, _FieldName) == null) sender.SetValue(e.Row, _FieldName, PXAuditAttributeHelper.Value("user", sender)); }
 	}
@@ -212,25 +191,19 @@ namespace PX.Data
 		protected int _Length = -1;
 		public PXStringAttribute() { }
 		public PXStringAttribute(int length) { _Length = length; }
-		public int Length => _Length;
 		public bool IsUnicode { get; set; }
 		public bool IsFixed { get; set; }
 		public string InputMask { get; set; }
 	}
-	public class PXIntAttribute : PXFieldAttributeBase { public int MinValue { get; set; } public int MaxValue { get; set; } }
-	public class PXShortAttribute : PXFieldAttributeBase { }
-	public class PXLongAttribute : PXFieldAttributeBase { }
+	public class PXIntAttribute : PXFieldAttributeBase { }
 	public class PXBoolAttribute : PXFieldAttributeBase { }
-	public class PXDoubleAttribute : PXFieldAttributeBase { }
 	public class PXGuidAttribute : PXFieldAttributeBase { }
 	public class PXDecimalAttribute : PXFieldAttributeBase
 	{
 		public PXDecimalAttribute() { }
 		public PXDecimalAttribute(int precision) { }
-		public decimal MinValue { get; set; }
-		public decimal MaxValue { get; set; }
 	}
-	public class PXDateAttribute : PXFieldAttributeBase { public string InputMask { get; set; } public string DisplayMask { get; set; } public bool UseTimeZone { get; set; } }
+	public class PXDateAttribute : PXFieldAttributeBase { public string InputMask { get; set; } }
 	public class PXDateAndTimeAttribute : PXDateAttribute { }
 
 	/// <summary>Note ID: generated on insert; notes and file links kept per note id.</summary>
@@ -239,11 +212,7 @@ namespace PX.Data
 		static readonly Dictionary<Guid, string> _notes = new Dictionary<Guid, string>();
 		static readonly Dictionary<Guid, Guid[]> _files = new Dictionary<Guid, Guid[]>();
 		public PXNoteAttribute() : base(true) { }
-		public PXNoteAttribute(params Type[] searches) : base(true) { }
-		public bool ShowInReferenceSelector { get; set; }
 		public Type DescriptionField { get; set; }
-		public Type Selector { get; set; }
-		public bool PopupTextEnabled { get; set; }
 		public void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
 		{
 			if (e.Operation != PXDBOperation.Delete && sender.GetValue(e.Row, _FieldName) == null) sender.SetValue(e.Row, _FieldName, PXDBGuidAttribute.NewSequentialGuid());
@@ -258,7 +227,6 @@ namespace PX.Data
 			if (v == null) { v = PXDBGuidAttribute.NewSequentialGuid(); f.Set(row, v); }
 			return v;
 		}
-		public static Guid? GetNoteID<TField>(PXCache cache, object row) where TField : IBqlField => NoteID(cache, row);
 		public static string GetNote(PXCache cache, object row) { var id = NoteID(cache, row); lock (_notes) return id != null && _notes.TryGetValue(id.Value, out var s) ? s : null; }
 		public static void SetNote(PXCache cache, object row, string note) { var id = NoteID(cache, row); if (id != null) lock (_notes) _notes[id.Value] = note; }
 		public static string GetPopupNote(PXCache cache, object row) => null;
@@ -274,17 +242,14 @@ namespace PX.Data
 		protected object _Constant;
 		protected Type _SourceType;
 		public PXPersistingCheck PersistingCheck { get; set; } = PXPersistingCheck.Null;
-		public Type SourceField { get; set; }
 		public PXDefaultAttribute() { }
 		public PXDefaultAttribute(object constant) { _Constant = constant; }
-		public PXDefaultAttribute(bool constant) { _Constant = constant; }
 		public PXDefaultAttribute(TypeCode converter, string constant) { _Constant = Convert.ChangeType(constant, converter, System.Globalization.CultureInfo.InvariantCulture); }
 		public PXDefaultAttribute(Type sourceType) { _SourceType = sourceType; }
-		public PXDefaultAttribute(object constant, Type sourceType) { _Constant = constant; _SourceType = sourceType; }
 
 		public virtual void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
-			object v = (_SourceType != null ? BqlInterpreter.EvaluateSource(sender, e.Row, _SourceType, SourceField) : null) ?? _Constant;
+			object v = (_SourceType != null ? BqlInterpreter.EvaluateSource(sender, e.Row, _SourceType, null) : null) ?? _Constant;
 			if (v != null) e.NewValue = v;
 		}
 		public virtual void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
@@ -308,17 +273,12 @@ namespace PX.Data
 			if (row == null) foreach (var a in cache.GetAttributes(field).OfType<PXDefaultAttribute>()) a.PersistingCheck = check;
 			else cache.SetPersistingCheck(row, field, check);
 		}
-		public static void SetDefault<TField>(PXCache cache, object def) where TField : IBqlField
-		{
-			foreach (var a in cache.GetAttributes(typeof(TField).Name).OfType<PXDefaultAttribute>()) { a._Constant = def; a._SourceType = null; }
-		}
 	}
 	/// <summary>Default for unbound fields, applied on insert and when a row is read.</summary>
 	public class PXUnboundDefaultAttribute : PXDefaultAttribute, IPXRowSelectingSubscriber
 	{
 		public PXUnboundDefaultAttribute() { PersistingCheck = PXPersistingCheck.Nothing; }
 		public PXUnboundDefaultAttribute(object constant) : base(constant) { PersistingCheck = PXPersistingCheck.Nothing; }
-		public PXUnboundDefaultAttribute(bool constant) : base(constant) { PersistingCheck = PXPersistingCheck.Nothing; }
 		public PXUnboundDefaultAttribute(TypeCode converter, string constant) : base(converter, constant) { PersistingCheck = PXPersistingCheck.Nothing; }
 		public PXUnboundDefaultAttribute(Type sourceType) : base(sourceType) { PersistingCheck = PXPersistingCheck.Nothing; }
 		public void RowSelecting(PXCache sender, PXRowSelectingEventArgs e)
@@ -338,8 +298,6 @@ namespace PX.Data
 	{
 		readonly Type _source;
 		public PXPersistingCheck PersistingCheck { get; set; } = PXPersistingCheck.Null;
-		public Type DefaultForInsert { get; set; }
-		public Type DefaultForUpdate { get; set; }
 		public PXDBDefaultAttribute(Type sourceType) { _source = sourceType; }
 		public void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
@@ -363,20 +321,11 @@ namespace PX.Data
 	{
 		public Type ParentSelect { get; }
 		public bool LeaveChildren { get; set; }
-		public bool UseCurrent { get; set; }
-		public Type ParentCreate { get; set; }
 		public PXParentAttribute(Type selectParent) { ParentSelect = selectParent; }
 		public Type ParentType => BqlInterpreter.Compile(ParentSelect).Main;
 		public override void CacheAttached(PXCache sender) { if (!LeaveChildren) sender.Graph.RegisterChild(ParentType, sender.GetItemType(), this); }
 		internal bool IsChildOf(PXCache childCache, object child, object parent)
 			=> BqlInterpreter.Matches(childCache.Graph, BqlInterpreter.CommandOf(ParentSelect), parent, child);
-		public static object SelectParent(PXCache cache, object row, Type parentType = null)
-		{
-			foreach (var p in cache.GetAllAttributes().OfType<PXParentAttribute>())
-				if (parentType == null || p.ParentType == parentType)
-					return BqlInterpreter.Select(cache.Graph, BqlInterpreter.CommandOf(p.ParentSelect), new object[0], row, false).Select(BqlInterpreter.Main).FirstOrDefault();
-			return null;
-		}
 	}
 
 	/// <summary>Formula: Default&lt;F&gt; re-defaults when F changes; other formulas are computed by the interpreter.</summary>
@@ -384,7 +333,6 @@ namespace PX.Data
 	{
 		readonly Type _formula;
 		public PXFormulaAttribute(Type formula) { _formula = formula; }
-		public PXFormulaAttribute(Type formula, Type aggregate) { _formula = formula; }
 		bool IsDefault => _formula.IsGenericType && _formula.GetGenericTypeDefinition().Name.StartsWith("Default`");
 		public override void CacheAttached(PXCache sender)
 		{

@@ -6,19 +6,10 @@ namespace PX.Data
 	public interface IBqlTable { }
 	public interface IBqlOperand { }
 	public interface IBqlField : IBqlOperand { }
-	public interface IBqlCreator { }
-	public interface IBqlWhere : IBqlCreator { }
-	public interface IBqlUnary : IBqlWhere { }
-	public interface IBqlComparison : IBqlCreator { }
-	public interface IBqlJoin : IBqlCreator { }
-	public interface IBqlOn : IBqlCreator { }
-	public interface IBqlOrderBy : IBqlCreator { }
-	public interface IBqlSortColumn : IBqlCreator { }
-	public interface IBqlAggregate : IBqlCreator { }
-	public interface IBqlFunction : IBqlCreator { }
+	public interface IBqlWhere { }
+	public interface IBqlJoin { }
+	public interface IBqlAggregate { }
 	public interface IBqlParameter : IBqlOperand { }
-	public interface IBqlSearch { }
-	public interface IBqlSelect { }
 	/// <summary>Constants expose their value without knowing its type.</summary>
 	public interface IBqlConstant : IBqlOperand { object Value { get; } }
 
@@ -28,9 +19,6 @@ namespace PX.Data
 	public sealed class Null : IBqlConstant { public object Value => null; }
 	public sealed class Zero : BQL.BqlInt.Constant<Zero> { public Zero() : base(0) { } }
 	public sealed class decimal0 : BQL.BqlDecimal.Constant<decimal0> { public decimal0() : base(0m) { } }
-	public sealed class decimal1 : BQL.BqlDecimal.Constant<decimal1> { public decimal1() : base(1m) { } }
-	public sealed class int0 : BQL.BqlInt.Constant<int0> { public int0() : base(0) { } }
-	public sealed class int1 : BQL.BqlInt.Constant<int1> { public int1() : base(1) { } }
 	public abstract class Constant<TValue> : IBqlConstant
 	{
 		public readonly TValue Value;
@@ -45,12 +33,7 @@ namespace PX.Data
 		public sealed class AsString : IBqlParameter { }
 		public sealed class AsGuid : IBqlParameter { }
 		public sealed class AsDateTime : IBqlParameter { }
-		public sealed class AsBool : IBqlParameter { }
 		public sealed class AsDecimal : IBqlParameter { }
-		public sealed class AsShort : IBqlParameter { }
-		public sealed class AsLong : IBqlParameter { }
-		public sealed class AsByte : IBqlParameter { }
-		public sealed class AsDouble : IBqlParameter { }
 	}
 }
 
@@ -59,15 +42,10 @@ namespace PX.Data.BQL
 	public interface IBqlDataType { }
 	public interface IBqlString : IBqlDataType { }
 	public interface IBqlInt : IBqlDataType { }
-	public interface IBqlShort : IBqlDataType { }
-	public interface IBqlByte : IBqlDataType { }
-	public interface IBqlLong : IBqlDataType { }
 	public interface IBqlGuid : IBqlDataType { }
 	public interface IBqlBool : IBqlDataType { }
 	public interface IBqlDateTime : IBqlDataType { }
 	public interface IBqlDecimal : IBqlDataType { }
-	public interface IBqlDouble : IBqlDataType { }
-	public interface IBqlFloat : IBqlDataType { }
 	public interface IBqlByteArray : IBqlDataType { }
 
 	/// <summary>Fluent comparisons on any operand: X.IsEqual&lt;Y&gt;, X.IsNull, X.Desc ...</summary>
@@ -75,19 +53,11 @@ namespace PX.Data.BQL
 	{
 		public sealed class IsEqual<T> : FbqlCondition<IsEqual<T>> { }
 		public sealed class IsNotEqual<T> : FbqlCondition<IsNotEqual<T>> { }
-		public sealed class IsGreater<T> : FbqlCondition<IsGreater<T>> { }
 		public sealed class IsGreaterEqual<T> : FbqlCondition<IsGreaterEqual<T>> { }
-		public sealed class IsLess<T> : FbqlCondition<IsLess<T>> { }
 		public sealed class IsLessEqual<T> : FbqlCondition<IsLessEqual<T>> { }
-		public sealed class IsLike<T> : FbqlCondition<IsLike<T>> { }
-		public sealed class IsNotLike<T> : FbqlCondition<IsNotLike<T>> { }
 		public sealed class IsIn<T> : FbqlCondition<IsIn<T>> { }
-		public sealed class IsNotIn<T> : FbqlCondition<IsNotIn<T>> { }
-		public sealed class IsBetween<T1, T2> : FbqlCondition<IsBetween<T1, T2>> { }
-		public sealed class IsNull : FbqlCondition<IsNull> { }
 		public sealed class IsNotNull : FbqlCondition<IsNotNull> { }
-		public sealed class Asc : IBqlSortColumn { }
-		public sealed class Desc : IBqlSortColumn { }
+		public sealed class Desc { }
 	}
 
 	/// <summary>Fluent condition; And/Or nest (type nesting is grouping).</summary>
@@ -106,21 +76,14 @@ namespace PX.Data.BQL
 			protected Constant(TValue value) { Value = value; }
 			object IBqlConstant.Value => Value;
 		}
-		public abstract class Operand<TSelf, TOperand> : BqlOperand<TSelf> { }
 	}
 	public abstract class BqlString : BqlType<IBqlString, string> { }
 	public abstract class BqlInt : BqlType<IBqlInt, int> { }
-	public abstract class BqlShort : BqlType<IBqlShort, short> { }
-	public abstract class BqlByte : BqlType<IBqlByte, byte> { }
-	public abstract class BqlLong : BqlType<IBqlLong, long> { }
 	public abstract class BqlGuid : BqlType<IBqlGuid, Guid> { }
 	public abstract class BqlBool : BqlType<IBqlBool, bool> { }
 	public abstract class BqlDateTime : BqlType<IBqlDateTime, DateTime> { }
 	public abstract class BqlDecimal : BqlType<IBqlDecimal, decimal> { }
-	public abstract class BqlDouble : BqlType<IBqlDouble, double> { }
-	public abstract class BqlFloat : BqlType<IBqlFloat, float> { }
 	public abstract class BqlByteArray : BqlType<IBqlByteArray, byte[]> { }
-	public abstract class BqlTimestamp : BqlType<IBqlByteArray, byte[]> { }
 
 	/// <summary>Brackets group a fluent condition.</summary>
 	public sealed class Brackets<T> : FbqlCondition<Brackets<T>> { }

@@ -27,12 +27,10 @@ namespace PX.Data
 		sealed class ConstOp : Operand { public object Value; }
 		sealed class ParamOp : Operand { public int Index; public Type OptionalField; }
 		sealed class CurrentOp : Operand { public Type Field; }
-		sealed class CalcOp : Operand { public string Op; public Operand A, B; }
 		internal abstract class Cond { }
-		sealed class CmpCond : Cond { public Operand A; public string Op; public Operand B, C; }
+		sealed class CmpCond : Cond { public Operand A; public string Op; public Operand B; }
 		sealed class AndCond : Cond { public List<Cond> Items = new List<Cond>(); }
 		sealed class OrCond : Cond { public List<Cond> Items = new List<Cond>(); }
-		sealed class NotCond : Cond { public Cond Inner; }
 		internal sealed class Join { public string Kind; public Type Table; public Cond On; }
 		internal sealed class Query
 		{
@@ -105,7 +103,7 @@ namespace PX.Data
 			if (p.IsGenericType && p.GetGenericTypeDefinition() == typeof(FJoin<,,>))
 			{
 				var a = Args(p);
-				q.Joins.Add(new Join { Kind = Name(a[0]) == "FLeft" ? "Left" : Name(a[0]) == "FCross" ? "Cross" : "Inner", Table = a[1], On = Name(a[0]) == "FCross" ? null : ParseCond(a[2], ref next) });
+				q.Joins.Add(new Join { Kind = Name(a[0]) == "FLeft" ? "Left" : "Inner", Table = a[1], On = ParseCond(a[2], ref next) });
 				return;
 			}
 			if (p.IsGenericType && p.GetGenericTypeDefinition() == typeof(FWhere<>)) { q.Wheres.Add(ParseCond(Args(p)[0], ref next)); return; }
@@ -121,7 +119,6 @@ namespace PX.Data
 		static void ParseJoin(Query q, Type j, ref int next)
 		{
 			var n = Name(j); var a = Args(j);
-			if (n == "CrossJoin") { q.Joins.Add(new Join { Kind = "Cross", Table = a[0] }); if (a.Length > 1) ParseJoin(q, a[1], ref next); return; }
 			q.Joins.Add(new Join { Kind = n.StartsWith("Left") ? "Left" : "Inner", Table = a[0], On = ParseCond(a[1], ref next) });
 			if (a.Length > 2) ParseJoin(q, a[2], ref next);
 		}
@@ -144,7 +141,6 @@ namespace PX.Data
 			var n = Name(t); var a = Args(t);
 			if (n == "To") { foreach (var x in a) ParseAgg(q, x); return; }
 			if (n == "Aggregate") { ParseAgg(q, a[0]); return; }
-			if (a.Length == 0) { if (n == "Count") q.Aggs.Add(("Count", null)); return; }
 			q.Aggs.Add((n, Field(a[0])));
 			if (a.Length > 1) ParseAgg(q, a[1]);
 		}
@@ -173,9 +169,7 @@ namespace PX.Data
 				var lhs = ParseOperand(a[0], ref next);
 				switch (n)
 				{
-					case "IsNull": return new CmpCond { A = lhs, Op = "IsNull" };
 					case "IsNotNull": return new CmpCond { A = lhs, Op = "IsNotNull" };
-					case "IsBetween": return new CmpCond { A = lhs, Op = "Between", B = ParseOperand(a[1], ref next), C = ParseOperand(a[2], ref next) };
 					default: return new CmpCond { A = lhs, Op = n.Substring(2), B = ParseOperand(a[1], ref next) };
 				}
 			}
@@ -203,12 +197,9 @@ namespace PX.Data
 					acc.Add((or, Compare(a[0], a[1], ref next)));
 					if (a.Length > 2) ParseChain(a[2], acc, false, ref next);
 					return;
-				case "Where2": case "On2": case "And2": case "Or2":
-					acc.Add((n == "Or2", ParseCond(a[0], ref next)));
+				case "Where2":
+					acc.Add((false, ParseCond(a[0], ref next)));
 					ParseChain(a[1], acc, false, ref next);
-					return;
-				case "Not":
-					acc.Add((or, new NotCond { Inner = ParseCond(a[0], ref next) }));
 					return;
 				default:
 					acc.Add((or, ParseCond(t, ref next)));
@@ -221,8 +212,6 @@ namespace PX.Data
 			var lhs = ParseOperand(operand, ref next);
 			var n = Name(cmp); var a = Args(cmp);
 			if (n == "IsNull" || n == "IsNotNull") return new CmpCond { A = lhs, Op = n };
-			if (n == "Between" || n == "NotBetween") return new CmpCond { A = lhs, Op = n, B = ParseOperand(a[0], ref next), C = ParseOperand(a[1], ref next) };
-			if (n == "In3" || n == "NotIn3") n = n.Substring(0, n.Length - 1);
 			return new CmpCond { A = lhs, Op = n, B = ParseOperand(a[0], ref next) };
 		}
 
@@ -235,11 +224,9 @@ namespace PX.Data
 			if (typeof(IBqlField).IsAssignableFrom(t)) return Field(t);
 			switch (n)
 			{
-				case "Current": case "Current2": return new CurrentOp { Field = a[0] };
-				case "Required": case "Argument": return new ParamOp { Index = next++ };
-				case "Optional": case "Optional2": return new ParamOp { Index = next++, OptionalField = a[0] };
-				case "Add": case "Sub": case "Mult": case "Div": case "IsNull":
-					return new CalcOp { Op = n, A = ParseOperand(a[0], ref next), B = ParseOperand(a[1], ref next) };
+				case "Current": return new CurrentOp { Field = a[0] };
+				case "Required": return new ParamOp { Index = next++ };
+				case "Optional": return new ParamOp { Index = next++, OptionalField = a[0] };
 			}
 			if (typeof(IBqlParameter).IsAssignableFrom(t)) return new ParamOp { Index = next++ };
 			throw new PXException("Unsupported BQL operand: " + t);
@@ -266,12 +253,6 @@ namespace PX.Data
 					if (i >= 0) return Get(c.Tuple[i], f.Name);
 					if (c.Outer != null && Related(c.Outer.GetType(), f.Dac)) return Get(c.Outer, f.Name);
 					return CurrentValue(f.Field, c);
-				case CalcOp k:
-					var x = Value(k.A, c); var y = Value(k.B, c);
-					if (k.Op == "IsNull") return x ?? y;
-					if (x == null || y == null) return null;
-					decimal dx = Convert.ToDecimal(x), dy = Convert.ToDecimal(y);
-					return k.Op == "Add" ? dx + dy : k.Op == "Sub" ? dx - dy : k.Op == "Mult" ? dx * dy : dy == 0 ? (object)null : dx / dy;
 			}
 			return null;
 		}
@@ -300,7 +281,6 @@ namespace PX.Data
 			{
 				case AndCond a: return a.Items.All(i => Eval(i, c));
 				case OrCond o: return o.Items.Any(i => Eval(i, c));
-				case NotCond n: return !Eval(n.Inner, c);
 				case CmpCond k:
 					var x = Value(k.A, c);
 					switch (k.Op)
@@ -311,21 +291,13 @@ namespace PX.Data
 					var y = Value(k.B, c);
 					switch (k.Op)
 					{
-						case "In": case "NotIn":
+						case "In":
 							var set = y is IEnumerable e && !(y is string) ? e.Cast<object>().ToList() : new List<object> { y };
-							bool inSet = x != null && set.Any(v => Cmp(x, v) == 0);
-							return k.Op == "In" ? inSet : x != null && !inSet;
-						case "Like": case "NotLike":
+							return x != null && set.Any(v => Cmp(x, v) == 0);
+						case "Like":
 							if (x == null || y == null) return false;
 							var rx = "^" + Regex.Escape(y.ToString()).Replace("%", ".*").Replace("_", ".") + "$";
-							bool m = Regex.IsMatch(x.ToString(), rx, RegexOptions.IgnoreCase | RegexOptions.Singleline);
-							return k.Op == "Like" ? m : !m;
-						case "Between": case "NotBetween":
-							var z = Value(k.C, c);
-							var lo = Cmp(x, y); var hi = Cmp(x, z);
-							if (lo == null || hi == null) return false;
-							bool b = lo >= 0 && hi <= 0;
-							return k.Op == "Between" ? b : !b;
+							return Regex.IsMatch(x.ToString(), rx, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 					}
 					var r = Cmp(x, y);
 					if (r == null) return false;
@@ -512,8 +484,6 @@ namespace PX.Data
 					switch (kind)
 					{
 						case "Sum": v = vals.Count == 0 ? null : (object)vals.Sum(x => Convert.ToDecimal(x)); break;
-						case "Avg": v = vals.Count == 0 ? null : (object)vals.Average(x => Convert.ToDecimal(x)); break;
-						case "Count": v = vals.Count; break;
 						case "Min": v = vals.Count == 0 ? null : vals.Aggregate((a, b) => Cmp(a, b) <= 0 ? a : b); break;
 						default: v = vals.Count == 0 ? null : vals.Aggregate((a, b) => Cmp(a, b) >= 0 ? a : b); break;
 					}
@@ -583,7 +553,7 @@ namespace PX.Data
 			int i = TableIndex(q.Tables, FieldDac(fld));
 			return Get(hit[Math.Max(i, 0)], fld.Name);
 		}
-		/// <summary>A formula operand for a row: field, constant, Selector&lt;key, field&gt;, arithmetic.</summary>
+		/// <summary>A formula operand for a row: field, constant or Selector&lt;key, field&gt;.</summary>
 		public static object EvaluateOperand(PXCache cache, object row, Type formula)
 		{
 			var n = Name(formula); var a = Args(formula);
@@ -603,7 +573,7 @@ namespace PX.Data
 			var n = Name(formula);
 			var args = Args(formula);
 			if (n == "Selector") { yield return args[0]; yield break; }
-			if (n == "Current" || n == "Current2") yield break;
+			if (n == "Current") yield break;
 			foreach (var x in args) foreach (var f in FieldsOf(x, dac)) yield return f;
 		}
 		#endregion

@@ -8,29 +8,14 @@ using System.Runtime.CompilerServices;
 
 namespace PX.Data
 {
-	public delegate void PXRowSelecting(PXCache sender, PXRowSelectingEventArgs e);
 	public delegate void PXRowSelected(PXCache sender, PXRowSelectedEventArgs e);
-	public delegate void PXRowInserting(PXCache sender, PXRowInsertingEventArgs e);
-	public delegate void PXRowInserted(PXCache sender, PXRowInsertedEventArgs e);
-	public delegate void PXRowUpdating(PXCache sender, PXRowUpdatingEventArgs e);
-	public delegate void PXRowUpdated(PXCache sender, PXRowUpdatedEventArgs e);
-	public delegate void PXRowDeleting(PXCache sender, PXRowDeletingEventArgs e);
-	public delegate void PXRowDeleted(PXCache sender, PXRowDeletedEventArgs e);
-	public delegate void PXRowPersisting(PXCache sender, PXRowPersistingEventArgs e);
-	public delegate void PXRowPersisted(PXCache sender, PXRowPersistedEventArgs e);
-	public delegate void PXFieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e);
-	public delegate void PXFieldUpdating(PXCache sender, PXFieldUpdatingEventArgs e);
-	public delegate void PXFieldVerifying(PXCache sender, PXFieldVerifyingEventArgs e);
-	public delegate void PXFieldUpdated(PXCache sender, PXFieldUpdatedEventArgs e);
-	public delegate void PXFieldSelecting(PXCache sender, PXFieldSelectingEventArgs e);
-	public delegate void PXExceptionHandling(PXCache sender, PXExceptionHandlingEventArgs e);
 
 	public abstract class PXCache
 	{
 		internal sealed class Item { public object Row; public PXEntryStatus Status; public object Snapshot; public HashSet<string> Raised = new HashSet<string>(StringComparer.OrdinalIgnoreCase); }
 		sealed class Handler { public Action<PXCache, PXEventArgs> Fn; public bool FromAttribute; }
-		// A row's own UI state: Enabled/Visible null = as the field's (cache-level) attribute says.
-		internal sealed class RowUI { public bool? Enabled, Visible; public string Error; public PXErrorLevel ErrorLevel; }
+		// A row's own UI state: Enabled null = as the field's (cache-level) attribute says.
+		internal sealed class RowUI { public bool? Enabled; public string Error; }
 
 		internal readonly DacInfo Meta;
 		readonly List<Item> _items = new List<Item>();
@@ -50,33 +35,24 @@ namespace PX.Data
 		public bool AllowInsert { get; set; } = true;
 		public bool AllowUpdate { get; set; } = true;
 		public bool AllowDelete { get; set; } = true;
-		public bool AllowSelect { get; set; } = true;
-		public bool IsDirty { get => _items.Any(i => i.Status == PXEntryStatus.Inserted || i.Status == PXEntryStatus.Updated || i.Status == PXEntryStatus.Deleted); set { } }
 		public string DisplayName => Meta.Type.GetCustomAttribute<PXCacheNameAttribute>()?.Name ?? Meta.Type.Name;
-		public Type BqlTable => Meta.Type;
-		public List<string> Fields => Meta.Fields.Select(f => f.Name).ToList();
-		public List<string> Keys => Meta.Keys.Select(f => f.Name).ToList();
-		public List<Type> BqlFields => Meta.Fields.Where(f => f.BqlType != null).Select(f => f.BqlType).ToList();
 
 		protected PXCache(PXGraph graph, Type itemType)
 		{
 			Graph = graph;
 			Meta = DacInfo.Get(itemType);
-			int ordinal = 0;
 			foreach (var f in Meta.Fields)
 			{
 				var list = f.Attributes.Select(a => a.Clone(PXAttributeLevel.Cache)).ToList();
 				graph?.ApplyCacheAttached(itemType, f.Name, list);
 				_attrs[f.Name] = list;
-				foreach (var a in list) { a.Attach(this, f.Name, ordinal); Subscribe(a, f.Name); }
-				ordinal++;
+				foreach (var a in list) { a.Attach(this, f.Name); Subscribe(a, f.Name); }
 			}
 			foreach (var l in _attrs.Values.ToList()) foreach (var a in l) a.CacheAttached(this);
 			graph?.BindHandlers(this);
 		}
 
 		public abstract Type GetItemType();
-		public virtual object CreateInstance() => Activator.CreateInstance(Meta.Type);
 
 		#region Events plumbing
 		void Subscribe(PXEventSubscriberAttribute a, string field)
@@ -125,22 +101,13 @@ namespace PX.Data
 			try { Raise(EvKind.RowSelected, null, new PXRowSelectedEventArgs(row)); }
 			finally { _inSelected = false; }
 		}
-		internal void RaiseRowSelecting(object row, bool readOnly) => Raise(EvKind.RowSelecting, null, new PXRowSelectingEventArgs(row, readOnly));
+		internal void RaiseRowSelecting(object row, bool readOnly) => Raise(EvKind.RowSelecting, null, new PXRowSelectingEventArgs(row));
 		public bool RaiseFieldDefaulting(string field, object row, out object newValue)
 		{
 			var e = new PXFieldDefaultingEventArgs(row, null);
 			Raise(EvKind.FieldDefaulting, field, e);
 			newValue = e.NewValue;
 			return !e.Cancel;
-		}
-		public bool RaiseFieldDefaulting<TField>(object row, out object newValue) where TField : IBqlField => RaiseFieldDefaulting(typeof(TField).Name, row, out newValue);
-		public void RaiseFieldUpdated(string field, object row, object oldValue) => Raise(EvKind.FieldUpdated, field, new PXFieldUpdatedEventArgs(row, oldValue, false));
-		public void RaiseFieldUpdated<TField>(object row, object oldValue) where TField : IBqlField => RaiseFieldUpdated(typeof(TField).Name, row, oldValue);
-		public void RaiseFieldVerifying<TField>(object row, ref object newValue) where TField : IBqlField
-		{
-			var e = new PXFieldVerifyingEventArgs(row, newValue, false);
-			Raise(EvKind.FieldVerifying, typeof(TField).Name, e);
-			newValue = e.NewValue;
 		}
 		public bool RaiseExceptionHandling(string field, object row, object newValue, Exception exception)
 		{
@@ -151,7 +118,6 @@ namespace PX.Data
 				var s = RowState(row, field);
 				s.Error = exception?.Message;
 				if (string.IsNullOrEmpty(s.Error)) s.Error = null;
-				s.ErrorLevel = s.Error == null ? PXErrorLevel.Undefined : (exception as PXSetPropertyException)?.ErrorLevel ?? PXErrorLevel.Error;
 			}
 			return !e.Cancel;
 		}
@@ -161,8 +127,6 @@ namespace PX.Data
 		#region Attributes and UI state
 		internal IEnumerable<PXEventSubscriberAttribute> GetAllAttributes() => _attrs.Values.SelectMany(l => l);
 		public List<PXEventSubscriberAttribute> GetAttributes(string field) => field != null && _attrs.TryGetValue(field, out var l) ? l : new List<PXEventSubscriberAttribute>();
-		public List<PXEventSubscriberAttribute> GetAttributes<TField>() where TField : IBqlField => GetAttributes(typeof(TField).Name);
-		public List<PXEventSubscriberAttribute> GetAttributes(object row, string field) => GetAttributes(field);
 		internal RowUI RowState(object row, string field)
 		{
 			var d = _rowStates.GetValue(row, _ => new Dictionary<string, RowUI>(StringComparer.OrdinalIgnoreCase));
@@ -174,13 +138,9 @@ namespace PX.Data
 		{
 			if (row != null) RaiseRowSelected(row);
 			var ui = GetAttributes(field).OfType<PXUIFieldAttribute>().FirstOrDefault();
-			var st = new PXFieldState { Name = field, DisplayName = ui?.DisplayName ?? field, Enabled = ui?.Enabled ?? true, Visible = ui?.Visible ?? true, Required = ui?.Required ?? false, Value = row == null ? null : GetValue(row, field) };
+			var st = new PXFieldState { Name = field, DisplayName = ui?.DisplayName ?? field, Enabled = ui?.Enabled ?? true, Value = row == null ? null : GetValue(row, field) };
 			if (row != null && _rowStates.TryGetValue(row, out var d) && d.TryGetValue(field, out var s))
-			{ st.Enabled = s.Enabled ?? st.Enabled; st.Visible = s.Visible ?? st.Visible; st.Error = s.Error; st.ErrorLevel = s.ErrorLevel; }
-			var sl = GetAttributes(field).OfType<PXStringListAttribute>().FirstOrDefault();
-			if (sl != null) { st.AllowedValues = sl.Values; st.AllowedLabels = sl.Labels; }
-			var il = GetAttributes(field).OfType<PXIntListAttribute>().FirstOrDefault();
-			if (il != null) { st.AllowedValues = il.Values.Select(v => v.ToString()).ToArray(); st.AllowedLabels = il.Labels; }
+			{ st.Enabled = s.Enabled ?? st.Enabled; st.Error = s.Error; }
 			return st;
 		}
 		public PXFieldState GetStateExt<TField>(object row) where TField : IBqlField => GetStateExt(row, typeof(TField).Name);
@@ -203,17 +163,8 @@ namespace PX.Data
 			if (f != null) return f.Get(row);
 			return row.GetType().GetProperty(field, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.GetValue(row);
 		}
-		public object GetValue<TField>(object row) where TField : IBqlField => GetValue(row, typeof(TField).Name);
 		public void SetValue(object row, string field, object value) { if (row != null) (F(field) ?? DacInfo.Get(row.GetType()).Field(field))?.Set(row, value); }
 		public void SetValue<TField>(object row, object value) where TField : IBqlField => SetValue(row, typeof(TField).Name, value);
-		public object GetValueExt(object row, string field)
-		{
-			var e = new PXFieldSelectingEventArgs(row, GetValue(row, field), null, false, true);
-			Raise(EvKind.FieldSelecting, field, e);
-			return e.ReturnValue is PXFieldState s ? s.Value : e.ReturnValue;
-		}
-		public object GetValueExt<TField>(object row) where TField : IBqlField => GetValueExt(row, typeof(TField).Name);
-		public object GetValueOriginal<TField>(object row) where TField : IBqlField { var it = Find(row); return it?.Snapshot == null ? null : GetValue(it.Snapshot, typeof(TField).Name); }
 
 		/// <summary>Sets a value as a user types it: FieldUpdating, FieldVerifying (a PXSetPropertyException keeps the old value and is rethrown), FieldUpdated.</summary>
 		public void SetValueExt(object row, string field, object value)
@@ -221,7 +172,7 @@ namespace PX.Data
 			var f = F(field);
 			if (row == null || f == null) return;
 			var old = f.Get(row);
-			var eu = new PXFieldUpdatingEventArgs(row, value, true);
+			var eu = new PXFieldUpdatingEventArgs(row, value);
 			Raise(EvKind.FieldUpdating, field, eu);
 			var nv = eu.NewValue;
 			try
@@ -239,7 +190,7 @@ namespace PX.Data
 			f.Set(row, nv);
 			var it = Find(row);
 			if (it != null && ReferenceEquals(it.Row, row)) it.Raised.Add(field);
-			Raise(EvKind.FieldUpdated, field, new PXFieldUpdatedEventArgs(row, old, true));
+			Raise(EvKind.FieldUpdated, field, new PXFieldUpdatedEventArgs(row, old));
 		}
 		public void SetValueExt<TField>(object row, object value) where TField : IBqlField => SetValueExt(row, typeof(TField).Name, value);
 		public void SetDefaultExt(object row, string field)
@@ -248,14 +199,13 @@ namespace PX.Data
 			if (row == null || f == null) return;
 			var old = f.Get(row);
 			RaiseFieldDefaulting(field, row, out var nv);
-			var eu = new PXFieldUpdatingEventArgs(row, nv, false);
+			var eu = new PXFieldUpdatingEventArgs(row, nv);
 			Raise(EvKind.FieldUpdating, field, eu);
 			var ev = new PXFieldVerifyingEventArgs(row, eu.NewValue, false);
 			Raise(EvKind.FieldVerifying, field, ev);
 			f.Set(row, ev.NewValue);
-			Raise(EvKind.FieldUpdated, field, new PXFieldUpdatedEventArgs(row, old, false));
+			Raise(EvKind.FieldUpdated, field, new PXFieldUpdatedEventArgs(row, old));
 		}
-		public void SetDefaultExt<TField>(object row) where TField : IBqlField => SetDefaultExt(row, typeof(TField).Name);
 
 		public object CreateCopy(object row)
 		{
@@ -308,9 +258,7 @@ namespace PX.Data
 		internal object RawCurrent => _current;
 		public IEnumerable Inserted => _items.Where(i => i.Status == PXEntryStatus.Inserted).Select(i => i.Row).ToList();
 		public IEnumerable Updated => _items.Where(i => i.Status == PXEntryStatus.Updated).Select(i => i.Row).ToList();
-		public IEnumerable Deleted => _items.Where(i => i.Status == PXEntryStatus.Deleted).Select(i => i.Row).ToList();
 		public IEnumerable Cached => _items.Where(i => i.Status != PXEntryStatus.InsertedDeleted).Select(i => i.Row).ToList();
-		public IEnumerable Dirty => _items.Where(i => i.Status == PXEntryStatus.Inserted || i.Status == PXEntryStatus.Updated || i.Status == PXEntryStatus.Deleted).Select(i => i.Row).ToList();
 		public PXEntryStatus GetStatus(object row) => Find(row)?.Status ?? PXEntryStatus.Notchanged;
 		public void SetStatus(object row, PXEntryStatus status)
 		{
@@ -321,14 +269,11 @@ namespace PX.Data
 		public void Clear() { _items.Clear(); _current = null; _persisted.Clear(); }
 		/// <summary>Forgets the rows read unchanged, so the next select reads them afresh.</summary>
 		public void ClearQueryCache() => _items.RemoveAll(i => i.Status == PXEntryStatus.Notchanged);
-		public void ClearQueryCacheObsolete() { }
-		public virtual void Normalize() { }
-		public bool IsInsertedUpdatedDeleted => IsDirty;
-		public void Remove(object row) { var it = Find(row); if (it != null) _items.Remove(it); }
-		public void Hold(object row) => Hold(row, out _);
 		#endregion
 
 		#region Insert / Update / Delete
+		public List<string> Keys => Meta.Keys.Select(f => f.Name).ToList();
+		public virtual object CreateInstance() => Activator.CreateInstance(Meta.Type);
 		public object Insert() => Insert(CreateInstance());
 		public virtual object Insert(object row)
 		{
@@ -338,7 +283,7 @@ namespace PX.Data
 				if (f.Get(row) != null || !f.Prop.CanWrite) continue;
 				if (!RaiseFieldDefaulting(f.Name, row, out var nv) && nv == null) continue;
 				if (nv == null) continue;
-				var eu = new PXFieldUpdatingEventArgs(row, nv, false);
+				var eu = new PXFieldUpdatingEventArgs(row, nv);
 				Raise(EvKind.FieldUpdating, f.Name, eu);
 				try
 				{
@@ -348,7 +293,7 @@ namespace PX.Data
 				}
 				catch (PXSetPropertyException ex) { RaiseExceptionHandling(f.Name, row, eu.NewValue, ex); }
 			}
-			var ei = new PXRowInsertingEventArgs(row, false);
+			var ei = new PXRowInsertingEventArgs(row);
 			Raise(EvKind.RowInserting, null, ei);
 			if (ei.Cancel) return null;
 			var existing = Meta.Keys.Count > 0 && Meta.Keys.All(k => k.Get(row) != null) ? _items.FirstOrDefault(i => Meta.SameKey(i.Row, row)) : null;
@@ -362,7 +307,7 @@ namespace PX.Data
 			}
 			else _items.Add(item = new Item { Row = row, Status = PXEntryStatus.Inserted });
 			Current = row;
-			Raise(EvKind.RowInserted, null, new PXRowInsertedEventArgs(row, false));
+			Raise(EvKind.RowInserted, null, new PXRowInsertedEventArgs(row));
 			item.Snapshot = CreateCopy(row);
 			item.Raised.Clear();
 			return row;
@@ -392,14 +337,14 @@ namespace PX.Data
 					if (!Equals(ev.NewValue, nv)) f.Set(target, ev.NewValue);
 				}
 				catch (PXSetPropertyException ex) { f.Set(target, ov); RaiseExceptionHandling(f.Name, target, nv, ex); continue; }
-				Raise(EvKind.FieldUpdated, f.Name, new PXFieldUpdatedEventArgs(target, ov, false));
+				Raise(EvKind.FieldUpdated, f.Name, new PXFieldUpdatedEventArgs(target, ov));
 			}
-			var eu = new PXRowUpdatingEventArgs(old, target, false);
+			var eu = new PXRowUpdatingEventArgs(old);
 			Raise(EvKind.RowUpdating, null, eu);
 			if (eu.Cancel) { CopyValues(old, target); item.Raised.Clear(); return null; }
 			if (item.Status == PXEntryStatus.Notchanged || item.Status == PXEntryStatus.Held) item.Status = PXEntryStatus.Updated;
 			Current = target;
-			Raise(EvKind.RowUpdated, null, new PXRowUpdatedEventArgs(target, old, false));
+			Raise(EvKind.RowUpdated, null, new PXRowUpdatedEventArgs(target));
 			item.Snapshot = CreateCopy(target);
 			item.Raised.Clear();
 			return target;
@@ -415,16 +360,15 @@ namespace PX.Data
 				_items.Add(item = new Item { Row = db, Status = PXEntryStatus.Notchanged, Snapshot = CreateCopy(db) });
 			}
 			if (item.Status == PXEntryStatus.Deleted || item.Status == PXEntryStatus.InsertedDeleted) return null;
-			var ed = new PXRowDeletingEventArgs(item.Row, false);
+			var ed = new PXRowDeletingEventArgs(item.Row);
 			Raise(EvKind.RowDeleting, null, ed);
 			if (ed.Cancel) return null;
 			item.Status = item.Status == PXEntryStatus.Inserted ? PXEntryStatus.InsertedDeleted : PXEntryStatus.Deleted;
 			if (ReferenceEquals(_current, item.Row)) _current = null;
-			Raise(EvKind.RowDeleted, null, new PXRowDeletedEventArgs(item.Row, false));
+			Raise(EvKind.RowDeleted, null, new PXRowDeletedEventArgs(item.Row));
 			Graph?.CascadeDelete(this, item.Row);
 			return item.Row;
 		}
-		public object Insert(IDictionary values) { var row = CreateInstance(); foreach (DictionaryEntry kv in values) SetValue(row, (string)kv.Key, kv.Value); return Insert(row); }
 		#endregion
 
 		#region Persist
@@ -443,9 +387,7 @@ namespace PX.Data
 			PersistItem(item, operation);
 			if (Graph == null || !Graph.InPersist || Standalone) Persisted(false);
 		}
-		public void PersistInserted(object row) => Persist(row, PXDBOperation.Insert);
 		public void PersistUpdated(object row) => Persist(row, PXDBOperation.Update);
-		public void PersistDeleted(object row) => Persist(row, PXDBOperation.Delete);
 
 		void PersistItem(Item item, PXDBOperation op)
 		{
@@ -463,7 +405,7 @@ namespace PX.Data
 				else
 				{
 					foreach (var f in cols)
-						if (f.Attributes.Any(a => a is PXDBIdentityAttribute || a is PXDBLongIdentityAttribute) && (f.Get(row) == null || Convert.ToInt64(f.Get(row)) <= 0))
+						if (f.Attributes.Any(a => a is PXDBIdentityAttribute) && (f.Get(row) == null || Convert.ToInt64(f.Get(row)) <= 0))
 							f.Set(row, PXDatabase.NextIdentity(table, f.Name));
 					var values = cols.ToDictionary(f => f.Name, f => f.Get(row), StringComparer.OrdinalIgnoreCase);
 					if (op == PXDBOperation.Insert)
@@ -527,12 +469,6 @@ namespace PX.Data
 		public PXCache(PXGraph graph) : base(graph, typeof(TNode)) { Standalone = true; }
 		internal PXCache(PXGraph graph, Type type) : base(graph, type) { }
 		public override Type GetItemType() => Meta.Type;
-		public new TNode Current { get => (TNode)base.Current; set => base.Current = value; }
-		public TNode Insert(TNode row) => (TNode)base.Insert(row);
-		public TNode Update(TNode row) => (TNode)base.Update(row);
-		public TNode Delete(TNode row) => (TNode)base.Delete(row);
-		public TNode Locate(TNode row) => (TNode)base.Locate(row);
-		public new TNode Insert() => (TNode)base.Insert();
 		public static TNode CreateCopy(TNode item) { if (item == null) return null; var c = (TNode)Activator.CreateInstance(item.GetType()); CopyValues(item, c); return c; }
 		public static TExtension GetExtension<TExtension>(TNode row) where TExtension : PXCacheExtension<TNode> => (TExtension)PXCacheExtension.Get(row, typeof(TExtension));
 	}
@@ -590,7 +526,6 @@ namespace PX.Data
 	public abstract class PXCacheExtension<Table> : PXCacheExtension where Table : class, IBqlTable
 	{
 		protected Table Base => (Table)_base;
-		public Table GetBase() => (Table)_base;
 	}
 
 	public static class PXCacheExtensionMethods

@@ -94,7 +94,6 @@ namespace PX.Data
 		bool _completed, _disposed;
 		public PXTransactionScope() { PXDatabase.BeginScope(); }
 		public void Complete() { _completed = true; }
-		public void Complete(PXGraph graph) { _completed = true; }
 		public void Dispose() { if (_disposed) return; _disposed = true; PXDatabase.EndScope(_completed); }
 	}
 	public class PXConnectionScope : IDisposable { public void Dispose() { } }
@@ -253,7 +252,6 @@ namespace PX.Data
 
 		/// <summary>Whether a stored record belongs to this DAC's rows.</summary>
 		public bool Sees(Record r) => Effective.IsAssignableFrom(r.Tag);
-
 
 		public static string Norm(object v) => v is string s ? s.TrimEnd().ToUpperInvariant() : v?.ToString() ?? "\0";
 		public bool SameKey(object a, object b) => Keys.Count > 0 && Identity.All(k => Norm(k.Get(a)) == Norm(k.Get(b)));

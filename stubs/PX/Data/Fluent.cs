@@ -9,51 +9,29 @@ namespace PX.Data.BQL.Fluent
 	public sealed class FJoin<TKind, TTable, TOn> : IBqlJoin { }
 	public sealed class FInner { }
 	public sealed class FLeft { }
-	public sealed class FCross { }
 	public sealed class FWhere<TCond> : IBqlWhere { }
 	public sealed class FAggregate<TAgg> : IBqlAggregate { }
-	public sealed class FOrder<TSort> : IBqlOrderBy { }
-	public sealed class FOrder<T1, T2> : IBqlOrderBy { }
-	public sealed class FOrder<T1, T2, T3> : IBqlOrderBy { }
-	public sealed class FOrder<T1, T2, T3, T4> : IBqlOrderBy { }
+	public sealed class FOrder<TSort> { }
 
 	public class SelectFromBase<TTable, TJoins> { }
 
-	public class FbqlSelect<TCmd, TTable> : IBqlSelect where TTable : class, IBqlTable, new()
+	public class FbqlSelect<TCmd, TTable> where TTable : class, IBqlTable, new()
 	{
 		public class InnerJoin<TJoin> { public class On<TCond> : FbqlSelect<FChain<TCmd, FJoin<FInner, TJoin, TCond>>, TTable> { } }
 		public class LeftJoin<TJoin> { public class On<TCond> : FbqlSelect<FChain<TCmd, FJoin<FLeft, TJoin, TCond>>, TTable> { } }
-		public class CrossJoin<TJoin> : FbqlSelect<FChain<TCmd, FJoin<FCross, TJoin, True>>, TTable> { }
 		public class Where<TCond> : FbqlSelect<FChain<TCmd, FWhere<TCond>>, TTable> { }
 		public class Aggregate<TAgg> : FbqlSelect<FChain<TCmd, FAggregate<TAgg>>, TTable> { }
 		public class AggregateTo<T1> : FbqlSelect<FChain<TCmd, FAggregate<To<T1>>>, TTable> { }
-		public class AggregateTo<T1, T2> : FbqlSelect<FChain<TCmd, FAggregate<To<T1, T2>>>, TTable> { }
-		public class AggregateTo<T1, T2, T3> : FbqlSelect<FChain<TCmd, FAggregate<To<T1, T2, T3>>>, TTable> { }
-		public class AggregateTo<T1, T2, T3, T4> : FbqlSelect<FChain<TCmd, FAggregate<To<T1, T2, T3, T4>>>, TTable> { }
 		public class OrderBy<T1> : FbqlSelect<FChain<TCmd, FOrder<T1>>, TTable> { }
-		public class OrderBy<T1, T2> : FbqlSelect<FChain<TCmd, FOrder<T1, T2>>, TTable> { }
-		public class OrderBy<T1, T2, T3> : FbqlSelect<FChain<TCmd, FOrder<T1, T2, T3>>, TTable> { }
-		public class OrderBy<T1, T2, T3, T4> : FbqlSelect<FChain<TCmd, FOrder<T1, T2, T3, T4>>, TTable> { }
 
 		public class View : PXSelectBase<TTable>
 		{
 			public View(PXGraph graph) : base(graph, BqlInterpreter.FluentCommand(typeof(TCmd)), false) { }
-			protected View(PXGraph graph, bool readOnly) : base(graph, BqlInterpreter.FluentCommand(typeof(TCmd)), readOnly) { }
 			public static PXResultset<TTable> Select(PXGraph graph, params object[] pars) => new View(graph).Select(pars);
-			public static PXResultset<TTable> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => new View(graph).Select(pars);
-			public class ReadOnly : View
-			{
-				public ReadOnly(PXGraph graph) : base(graph, true) { }
-				public new static PXResultset<TTable> Select(PXGraph graph, params object[] pars) => new ReadOnly(graph).Select(pars);
-			}
 		}
 		public class ProcessingView : PXProcessingBase<TTable>
 		{
 			public ProcessingView(PXGraph graph) : base(graph, BqlInterpreter.FluentCommand(typeof(TCmd))) { }
-			public class FilteredBy<TFilter> : ProcessingView where TFilter : class, IBqlTable, new()
-			{
-				public FilteredBy(PXGraph graph) : base(graph) { FilterType = typeof(TFilter); }
-			}
 		}
 	}
 

@@ -24,12 +24,9 @@ namespace PX.Data
 				_list.Add(new KeyValuePair<Type, PXCache>(t, c));
 				return c;
 			}
-			set { _list.RemoveAll(kv => kv.Key == t); _list.Add(new KeyValuePair<Type, PXCache>(t, value)); }
 		}
 		public bool ContainsKey(Type t) => _list.Any(kv => kv.Key == t);
 		public IEnumerable<PXCache> Values => _list.Select(kv => kv.Value).ToList();
-		public IEnumerable<Type> Keys => _list.Select(kv => kv.Key).ToList();
-		public int Count => _list.Count;
 		public IEnumerator<KeyValuePair<Type, PXCache>> GetEnumerator() => _list.ToList().GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
@@ -38,7 +35,6 @@ namespace PX.Data
 	{
 		public PXViewCollection() : base(StringComparer.OrdinalIgnoreCase) { }
 		public new PXView this[string name] { get => TryGetValue(name, out var v) ? v : null; set => base[name] = value; }
-		public PXCacheCollection Caches { get; internal set; }
 	}
 
 	public class PXActionCollection : Dictionary<string, PXAction>
@@ -48,35 +44,20 @@ namespace PX.Data
 		public new PXAction this[string name] { get => TryGetValue(name, out var v) ? v : null; set => base[name] = value; }
 		public void PressSave() { var a = this["Save"]; if (a != null) a.Press(); else _graph.Persist(); }
 		public void PressCancel() => this["Cancel"]?.Press();
-		public void PressDelete() => this["Delete"]?.Press();
-		public void PressInsert() => this["Insert"]?.Press();
 	}
 
-	/// <summary>Graph-level event collections (graph.RowSelected.AddHandler&lt;T&gt;(...)).</summary>
+	/// <summary>Graph-level event collection (graph.RowSelected.AddHandler(type, handler)).</summary>
 	public sealed class PXRowEvents<TDelegate> where TDelegate : Delegate
 	{
 		readonly PXGraph _g; readonly EvKind _k;
 		internal PXRowEvents(PXGraph g, EvKind k) { _g = g; _k = k; }
-		public void AddHandler<TTable>(TDelegate handler) => AddHandler(typeof(TTable), handler);
 		public void AddHandler(Type table, TDelegate handler) => _g.AddRuntimeHandler(table, null, _k, handler);
-		public void RemoveHandler<TTable>(TDelegate handler) { }
-		public void RemoveHandler(Type table, TDelegate handler) { }
-	}
-	public sealed class PXFieldEvents<TDelegate> where TDelegate : Delegate
-	{
-		readonly PXGraph _g; readonly EvKind _k;
-		internal PXFieldEvents(PXGraph g, EvKind k) { _g = g; _k = k; }
-		public void AddHandler<TField>(TDelegate handler) where TField : IBqlField => _g.AddRuntimeHandler(BqlInterpreter.FieldDac(typeof(TField)), typeof(TField).Name, _k, handler);
-		public void AddHandler<TTable>(string field, TDelegate handler) => _g.AddRuntimeHandler(typeof(TTable), field, _k, handler);
-		public void AddHandler(Type table, string field, TDelegate handler) => _g.AddRuntimeHandler(table, field, _k, handler);
-		public void RemoveHandler<TField>(TDelegate handler) where TField : IBqlField { }
-		public void RemoveHandler(Type table, string field, TDelegate handler) { }
 	}
 
 	public class PXGraph
 	{
 		sealed class HandlerReg { public string DacName; public Type Dac; public string Field; public EvKind Kind; public Action<PXCache, PXEventArgs> Fn; public bool FromExtension; }
-		sealed class AttachedReg { public string DacName; public Type Dac; public string Field; public List<PXEventSubscriberAttribute> Attrs; public MergeMethod Method; }
+		sealed class AttachedReg { public string DacName; public string Field; public List<PXEventSubscriberAttribute> Attrs; public MergeMethod Method; }
 
 		readonly List<HandlerReg> _handlers = new List<HandlerReg>();
 		readonly List<AttachedReg> _attached = new List<AttachedReg>();
@@ -91,46 +72,15 @@ namespace PX.Data
 		public AccessInfo Accessinfo => PXHost.Accessinfo;
 		public string PrimaryView { get; set; }
 		public Type PrimaryItemType => Views[PrimaryView ?? ""]?.GetItemType();
-		public bool IsImport { get; set; }
-		public bool IsExport { get; set; }
-		public bool IsMobile { get; set; }
-		public bool IsContractBasedAPI { get; set; }
-		public bool IsCopyPasteContext { get; set; }
-		public bool IsProcessing { get; set; }
-		public bool UnattendedMode { get; set; }
-		public Guid UID { get; } = Guid.NewGuid();
-		public virtual bool IsDirty => Caches.Values.Any(c => IsPersistable(c) && c.HasWork);
 
-		public PXRowEvents<PXRowSelecting> RowSelecting { get; }
 		public PXRowEvents<PXRowSelected> RowSelected { get; }
-		public PXRowEvents<PXRowInserting> RowInserting { get; }
-		public PXRowEvents<PXRowInserted> RowInserted { get; }
-		public PXRowEvents<PXRowUpdating> RowUpdating { get; }
-		public PXRowEvents<PXRowUpdated> RowUpdated { get; }
-		public PXRowEvents<PXRowDeleting> RowDeleting { get; }
-		public PXRowEvents<PXRowDeleted> RowDeleted { get; }
-		public PXRowEvents<PXRowPersisting> RowPersisting { get; }
-		public PXRowEvents<PXRowPersisted> RowPersisted { get; }
-		public PXFieldEvents<PXFieldDefaulting> FieldDefaulting { get; }
-		public PXFieldEvents<PXFieldUpdating> FieldUpdating { get; }
-		public PXFieldEvents<PXFieldVerifying> FieldVerifying { get; }
-		public PXFieldEvents<PXFieldUpdated> FieldUpdated { get; }
-		public PXFieldEvents<PXFieldSelecting> FieldSelecting { get; }
-		public PXFieldEvents<PXExceptionHandling> ExceptionHandling { get; }
 
 		public PXGraph()
 		{
 			Caches = new PXCacheCollection(this);
-			Views = new PXViewCollection { Caches = Caches };
+			Views = new PXViewCollection();
 			Actions = new PXActionCollection(this);
-			RowSelecting = new PXRowEvents<PXRowSelecting>(this, EvKind.RowSelecting); RowSelected = new PXRowEvents<PXRowSelected>(this, EvKind.RowSelected);
-			RowInserting = new PXRowEvents<PXRowInserting>(this, EvKind.RowInserting); RowInserted = new PXRowEvents<PXRowInserted>(this, EvKind.RowInserted);
-			RowUpdating = new PXRowEvents<PXRowUpdating>(this, EvKind.RowUpdating); RowUpdated = new PXRowEvents<PXRowUpdated>(this, EvKind.RowUpdated);
-			RowDeleting = new PXRowEvents<PXRowDeleting>(this, EvKind.RowDeleting); RowDeleted = new PXRowEvents<PXRowDeleted>(this, EvKind.RowDeleted);
-			RowPersisting = new PXRowEvents<PXRowPersisting>(this, EvKind.RowPersisting); RowPersisted = new PXRowEvents<PXRowPersisted>(this, EvKind.RowPersisted);
-			FieldDefaulting = new PXFieldEvents<PXFieldDefaulting>(this, EvKind.FieldDefaulting); FieldUpdating = new PXFieldEvents<PXFieldUpdating>(this, EvKind.FieldUpdating);
-			FieldVerifying = new PXFieldEvents<PXFieldVerifying>(this, EvKind.FieldVerifying); FieldUpdated = new PXFieldEvents<PXFieldUpdated>(this, EvKind.FieldUpdated);
-			FieldSelecting = new PXFieldEvents<PXFieldSelecting>(this, EvKind.FieldSelecting); ExceptionHandling = new PXFieldEvents<PXExceptionHandling>(this, EvKind.ExceptionHandling);
+			RowSelected = new PXRowEvents<PXRowSelected>(this, EvKind.RowSelected);
 			Caches[typeof(AccessInfo)].CurrentProvider = () => Accessinfo;
 			Build();
 		}
@@ -148,7 +98,6 @@ namespace PX.Data
 		/// <summary>All rows of a DAC (database merged with this graph's cache).</summary>
 		public IEnumerable<T> Select<T>() where T : class, IBqlTable, new() => new PXView(this, false, new PartsCommand(typeof(T), Type.EmptyTypes)).SelectMulti().Select(o => o is PXResult r ? (T)r[0] : (T)o).ToList();
 		public TExt GetExtension<TExt>() where TExt : PXGraphExtension => Extensions.OfType<TExt>().FirstOrDefault();
-		public TExt FindImplementation<TExt>() where TExt : class => Extensions.OfType<TExt>().FirstOrDefault() ?? this as TExt;
 
 		#region Build
 		static IEnumerable<MethodInfo> Methods(Type t) => t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => !m.IsSpecialName);
@@ -273,7 +222,6 @@ namespace PX.Data
 
 		void RegisterTyped(object owner, MethodInfo m, Type argType, bool isExt)
 		{
-			var def = argType.GetGenericTypeDefinition();
 			var a = argType.GetGenericArguments();
 			var proto = (Events.Base)Activator.CreateInstance(argType);
 			var kind = proto.Kind;
@@ -281,12 +229,6 @@ namespace PX.Data
 			if (kind.ToString().StartsWith("Row")) dac = a[0];
 			else if (a.Length == 2) { dac = a[0]; field = a[1].Name; }
 			else { dac = BqlInterpreter.FieldDac(a[0]); field = a[0].Name; }
-			if (kind == EvKind.CacheAttached)
-			{
-				var attrs = m.GetCustomAttributes(typeof(PXEventSubscriberAttribute), true).Cast<PXEventSubscriberAttribute>().SelectMany(x => x.Expand()).ToList();
-				_attached.Add(new AttachedReg { Dac = dac, Field = field, Attrs = attrs, Method = m.GetCustomAttribute<PXMergeAttributesAttribute>()?.Method ?? MergeMethod.Replace });
-				return;
-			}
 			_handlers.Add(new HandlerReg
 			{
 				Dac = dac, Field = field, Kind = kind, FromExtension = isExt,
@@ -321,7 +263,7 @@ namespace PX.Data
 
 		internal void ApplyCacheAttached(Type dac, string field, List<PXEventSubscriberAttribute> attrs)
 		{
-			foreach (var a in _attached.Where(x => Matches(x.Dac, x.DacName, dac) && string.Equals(x.Field, field, StringComparison.OrdinalIgnoreCase)))
+			foreach (var a in _attached.Where(x => Matches(null, x.DacName, dac) && string.Equals(x.Field, field, StringComparison.OrdinalIgnoreCase)))
 			{
 				var fresh = a.Attrs.Select(x => x.Clone(PXAttributeLevel.Cache)).ToList();
 				if (a.Method == MergeMethod.Replace) { attrs.Clear(); attrs.AddRange(fresh); }
@@ -402,13 +344,8 @@ namespace PX.Data
 			InPersist = false;
 			foreach (var c in order) c.Persisted(false);
 		}
-		public virtual void Persist(Type cacheType, PXDBOperation operation) => Caches[cacheType].Persist(operation);
 		public virtual void Clear() { foreach (var c in Caches.Values) c.Clear(); }
 		public virtual void Clear(PXClearOption option) => Clear();
-		public virtual void Unload() { }
-		public void SelectTimeStamp() { }
-		public void EnsureCachePersistence(Type t) { }
-		public static void ThrowWithoutRollback(Exception e) => ExceptionDispatchInfo.Capture(e).Throw();
 		#endregion
 	}
 
@@ -419,12 +356,9 @@ namespace PX.Data
 	{
 		public PXSave<TPrimary> Save;
 		public PXCancel<TPrimary> Cancel;
-		public PXInsert<TPrimary> Insert;
 		public PXDelete<TPrimary> Delete;
 		public PXFirst<TPrimary> First;
-		public PXPrevious<TPrimary> Previous;
 		public PXNext<TPrimary> Next;
-		public PXLast<TPrimary> Last;
 		public PXGraph()
 		{
 			PrimaryView = Views.FirstOrDefault(v => v.Value.GetItemType() == typeof(TPrimary)).Key ?? PrimaryView;

@@ -9,7 +9,6 @@ namespace PX.Data
 	public abstract class PXProcessingBase<Table> : PXSelectBase<Table> where Table : class, IBqlTable, new()
 	{
 		public delegate void ProcessListDelegate(List<Table> list);
-		public delegate void ProcessItemDelegate(Table item);
 		public delegate void ProcessItemDelegate<TGraph>(TGraph graph, Table item) where TGraph : PXGraph, new();
 
 		sealed class Run { public List<object> Rows; public int Current = -1; public HashSet<int> Reported = new HashSet<int>(); }
@@ -18,7 +17,6 @@ namespace PX.Data
 		Action<List<Table>> _process;
 		Action<Table, int> _processItem;
 		string _selected = "Selected";
-		internal Type FilterType;
 
 		protected PXProcessingBase(PXGraph graph, BqlCommand command) : base(graph, command, false)
 		{
@@ -29,7 +27,6 @@ namespace PX.Data
 		}
 
 		public void SetProcessDelegate(ProcessListDelegate handler) { _process = l => handler(l); _processItem = null; }
-		public void SetProcessDelegate(ProcessItemDelegate handler) { _processItem = (r, i) => handler(r); _process = null; }
 		public void SetProcessDelegate<TGraph>(ProcessItemDelegate<TGraph> handler) where TGraph : PXGraph, new()
 		{
 			TGraph g = null;
@@ -37,14 +34,6 @@ namespace PX.Data
 			_process = null;
 		}
 		public void SetSelected<TField>() where TField : IBqlField => _selected = typeof(TField).Name;
-		public void SetProcessCaption(string caption) => View.Graph.Actions["Process"]?.SetCaption(caption);
-		public void SetProcessAllCaption(string caption) => View.Graph.Actions["ProcessAll"]?.SetCaption(caption);
-		public void SetProcessVisible(bool visible) => View.Graph.Actions["Process"]?.SetVisible(visible);
-		public void SetProcessAllVisible(bool visible) => View.Graph.Actions["ProcessAll"]?.SetVisible(visible);
-		public void SetProcessEnabled(bool enabled) => View.Graph.Actions["Process"]?.SetEnabled(enabled);
-		public void SetProcessAllEnabled(bool enabled) => View.Graph.Actions["ProcessAll"]?.SetEnabled(enabled);
-		public void SetProcessTooltip(string tooltip) { }
-		public void SetProcessAllTooltip(string tooltip) { }
 
 		/// <summary>Runs the delegate on the selected (or all) rows; messages go to PXHost.ProcessingMessages.</summary>
 		internal void Process(bool all)
@@ -88,16 +77,10 @@ namespace PX.Data
 		}
 		static int Cur => _run?.Current ?? -1;
 		public static void SetInfo(int index, string message) => Add(index, PXErrorLevel.RowInfo, message);
-		public static void SetInfo(string message) => Add(Cur, PXErrorLevel.RowInfo, message);
 		public static void SetWarning(int index, string message) => Add(index, PXErrorLevel.RowWarning, message);
-		public static void SetWarning(string message) => Add(Cur, PXErrorLevel.RowWarning, message);
-		public static void SetWarning(int index, Exception e) => Add(index, PXErrorLevel.RowWarning, e.Message);
 		public static void SetError(int index, string message) => Add(index, PXErrorLevel.RowError, message);
-		public static void SetError(int index, Exception e) => Add(index, PXErrorLevel.RowError, e.Message);
 		public static void SetError(string message) => Add(Cur, PXErrorLevel.RowError, message);
 		public static void SetError(Exception e) => Add(Cur, PXErrorLevel.RowError, e.Message);
-		public static void SetProcessed() { }
-		public static void SetCurrentItem(object item) { if (_run != null) _run.Current = _run.Rows.IndexOf(item); }
 	}
 
 	internal sealed class PXProcessAction<Table> : PXAction<Table> where Table : class, IBqlTable, new()
@@ -111,66 +94,25 @@ namespace PX.Data
 	public class PXProcessing<T> : PXProcessingBase<T> where T : class, IBqlTable, new()
 	{
 		public PXProcessing(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] {  })) { }
-		public PXProcessing(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
 	}
 	public class PXProcessing<T, W> : PXProcessingBase<T> where T : class, IBqlTable, new()
 	{
 		public PXProcessing(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(W) })) { }
-		public PXProcessing(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
 	}
 	public class PXProcessing<T, W, O> : PXProcessingBase<T> where T : class, IBqlTable, new()
 	{
 		public PXProcessing(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(W), typeof(O) })) { }
-		public PXProcessing(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
-	}
-	public class PXProcessingJoin<T, J> : PXProcessingBase<T> where T : class, IBqlTable, new()
-	{
-		public PXProcessingJoin(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(J) })) { }
-		public PXProcessingJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
-	}
-	public class PXProcessingJoin<T, J, W> : PXProcessingBase<T> where T : class, IBqlTable, new()
-	{
-		public PXProcessingJoin(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W) })) { }
-		public PXProcessingJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
-	}
-	public class PXProcessingJoin<T, J, W, O> : PXProcessingBase<T> where T : class, IBqlTable, new()
-	{
-		public PXProcessingJoin(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W), typeof(O) })) { }
-		public PXProcessingJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
 	}
 	public class PXFilteredProcessing<T, F> : PXProcessingBase<T> where T : class, IBqlTable, new() where F : class, IBqlTable, new()
 	{
-		public PXFilteredProcessing(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] {  })) { FilterType = typeof(F); PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
-		public PXFilteredProcessing(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
+		public PXFilteredProcessing(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] {  })) { PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
 	}
 	public class PXFilteredProcessing<T, F, W> : PXProcessingBase<T> where T : class, IBqlTable, new() where F : class, IBqlTable, new()
 	{
-		public PXFilteredProcessing(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(W) })) { FilterType = typeof(F); PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
-		public PXFilteredProcessing(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
-	}
-	public class PXFilteredProcessing<T, F, W, O> : PXProcessingBase<T> where T : class, IBqlTable, new() where F : class, IBqlTable, new()
-	{
-		public PXFilteredProcessing(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(W), typeof(O) })) { FilterType = typeof(F); PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
-		public PXFilteredProcessing(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
-	}
-	public class PXFilteredProcessingJoin<T, F, J> : PXProcessingBase<T> where T : class, IBqlTable, new() where F : class, IBqlTable, new()
-	{
-		public PXFilteredProcessingJoin(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(J) })) { FilterType = typeof(F); PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
-		public PXFilteredProcessingJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
+		public PXFilteredProcessing(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(W) })) { PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
 	}
 	public class PXFilteredProcessingJoin<T, F, J, W> : PXProcessingBase<T> where T : class, IBqlTable, new() where F : class, IBqlTable, new()
 	{
-		public PXFilteredProcessingJoin(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W) })) { FilterType = typeof(F); PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
-		public PXFilteredProcessingJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
-	}
-	public class PXFilteredProcessingJoin<T, F, J, W, O> : PXProcessingBase<T> where T : class, IBqlTable, new() where F : class, IBqlTable, new()
-	{
-		public PXFilteredProcessingJoin(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W), typeof(O) })) { FilterType = typeof(F); PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
-		public PXFilteredProcessingJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
-	}
-	public class PXFilteredProcessingOrderBy<T, F, O> : PXProcessingBase<T> where T : class, IBqlTable, new() where F : class, IBqlTable, new()
-	{
-		public PXFilteredProcessingOrderBy(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(O) })) { FilterType = typeof(F); PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
-		public PXFilteredProcessingOrderBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, View.BqlSelect, handler); }
+		public PXFilteredProcessingJoin(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W) })) { PXFilter<F>.Provide(graph.Caches[typeof(F)]); graph.VirtualCaches.Add(typeof(F)); }
 	}
 }

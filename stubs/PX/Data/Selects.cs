@@ -9,264 +9,70 @@ namespace PX.Data
 		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] {  });
 		public PXSelect(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelect(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelect<T, W> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(W) });
 		public PXSelect(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelect(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelect<T, W, O> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(W), typeof(O) });
 		public PXSelect(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelect(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelect<T, J, W, O> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W), typeof(O) });
 		public PXSelect(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelect(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelectJoin<T, J> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J) });
 		public PXSelectJoin(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelectJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelectJoin<T, J, W> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W) });
 		public PXSelectJoin(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelectJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelectJoin<T, J, W, O> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W), typeof(O) });
 		public PXSelectJoin(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelectJoin(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectReadonly<T> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] {  });
-		public PXSelectReadonly(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectReadonly(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelectReadonly<T, W> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(W) });
 		public PXSelectReadonly(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectReadonly(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelectReadonly<T, W, O> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(W), typeof(O) });
 		public PXSelectReadonly(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectReadonly(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectReadonly2<T, J> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J) });
-		public PXSelectReadonly2(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectReadonly2(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelectReadonly2<T, J, W> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W) });
 		public PXSelectReadonly2(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectReadonly2(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectReadonly2<T, J, W, O> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W), typeof(O) });
-		public PXSelectReadonly2(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectReadonly2(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelectReadonly3<T, O> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(O) });
 		public PXSelectReadonly3(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectReadonly3(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectReadonly3<T, J, O> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(O) });
-		public PXSelectReadonly3(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectReadonly3(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectGroupBy<T, A> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(A) });
-		public PXSelectGroupBy(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectGroupBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 	public class PXSelectGroupBy<T, W, A> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public sealed class Config { }
 		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(W), typeof(A) });
 		public PXSelectGroupBy(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectGroupBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
 		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectGroupBy<T, W, A, O> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(W), typeof(A), typeof(O) });
-		public PXSelectGroupBy(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectGroupBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectJoinGroupBy<T, J, A> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(A) });
-		public PXSelectJoinGroupBy(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectJoinGroupBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectJoinGroupBy<T, J, W, A> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W), typeof(A) });
-		public PXSelectJoinGroupBy(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectJoinGroupBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectJoinGroupBy<T, J, W, A, O> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(W), typeof(A), typeof(O) });
-		public PXSelectJoinGroupBy(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectJoinGroupBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectGroupByOrderBy<T, A, O> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(A), typeof(O) });
-		public PXSelectGroupByOrderBy(PXGraph graph) : base(graph, Cmd(), true) { }
-		public PXSelectGroupByOrderBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, true, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, true, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectOrderBy<T, O> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(O) });
-		public PXSelectOrderBy(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelectOrderBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
-	}
-	public class PXSelectJoinOrderBy<T, J, O> : PXSelectBase<T> where T : class, IBqlTable, new()
-	{
-		public sealed class Config { }
-		static BqlCommand Cmd() => new PartsCommand(typeof(T), new Type[] { typeof(J), typeof(O) });
-		public PXSelectJoinOrderBy(PXGraph graph) : base(graph, Cmd(), false) { }
-		public PXSelectJoinOrderBy(PXGraph graph, Delegate handler) : this(graph) { if (handler != null) View = new PXView(graph, false, Cmd(), handler); }
-		public static PXResultset<T> Select(PXGraph graph, params object[] pars) => PXResultset<T>.From(new PXView(graph, false, Cmd()).SelectMulti(pars));
-		public static PXResultset<T> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => Select(graph, pars);
-		public static PXResultset<T> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) { var r = new PXResultset<T>(); r.AddRange(Select(graph, pars).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows)); return r; }
 	}
 
 	/// <summary>Static selects through a view class's Config (PXSelectBase&lt;T, PXSelect&lt;T&gt;.Config&gt;.Select).</summary>
@@ -301,8 +107,7 @@ namespace PX.Data
 	/// <summary>Setup record: Current reads the one row; a missing row raises PXSetupNotEnteredException.</summary>
 	public class PXSetup<T> : PXSelectBase<T> where T : class, IBqlTable, new()
 	{
-		public PXSetup(PXGraph graph) : this(graph, new PartsCommand(typeof(T), Type.EmptyTypes)) { }
-		protected PXSetup(PXGraph graph, BqlCommand cmd) : base(graph, cmd, false)
+		public PXSetup(PXGraph graph) : base(graph, new PartsCommand(typeof(T), Type.EmptyTypes), false)
 		{
 			var cache = Cache;
 			var view = View;
@@ -314,10 +119,6 @@ namespace PX.Data
 				return r;
 			};
 		}
-	}
-	public class PXSetup<T, W> : PXSetup<T> where T : class, IBqlTable, new() where W : IBqlWhere
-	{
-		public PXSetup(PXGraph graph) : base(graph, new PartsCommand(typeof(T), new[] { typeof(W) })) { }
 	}
 
 }

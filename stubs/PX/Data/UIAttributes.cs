@@ -7,23 +7,21 @@ using System.Reflection;
 
 namespace PX.Data
 {
-	public enum PXUIVisibility { Undefined = 0, Invisible = 1, Visible = 3, SelectorVisible = 7, Dynamic = 9, Service = 19, HiddenByAccessRights = 33 }
+	public enum PXUIVisibility { Visible = 3, SelectorVisible = 7 }
 	public enum PXCacheRights { Denied, Select, Update, Insert, Delete }
 	public enum PXErrorLevel { Undefined, Warning, Error, RowInfo, RowWarning, RowError }
 	public enum PXEntryStatus { Notchanged, Updated, Inserted, Deleted, InsertedDeleted, Held }
-	public enum PXDBOperation { Select = 0, Update = 1, Insert = 2, Delete = 3, Normal = 0 }
+	public enum PXDBOperation { Update = 1, Insert = 2, Delete = 3 }
 	public enum PXTranStatus { Open, Completed, Aborted }
-	public enum PXClearOption { PreserveData, PreserveTimeStamp, PreserveQueries, ClearAll, ClearQueriesOnly }
+	public enum PXClearOption { ClearAll }
 	public enum MergeMethod { Replace, Append, Merge }
 
 	/// <summary>The state of a field as the host's UI sees it (read by the example host and tests).</summary>
 	public class PXFieldState
 	{
 		public string Name, DisplayName, Error;
-		public bool Enabled = true, Visible = true, Required;
-		public PXErrorLevel ErrorLevel;
+		public bool Enabled = true;
 		public object Value;
-		public string[] AllowedValues, AllowedLabels;
 	}
 
 	/// <summary>UI settings of a field; Set* calls store state per cache (row == null) or per row.</summary>
@@ -32,13 +30,10 @@ namespace PX.Data
 		public string DisplayName { get; set; }
 		public bool Enabled { get; set; } = true;
 		public bool Visible { get; set; } = true;
-		public bool IsReadOnly { get; set; }
 		public bool Required { get; set; }
 		public PXUIVisibility Visibility { get; set; } = PXUIVisibility.Visible;
 		public PXCacheRights MapEnableRights { get; set; }
 		public PXCacheRights MapViewRights { get; set; }
-		public PXErrorHandling ErrorHandling { get; set; }
-		public int TabOrder { get; set; }
 
 		static void Set(PXCache cache, object row, string field, Action<PXCache.RowUI> set, Action<PXUIFieldAttribute> setAttr)
 		{
@@ -49,49 +44,30 @@ namespace PX.Data
 		}
 		public static void SetEnabled(PXCache cache, object row, string field, bool enabled) => Set(cache, row, field, s => s.Enabled = enabled, a => a.Enabled = enabled);
 		public static void SetEnabled<TField>(PXCache cache, object row, bool enabled = true) where TField : IBqlField => SetEnabled(cache, row, typeof(TField).Name, enabled);
-		public static void SetEnabled(PXCache cache, object row, bool enabled) => SetEnabled(cache, row, (string)null, enabled);
-		public static void SetReadOnly(PXCache cache, object row, bool readOnly = true) => SetEnabled(cache, row, (string)null, !readOnly);
-		public static void SetReadOnly<TField>(PXCache cache, object row, bool readOnly = true) where TField : IBqlField => SetEnabled(cache, row, typeof(TField).Name, !readOnly);
-		public static void SetVisible(PXCache cache, object row, string field, bool visible) => Set(cache, row, field, s => s.Visible = visible, a => a.Visible = visible);
-		public static void SetVisible<TField>(PXCache cache, object row, bool visible = true) where TField : IBqlField => SetVisible(cache, row, typeof(TField).Name, visible);
-		public static void SetRequired<TField>(PXCache cache, bool required) where TField : IBqlField => Set(cache, null, typeof(TField).Name, s => { }, a => a.Required = required);
-		public static void SetVisibility<TField>(PXCache cache, object row, PXUIVisibility v) where TField : IBqlField => Set(cache, null, typeof(TField).Name, s => { }, a => a.Visibility = v);
+		public static void SetVisible<TField>(PXCache cache, object row, bool visible = true) where TField : IBqlField { }
 		public static void SetDisplayName(PXCache cache, string field, string name) => Set(cache, null, field, s => { }, a => a.DisplayName = name);
 		public static void SetDisplayName<TField>(PXCache cache, string name) where TField : IBqlField => SetDisplayName(cache, typeof(TField).Name, name);
-		public static void SetError(PXCache cache, object row, string field, string error, PXErrorLevel level = PXErrorLevel.Error)
+		public static void SetError(PXCache cache, object row, string field, string error)
 		{
 			if (row == null) return;
 			var s = cache.RowState(row, field);
 			s.Error = string.IsNullOrEmpty(error) ? null : error;
-			s.ErrorLevel = s.Error == null ? PXErrorLevel.Undefined : level;
 		}
 		public static void SetError<TField>(PXCache cache, object row, string error) where TField : IBqlField => SetError(cache, row, typeof(TField).Name, error);
-		public static void SetError<TField>(PXCache cache, object row, string error, string errorValue) where TField : IBqlField => SetError(cache, row, typeof(TField).Name, error);
-		public static void SetWarning<TField>(PXCache cache, object row, string warning) where TField : IBqlField => SetError(cache, row, typeof(TField).Name, warning, PXErrorLevel.Warning);
 		public static string GetDisplayName(PXCache cache, string field) => cache.GetAttributes(field).OfType<PXUIFieldAttribute>().Select(a => a.DisplayName).FirstOrDefault() ?? cache.Meta.Field(field)?.Name;
 		public static string GetDisplayName<TField>(PXCache cache) where TField : IBqlField => GetDisplayName(cache, typeof(TField).Name);
-		public static string GetError<TField>(PXCache cache, object row) where TField : IBqlField => cache.GetStateExt(row, typeof(TField).Name).Error;
-		public static string GetError(PXCache cache, object row, string field) => cache.GetStateExt(row, field).Error;
 	}
-	public enum PXErrorHandling { WhenVisible, Always, Never }
 
 	/// <summary>Selector: converts a typed substitute key to the key and checks the value exists (when typed by a user).</summary>
 	public class PXSelectorAttribute : PXEventSubscriberAttribute, IPXFieldVerifyingSubscriber, IPXFieldUpdatingSubscriber
 	{
 		protected Type _Type;
-		protected Type[] _FieldList;
 		public Type SubstituteKey { get; set; }
 		public Type DescriptionField { get; set; }
 		public bool Filterable { get; set; }
 		public bool CacheGlobal { get; set; }
-		public bool ValidateValue { get; set; } = true;
-		public bool DirtyRead { get; set; }
-		public bool DisableCaching { get; set; }
 		public string[] Headers { get; set; }
-		public PXSelectorMode SelectorMode { get; set; }
-		public PXSelectorAttribute(Type type) { _Type = type; }
-		public PXSelectorAttribute(Type type, params Type[] fieldList) { _Type = type; _FieldList = fieldList; }
-		public Type Type => _Type;
+		public PXSelectorAttribute(Type type, params Type[] fieldList) { _Type = type; }
 
 		// The field of the search that holds the key value.
 		Type KeyField
@@ -124,7 +100,7 @@ namespace PX.Data
 		}
 		public virtual void FieldVerifying(PXCache sender, PXFieldVerifyingEventArgs e)
 		{
-			if (!ValidateValue || !e.ExternalCall || e.NewValue == null || e.NewValue is string s0 && s0.Length == 0) return;
+			if (!e.ExternalCall || e.NewValue == null || e.NewValue is string s0 && s0.Length == 0) return;
 			var key = KeyField;
 			if (key == null) return;
 			// A selector over the row's own key lets a new value be typed: it starts a new record.
@@ -132,7 +108,6 @@ namespace PX.Data
 			if (!Records(sender, e.Row).Any(r => DacInfo.Norm(DacInfo.Get(r.GetType()).Field(key.Name)?.Get(r)) == DacInfo.Norm(e.NewValue)))
 				throw new PXSetPropertyException($"'{PXUIFieldAttribute.GetDisplayName(sender, _FieldName) ?? _FieldName}' cannot be found in the system.");
 		}
-		public static object Select<TField>(PXCache cache, object row) where TField : IBqlField => Select(cache, row, typeof(TField).Name);
 		public static object Select(PXCache cache, object row, string field)
 		{
 			var sel = cache.GetAttributes(field).OfType<PXSelectorAttribute>().FirstOrDefault();
@@ -142,12 +117,10 @@ namespace PX.Data
 			return sel.Records(cache, row).FirstOrDefault(r => DacInfo.Norm(DacInfo.Get(r.GetType()).Field(key.Name)?.Get(r)) == DacInfo.Norm(v));
 		}
 	}
-	public enum PXSelectorMode { Undefined, DisplayMode, DisplayModeText, DisplayModeValue, TextMode, NoAutocomplete, TextModeSearch, TextModeReadonly, MaskAutocomplete }
 
 	/// <summary>Selector whose records come from the derived attribute's GetRecords().</summary>
 	public class PXCustomSelectorAttribute : PXSelectorAttribute
 	{
-		public PXCustomSelectorAttribute(Type type) : base(type) { }
 		public PXCustomSelectorAttribute(Type type, params Type[] fieldList) : base(type, fieldList) { }
 		protected override IEnumerable<object> Records(PXCache sender, object row)
 		{
@@ -167,25 +140,9 @@ namespace PX.Data
 	{
 		protected string[] _AllowedValues = new string[0];
 		protected string[] _AllowedLabels = new string[0];
-		public bool MultiSelect { get; set; }
-		public bool ExclusiveValues { get; set; } = true;
-		public bool IsLocalizable { get; set; }
 		public PXStringListAttribute() { }
 		public PXStringListAttribute(string[] allowedValues, string[] allowedLabels) { _AllowedValues = allowedValues; _AllowedLabels = allowedLabels; }
-		public PXStringListAttribute(string allowedValues, string allowedLabels) : this(allowedValues.Split(','), allowedLabels.Split(',')) { }
-		public PXStringListAttribute(params Tuple<string, string>[] pairs) : this(pairs.Select(p => p.Item1).ToArray(), pairs.Select(p => p.Item2).ToArray()) { }
-		public Dictionary<string, string> ValueLabelDic => _AllowedValues.Zip(_AllowedLabels, (v, l) => (v, l)).GroupBy(p => p.v).ToDictionary(g => g.Key, g => g.First().l);
 		public virtual void FieldSelecting(PXCache sender, PXFieldSelectingEventArgs e) { }
-		internal string[] Values => _AllowedValues; internal string[] Labels => _AllowedLabels;
-		public static void SetList<TField>(PXCache cache, object row, string[] values, string[] labels) where TField : IBqlField
-		{
-			foreach (var a in cache.GetAttributes(typeof(TField).Name).OfType<PXStringListAttribute>()) { a._AllowedValues = values; a._AllowedLabels = labels; }
-		}
-		public static void AppendList<TField>(PXCache cache, object row, string[] values, string[] labels) where TField : IBqlField
-		{
-			foreach (var a in cache.GetAttributes(typeof(TField).Name).OfType<PXStringListAttribute>()) { a._AllowedValues = a._AllowedValues.Concat(values).ToArray(); a._AllowedLabels = a._AllowedLabels.Concat(labels).ToArray(); }
-		}
-		protected static Tuple<string, string> Pair(string value, string label) => Tuple.Create(value, label);
 	}
 	public class PXIntListAttribute : PXEventSubscriberAttribute, IPXFieldSelectingSubscriber
 	{
@@ -193,49 +150,38 @@ namespace PX.Data
 		protected string[] _AllowedLabels = new string[0];
 		public PXIntListAttribute() { }
 		public PXIntListAttribute(int[] allowedValues, string[] allowedLabels) { _AllowedValues = allowedValues; _AllowedLabels = allowedLabels; }
-		public PXIntListAttribute(params Tuple<int, string>[] pairs) : this(pairs.Select(p => p.Item1).ToArray(), pairs.Select(p => p.Item2).ToArray()) { }
 		public virtual void FieldSelecting(PXCache sender, PXFieldSelectingEventArgs e) { }
-		internal int[] Values => _AllowedValues; internal string[] Labels => _AllowedLabels;
-		public static void SetList<TField>(PXCache cache, object row, int[] values, string[] labels) where TField : IBqlField
-		{
-			foreach (var a in cache.GetAttributes(typeof(TField).Name).OfType<PXIntListAttribute>()) { a._AllowedValues = values; a._AllowedLabels = labels; }
-		}
 	}
 
 	// Declarative attributes (read by the stand-in where noted).
 	[AttributeUsage(AttributeTargets.Class)] public class PXCacheNameAttribute : Attribute { public string Name; public PXCacheNameAttribute(string name) { Name = name; } }
-	[AttributeUsage(AttributeTargets.Class)] public class PXPrimaryGraphAttribute : Attribute { public Type[] Graphs; public PXPrimaryGraphAttribute(Type graph) { Graphs = new[] { graph }; } public PXPrimaryGraphAttribute(Type[] graphs, Type[] conditions) { Graphs = graphs; } public Type Filter { get; set; } }
+	[AttributeUsage(AttributeTargets.Class)] public class PXPrimaryGraphAttribute : Attribute { public Type[] Graphs; public PXPrimaryGraphAttribute(Type graph) { Graphs = new[] { graph }; } }
 	[AttributeUsage(AttributeTargets.Class)] public class PXVirtualAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Class)] public class PXVirtualDACAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)]
 	public class PXProjectionAttribute : Attribute
 	{
-		public Type Select; public Type[] Persistent;
+		public Type Select;
 		public PXProjectionAttribute(Type select) { Select = select; }
-		public PXProjectionAttribute(Type select, Type[] persistent) { Select = select; Persistent = persistent; }
-		public bool Persistent2 { get; set; }
+		public PXProjectionAttribute(Type select, Type[] persistent) { Select = select; }
 	}
-	[AttributeUsage(AttributeTargets.Class)] public class PXTableAttribute : Attribute { public PXTableAttribute() { } public PXTableAttribute(params Type[] links) { } public bool IsOptional { get; set; } }
+	[AttributeUsage(AttributeTargets.Class)] public class PXTableAttribute : Attribute { public PXTableAttribute(params Type[] links) { } public bool IsOptional { get; set; } }
 	[AttributeUsage(AttributeTargets.Class)] public class PXBreakInheritanceAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class PXHiddenAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class PXFilterableAttribute : Attribute { public PXFilterableAttribute() { } public PXFilterableAttribute(params Type[] t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class PXImportAttribute : Attribute { public PXImportAttribute() { } public PXImportAttribute(Type primary) { } public PXImportAttribute(Type primary, object handler) { } }
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class PXFilterableAttribute : Attribute { public PXFilterableAttribute(params Type[] t) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class PXImportAttribute : Attribute { public PXImportAttribute(Type primary) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class PXViewNameAttribute : Attribute { public string Name; public PXViewNameAttribute(string name) { Name = name; } }
-	[AttributeUsage(AttributeTargets.Field)] public class PXCopyPasteHiddenViewAttribute : Attribute { public Type[] IgnoreOnCopyPaste { get; set; } }
+	[AttributeUsage(AttributeTargets.Field)] public class PXCopyPasteHiddenViewAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Class, AllowMultiple = true)] public class PXCopyPasteHiddenFieldsAttribute : Attribute { public PXCopyPasteHiddenFieldsAttribute(params Type[] fields) { } }
 	[AttributeUsage(AttributeTargets.Method)] public class PXMergeAttributesAttribute : Attribute { public MergeMethod Method { get; set; } = MergeMethod.Append; }
-	[AttributeUsage(AttributeTargets.Method)] public class PXOverrideAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Property)] public class PXPersonalDataFieldAttribute : Attribute { public Type DefaultValue { get; set; } }
+	[AttributeUsage(AttributeTargets.Property)] public class PXPersonalDataFieldAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Property)] public class PXMassMergableFieldAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Property)] public class PXMassUpdatableFieldAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Property)] public class PXFieldDescriptionAttribute : Attribute { }
 	/// <summary>Marks a base-currency field (no conversion in the stand-in).</summary>
-	public class PXBaseCuryAttribute : PXEventSubscriberAttribute { public PXBaseCuryAttribute() { } public PXBaseCuryAttribute(Type ledger) { } }
+	public class PXBaseCuryAttribute : PXEventSubscriberAttribute { }
 	/// <summary>Property filled at CreateInstance with an implementation found in the loaded assemblies.</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)] public class InjectDependencyAttribute : Attribute { }
 
 	// Buttons.
-	public enum PXSpecialButtonType { Default, Save, Cancel, Refresh, RefreshNoSave, Insert, Delete, First, Prev, Next, Last, Approve, Report, Process, ProcessAll, ActivitiesFolder, EntityActionsFolder, ActionsFolder, ReportsFolder, InquiriesFolder, SaveNotClose }
+	public enum PXSpecialButtonType { Cancel, Refresh, RefreshNoSave, ActivitiesFolder, EntityActionsFolder }
 	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Field)]
 	public class PXButtonAttribute : Attribute
 	{
@@ -243,18 +189,6 @@ namespace PX.Data
 		public PXSpecialButtonType OnClosingPopup { get; set; }
 		public string Tooltip { get; set; }
 		public string ImageKey { get; set; }
-		public string ImageSet { get; set; }
-		public bool CommitChanges { get; set; }
-		public bool DisplayOnMainToolbar { get; set; }
-		public bool IsLockedOnToolbar { get; set; }
-		public bool PopupVisible { get; set; }
-		public bool Connotation { get; set; }
-		public bool MenuAutoOpen { get; set; }
-		public bool ClosePopup { get; set; }
-		public string Category { get; set; }
-		public bool BlockPage { get; set; }
-		public bool VisibleOnProcessingResults { get; set; }
-		public bool VisibleOnDataSource { get; set; }
 		public bool ShortcutCtrl { get; set; }
 		public bool ShortcutShift { get; set; }
 		public char ShortcutChar { get; set; }
@@ -263,15 +197,11 @@ namespace PX.Data
 	public class PXEditDetailButtonAttribute : PXButtonAttribute { }
 	public class PXDeleteButtonAttribute : PXButtonAttribute { }
 	public class PXSendMailButtonAttribute : PXButtonAttribute { }
-	public class PXSaveButtonAttribute : PXButtonAttribute { }
-	public class PXCancelButtonAttribute : PXButtonAttribute { }
-	public class PXInsertButtonAttribute : PXButtonAttribute { }
-	public class PXProcessButtonAttribute : PXButtonAttribute { }
 }
 
 namespace PX.Data.MassProcess
 {
-	public static class MassProcessFieldKind { public const string Mergable = "Mergable"; }
+	public static class MassProcessFieldKind { }
 }
 namespace PX.Data.ReferentialIntegrity.Attributes
 {
@@ -283,5 +213,5 @@ namespace PX.Data.DependencyInjection
 }
 namespace PX.Common
 {
-	[AttributeUsage(AttributeTargets.Class)] public class PXLocalizableAttribute : Attribute { public PXLocalizableAttribute() { } public PXLocalizableAttribute(string prefix) { } }
+	[AttributeUsage(AttributeTargets.Class)] public class PXLocalizableAttribute : Attribute { public PXLocalizableAttribute(string prefix = null) { } }
 }

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace PX.Data
 {
-	public class PXFilterRow { public string DataField; public object Value; }
+	public class PXFilterRow { public object Value; }
 
 	/// <summary>A query bound to a graph; goes through the view delegate when one is bound.</summary>
 	public class PXView
@@ -25,8 +25,6 @@ namespace PX.Data
 		public static string[] SortColumns { get => _sortColumns ?? new string[0]; set => _sortColumns = value; }
 		public static bool[] Descendings { get => _descendings ?? new bool[0]; set => _descendings = value; }
 		public static PXFilterRow[] Filters { get => _filters ?? new PXFilterRow[0]; set => _filters = value; }
-		public static bool ReverseOrder { get; set; }
-		public static bool RetrieveTotalRowCount { get; set; }
 
 		object _delTarget; MethodInfo _delMethod; bool _inDelegate;
 		public PXGraph Graph { get; }
@@ -34,18 +32,11 @@ namespace PX.Data
 		public BqlCommand BqlSelect { get; private set; }
 		public string Name { get; set; }
 		public PXView(PXGraph graph, bool isReadOnly, BqlCommand select) { Graph = graph; IsReadOnly = isReadOnly; BqlSelect = select; }
-		public PXView(PXGraph graph, bool isReadOnly, BqlCommand select, Delegate handler) : this(graph, isReadOnly, select) { if (handler != null) SetDelegate(handler.Target, handler.Method); }
 		internal void SetDelegate(object target, MethodInfo m) { _delTarget = target; _delMethod = m; }
-		public bool IsDelegated => _delMethod != null;
 
 		public Type GetItemType() => BqlInterpreter.Compile(BqlSelect).Main;
-		public Type[] GetItemTypes() => BqlInterpreter.Compile(BqlSelect).Tables.ToArray();
 		public PXCache Cache => Graph.Caches[GetItemType()];
-		public void WhereAnd<TWhere>() where TWhere : IBqlWhere => BqlSelect = BqlSelect.WhereAnd(typeof(TWhere));
-		public void WhereAnd(Type where) => BqlSelect = BqlSelect.WhereAnd(where);
 		public void RequestRefresh() { }
-		public void Clear() { }
-		public void ClearDialog() { }
 
 		/// <summary>Runs the command itself (no delegate): DAC rows for one table, PXResult for joins.</summary>
 		internal List<object> SelectDirect(object[] pars)
@@ -69,9 +60,7 @@ namespace PX.Data
 			if (cache.RawCurrent == null && list.Count > 0) cache.Current = list[0] is PXResult r ? r[0] : list[0];
 			return list;
 		}
-		public List<object> SelectMultiBound(object[] currents, params object[] parameters) => SelectMulti(parameters);
 		public object SelectSingle(params object[] parameters) => SelectMulti(parameters).FirstOrDefault();
-		public object SelectSingleBound(object[] currents, params object[] parameters) => SelectSingle(parameters);
 		public List<object> Select(object[] currents, object[] parameters, object[] searches, string[] sortcolumns, bool[] descendings, PXFilterRow[] filters, ref int startRow, int maximumRows, ref int totalRows)
 		{
 			var list = _inDelegate || _delMethod == null ? SelectDirect(parameters ?? new object[0]) : RunDelegate(parameters ?? new object[0]);
@@ -115,19 +104,8 @@ namespace PX.Data
 		}
 
 		#region Dialogs
-		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons, MessageIcon icon) => PXHost.Answer(header, message, buttons);
-		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons, bool refreshRequired) => PXHost.Answer(header, message, buttons);
-		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons) => PXHost.Answer(header, message, buttons);
-		public WebDialogResult Ask(string header, string message, MessageButtons buttons) => PXHost.Answer(header, message, buttons);
-		public WebDialogResult Ask(string header, string message, MessageButtons buttons, MessageIcon icon) => PXHost.Answer(header, message, buttons);
 		public WebDialogResult Ask(string message, MessageButtons buttons) => PXHost.Answer(null, message, buttons);
-		public WebDialogResult Ask(string message, MessageButtons buttons, bool refreshRequired) => PXHost.Answer(null, message, buttons);
 		public WebDialogResult AskExt() => PXHost.Answer(Name, null, MessageButtons.OKCancel);
-		public WebDialogResult AskExt(bool refreshRequired) => PXHost.Answer(Name, null, MessageButtons.OKCancel);
-		public WebDialogResult AskExt(string key) => PXHost.Answer(Name, null, MessageButtons.OKCancel);
-		public WebDialogResult AskExt(PXView.InitializePanel initializeHandler, bool refreshRequired = false) { initializeHandler?.Invoke(Graph, Name); return PXHost.Answer(Name, null, MessageButtons.OKCancel); }
-		public delegate void InitializePanel(PXGraph graph, string viewName);
-		public WebDialogResult Answer { get; set; }
 		#endregion
 	}
 
@@ -138,16 +116,9 @@ namespace PX.Data
 		public bool AllowInsert { get => Cache.AllowInsert; set => Cache.AllowInsert = value; }
 		public bool AllowUpdate { get => Cache.AllowUpdate; set => Cache.AllowUpdate = value; }
 		public bool AllowDelete { get => Cache.AllowDelete; set => Cache.AllowDelete = value; }
-		public bool AllowSelect { get => Cache.AllowSelect; set => Cache.AllowSelect = value; }
 		public WebDialogResult Ask(string message, MessageButtons buttons) => View.Ask(message, buttons);
-		public WebDialogResult Ask(string message, MessageButtons buttons, bool refreshRequired) => View.Ask(message, buttons);
-		public WebDialogResult Ask(string header, string message, MessageButtons buttons) => View.Ask(header, message, buttons);
-		public WebDialogResult Ask(string header, string message, MessageButtons buttons, MessageIcon icon) => View.Ask(header, message, buttons);
-		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons, MessageIcon icon) => View.Ask(header, message, buttons);
-		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons) => View.Ask(header, message, buttons);
 		public WebDialogResult AskExt() => View.AskExt();
 		public WebDialogResult AskExt(bool refreshRequired) => View.AskExt();
-		public WebDialogResult AskExt(PXView.InitializePanel initializeHandler, bool refreshRequired = false) => View.AskExt(initializeHandler, refreshRequired);
 	}
 
 	public abstract class PXSelectBase<Table> : PXSelectBase where Table : class, IBqlTable, new()
@@ -157,23 +128,11 @@ namespace PX.Data
 		public Table Current { get => (Table)Cache.Current; set => Cache.Current = value; }
 		public PXResultset<Table> Select(params object[] parameters) => PXResultset<Table>.From(View.SelectMulti(parameters));
 		public Table SelectSingle(params object[] parameters) => Select(parameters);
-		public PXResultset<Table> SelectWindowed(int startRow, int totalRows, params object[] parameters)
-		{
-			var r = new PXResultset<Table>();
-			r.AddRange(Select(parameters).Skip(startRow).Take(totalRows <= 0 ? int.MaxValue : totalRows));
-			return r;
-		}
-		public PXResultset<Table> SelectMain(params object[] parameters) => Select(parameters);
 		public Table Insert() => (Table)Cache.Insert();
 		public Table Insert(Table row) => (Table)Cache.Insert(row);
 		public Table Update(Table row) => (Table)Cache.Update(row);
 		public Table Delete(Table row) => (Table)Cache.Delete(row);
-		public Table Locate(Table row) => (Table)Cache.Locate(row);
-		public Table Extend<Parent>(Parent row) where Parent : class, IBqlTable, new() { var t = new Table(); PXCache.CopyValues(row, t); return (Table)Cache.Insert(t); }
-		public void WhereAnd<TWhere>() where TWhere : IBqlWhere => View.WhereAnd<TWhere>();
 		public void SetValueExt<TField>(object row, object value) where TField : IBqlField => Cache.SetValueExt<TField>(row, value);
-		public void SetValue<TField>(object row, object value) where TField : IBqlField => Cache.SetValue<TField>(row, value);
-		public void WhereAnd(Type where) => View.WhereAnd(where);
 
 		PXResultset<Table> SearchBy(Type[] fields, object[] values, object[] args)
 		{
@@ -188,8 +147,6 @@ namespace PX.Data
 			return PXResultset<Table>.From(view.SelectMulti(pars));
 		}
 		public PXResultset<Table> Search<F1>(object v1, params object[] args) where F1 : IBqlField => SearchBy(new[] { typeof(F1) }, new[] { v1 }, args);
-		public PXResultset<Table> Search<F1, F2>(object v1, object v2, params object[] args) where F1 : IBqlField where F2 : IBqlField => SearchBy(new[] { typeof(F1), typeof(F2) }, new[] { v1, v2 }, args);
-		public PXResultset<Table> Search<F1, F2, F3>(object v1, object v2, object v3, params object[] args) where F1 : IBqlField where F2 : IBqlField where F3 : IBqlField => SearchBy(new[] { typeof(F1), typeof(F2), typeof(F3) }, new[] { v1, v2, v3 }, args);
 	}
 
 	/// <summary>One result row: the main DAC row and its joined rows.</summary>
@@ -198,7 +155,6 @@ namespace PX.Data
 		internal object[] _items = new object[0];
 		public object this[int i] => i < _items.Length ? _items[i] : null;
 		public object this[Type t] => GetItem(t);
-		public int TableCount => _items.Length;
 		public object GetItem(Type t) => _items.FirstOrDefault(o => o != null && o.GetType() == t) ?? _items.FirstOrDefault(o => t.IsInstanceOfType(o));
 		public T GetItem<T>() where T : class => (T)GetItem(typeof(T));
 		public IEnumerator GetEnumerator() => _items.GetEnumerator();
@@ -220,25 +176,21 @@ namespace PX.Data
 	public class PXResult<T1, T2> : PXResult<T1> where T1 : class, IBqlTable where T2 : class, IBqlTable
 	{
 		protected PXResult() { }
-		public PXResult(T1 i1, T2 i2) { _items = new object[] { i1, i2 }; }
 		public static implicit operator T2(PXResult<T1, T2> r) => (T2)r?[1];
 	}
 	public class PXResult<T1, T2, T3> : PXResult<T1, T2> where T1 : class, IBqlTable where T2 : class, IBqlTable where T3 : class, IBqlTable
 	{
 		protected PXResult() { }
-		public PXResult(T1 i1, T2 i2, T3 i3) { _items = new object[] { i1, i2, i3 }; }
 		public static implicit operator T3(PXResult<T1, T2, T3> r) => (T3)r?[2];
 	}
 	public class PXResult<T1, T2, T3, T4> : PXResult<T1, T2, T3> where T1 : class, IBqlTable where T2 : class, IBqlTable where T3 : class, IBqlTable where T4 : class, IBqlTable
 	{
 		protected PXResult() { }
-		public PXResult(T1 i1, T2 i2, T3 i3, T4 i4) { _items = new object[] { i1, i2, i3, i4 }; }
 		public static implicit operator T4(PXResult<T1, T2, T3, T4> r) => (T4)r?[3];
 	}
 	public class PXResult<T1, T2, T3, T4, T5> : PXResult<T1, T2, T3, T4> where T1 : class, IBqlTable where T2 : class, IBqlTable where T3 : class, IBqlTable where T4 : class, IBqlTable where T5 : class, IBqlTable
 	{
 		protected PXResult() { }
-		public PXResult(T1 i1, T2 i2, T3 i3, T4 i4, T5 i5) { _items = new object[] { i1, i2, i3, i4, i5 }; }
 		public static implicit operator T5(PXResult<T1, T2, T3, T4, T5> r) => (T5)r?[4];
 	}
 	public class PXResult<T1, T2, T3, T4, T5, T6> : PXResult<T1, T2, T3, T4, T5> where T1 : class, IBqlTable where T2 : class, IBqlTable where T3 : class, IBqlTable where T4 : class, IBqlTable where T5 : class, IBqlTable where T6 : class, IBqlTable
@@ -271,7 +223,6 @@ namespace PX.Data
 			return rs;
 		}
 		public T0 TopFirst => Count > 0 ? (T0)this[0] : null;
-		public IEnumerable<T0> FirstTableItems => this.Select(r => (T0)r);
 		public IEnumerable<T> RowCast<T>() where T : class, IBqlTable => this.Select(r => r.GetItem<T>());
 		public int RowCount => Count;
 		public static implicit operator T0(PXResultset<T0> r) => r == null || r.Count == 0 ? null : (T0)r[0];
@@ -290,53 +241,28 @@ namespace PX.Data
 	public class PXAdapter
 	{
 		public PXAdapter(PXView view) { View = view; }
-		public PXAdapter(PXSelectBase view) { View = view?.View; }
 		public PXView View { get; }
-		public object[] Parameters { get; set; } = new object[0];
-		public object[] Searches { get; set; } = new object[0];
-		public object[] Currents { get; set; } = new object[0];
-		public string[] SortColumns { get; set; } = new string[0];
-		public bool[] Descendings { get; set; } = new bool[0];
-		public PXFilterRow[] Filters { get; set; } = new PXFilterRow[0];
-		public int StartRow { get; set; }
-		public int MaximumRows { get; set; }
-		public int TotalRequired { get; set; }
-		public bool ImportFlag { get; set; }
-		public bool MassProcess { get; set; }
-		public bool ExternalCall { get; set; }
-		public bool AllowRedirect { get; set; }
-		public string Menu { get; set; }
-		public Dictionary<string, object> Arguments { get; } = new Dictionary<string, object>();
 		public IEnumerable Get()
 		{
 			var c = View?.Cache.Current;
 			return c == null ? new object[0] : new[] { c };
 		}
-		public IEnumerable<T> Get<T>() where T : class => Get().Cast<object>().OfType<T>();
 	}
-
-	public delegate IEnumerable PXButtonDelegate(PXAdapter adapter);
 
 	/// <summary>A button; Press() runs its handler (a graph or extension method bound by name).</summary>
 	public abstract class PXAction
 	{
-		object _target; MethodInfo _method; Delegate _handler;
-		readonly List<PXAction> _menu = new List<PXAction>();
-		bool _enabled = true, _visible = true;
-		string _caption, _tooltip;
+		object _target; MethodInfo _method;
 		public PXGraph Graph { get; internal set; }
 		public string Name { get; internal set; }
 		public bool MenuAutoOpen { get; set; }
 		protected PXAction(PXGraph graph, string name) { Graph = graph; Name = name; }
-		protected PXAction(PXGraph graph, Delegate handler) { Graph = graph; _handler = handler; Name = handler?.Method.Name; }
 		internal virtual bool HasBuiltInHandler => false;
 		internal void Bind(object target, MethodInfo method) { _target = target; _method = method; }
 		protected virtual IEnumerable Handler(PXAdapter adapter)
 		{
-			object r = null;
-			if (_handler != null) r = PXGraph.Invoke(_handler.Method, _handler.Target, _handler.Method.GetParameters().Length == 1 ? new object[] { adapter } : new object[0]);
-			else if (_method != null) r = PXGraph.Invoke(_method, _target, _method.GetParameters().Length == 1 ? new object[] { adapter } : new object[0]);
-			else return adapter.Get();
+			if (_method == null) return adapter.Get();
+			var r = PXGraph.Invoke(_method, _target, _method.GetParameters().Length == 1 ? new object[] { adapter } : new object[0]);
 			return r as IEnumerable ?? adapter.Get();
 		}
 		public virtual IEnumerable Press(PXAdapter adapter)
@@ -353,27 +279,12 @@ namespace PX.Data
 			Press(new PXAdapter(view));
 		}
 		public void PressButton() => Press();
-		public void PressButton(PXAdapter adapter) => Press(adapter);
-		public void PressImpl(bool internalCall = true) => Press();
-		public virtual void SetEnabled(bool enabled) => _enabled = enabled;
-		public virtual void SetVisible(bool visible) => _visible = visible;
-		public virtual void SetCaption(string caption) => _caption = caption;
-		public virtual void SetTooltip(string tooltip) => _tooltip = tooltip;
-		public bool GetEnabled() => _enabled;
-		public bool GetVisible() => _visible;
-		public string GetCaption() => _caption ?? Name;
-		public bool Enabled { get => _enabled; set => _enabled = value; }
-		public bool Visible { get => _visible; set => _visible = value; }
-		public void AddMenuAction(PXAction action) { if (!_menu.Contains(action)) _menu.Add(action); }
-		public void AddMenuAction(PXAction action, string insertAfter, bool insertBefore) => AddMenuAction(action);
-		public IEnumerable<PXAction> MenuActions => _menu;
-		public abstract Type GetRowType();
+		public virtual void SetEnabled(bool enabled) { }
+		public void AddMenuAction(PXAction action) { }
 	}
 	public class PXAction<TNode> : PXAction where TNode : class, IBqlTable, new()
 	{
 		public PXAction(PXGraph graph, string name) : base(graph, name) { }
-		public PXAction(PXGraph graph, Delegate handler) : base(graph, handler) { }
-		public override Type GetRowType() => typeof(TNode);
 		protected PXCache PrimaryCache => Graph.Caches[typeof(TNode)];
 		// A standard button is disabled (and refuses) while the primary cache, after RowSelected of its current row, forbids its operation.
 		protected void CheckAllowed(Func<PXCache, bool> allowed)
@@ -395,12 +306,6 @@ namespace PX.Data
 		public PXCancel(PXGraph graph, string name) : base(graph, name) { }
 		internal override bool HasBuiltInHandler => true;
 		protected override IEnumerable Handler(PXAdapter adapter) { Graph.Clear(); return adapter.Get(); }
-	}
-	public class PXInsert<TNode> : PXAction<TNode> where TNode : class, IBqlTable, new()
-	{
-		public PXInsert(PXGraph graph, string name) : base(graph, name) { }
-		internal override bool HasBuiltInHandler => true;
-		protected override IEnumerable Handler(PXAdapter adapter) { CheckAllowed(c => c.AllowInsert); Graph.Clear(); PrimaryCache.Insert(); return adapter.Get(); }
 	}
 	public class PXDelete<TNode> : PXAction<TNode> where TNode : class, IBqlTable, new()
 	{
@@ -436,7 +341,5 @@ namespace PX.Data
 		}
 	}
 	public class PXFirst<TNode> : PXNavigate<TNode> where TNode : class, IBqlTable, new() { public PXFirst(PXGraph g, string n) : base(g, n) { } protected override int Step(int cur, int count) => 0; }
-	public class PXLast<TNode> : PXNavigate<TNode> where TNode : class, IBqlTable, new() { public PXLast(PXGraph g, string n) : base(g, n) { } protected override int Step(int cur, int count) => count - 1; }
 	public class PXNext<TNode> : PXNavigate<TNode> where TNode : class, IBqlTable, new() { public PXNext(PXGraph g, string n) : base(g, n) { } protected override int Step(int cur, int count) => cur < 0 ? 0 : Math.Min(cur + 1, count - 1); }
-	public class PXPrevious<TNode> : PXNavigate<TNode> where TNode : class, IBqlTable, new() { public PXPrevious(PXGraph g, string n) : base(g, n) { } protected override int Step(int cur, int count) => cur < 0 ? count - 1 : Math.Max(cur - 1, 0); }
 }
