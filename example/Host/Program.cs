@@ -71,7 +71,12 @@ static class Program
 				foreach (var l in Customization.CustomizationPlugin.Log.Skip(logged)) Console.WriteLine("  log: " + l);
 				break;
 			case "open":
-				graph = PXGraph.CreateInstance(Find(t[1], typeof(PXGraph)));
+				// The user is signed in to the screen of the graph's site map row, in its dotted form (none without a row).
+				var graphType = Find(t[1], typeof(PXGraph));
+				var screenID = PXSelect<SiteMap, Where<SiteMap.graphtype, Equal<Required<SiteMap.graphtype>>>>.Select(PXGraph.CreateInstance<PXGraph>(), graphType.FullName)
+					.RowCast<SiteMap>().FirstOrDefault()?.ScreenID;
+				PXHost.Accessinfo.ScreenID = screenID == null ? null : string.Join(".", screenID.Chunk(2).Select(c => new string(c)));
+				graph = PXGraph.CreateInstance(graphType);
 				Console.WriteLine($"  views: {string.Join(", ", graph.Views.Keys)}");
 				break;
 			case "insert":
@@ -80,6 +85,8 @@ static class Program
 				if (t[0] == "insert" && !Shown(view.Cache, view.Cache.Current).AllowInsert) throw new Exception($"{t[1]}: new rows cannot be added");
 				row = t[0] == "insert" ? view.Cache.Insert() : view.Cache.Current ?? throw new Exception($"{t[1]} has no current row");
 				view.Cache.Current = Set(view.Cache, row, pairs, true);
+				// The screen refreshes after the change: the rules set in RowSelected hold at the next Save.
+				Shown(view.Cache, view.Cache.Current);
 				Console.WriteLine("  " + Format(view.Cache, view.Cache.Current, t[0] == "set" ? pairs.Select(p => p.Name) : null));
 				break;
 			case "find":

@@ -268,10 +268,14 @@ namespace CollectionsManagement.Tests
 				g.Actions["Save"].Press();
 			}
 
-			var rows = Licensed(PXGraph.CreateInstance<TALNEMEXActivityListInq>()).CMActivities.Select().RowCast<TALNEMEXActivityInquiry>().ToList();
+			var list = Licensed(PXGraph.CreateInstance<TALNEMEXActivityListInq>());
+			var rows = list.CMActivities.Select().RowCast<TALNEMEXActivityInquiry>().ToList();
 			Assert.Equal(new[] { newer.NoteID, older.NoteID }, rows.Select(r => r.NoteID));
 			Assert.Equal(("Ada Admin", "Bea Boss", "ACT001, ACT003", 800m, UserID), (rows[1].OwnerName, rows[1].ReportsTo, rows[1].Invoices, rows[1].Balance, rows[1].CollectorID));
 			Assert.Equal((null, null), (rows[0].Invoices, rows[0].Balance));
+			// The documents panel follows the selected activity.
+			list.CMActivities.Current = rows[1];
+			Assert.Equal("ACT001,ACT003", string.Join(",", list.ActivityDocs.Select().RowCast<TALNEMEXActivityDocs>().Select(d => d.RefNbr).OrderBy(n => n)));
 		}
 
 		[Fact]

@@ -255,7 +255,7 @@ namespace CollectionsManagement.Tests
 		}
 
 		[Fact]
-		public void EmailGoesToRecipientsWithHiddenInBccElseBillingPrimaryThenCollectionsContact()
+		public void EmailGoesToRecipientsByContactTypeWithHiddenInBccElseBillingPrimaryThenCollectionsContact()
 		{
 			SavePlan(new TALNEMEXPlan { CMPlanID = "P", ActiveStep1 = true, activity1Days = 1, activity1DaysMax = 30, activity1Type = "EMAIL", activity1Template = "REMIND" });
 			var to = Contact("to");
@@ -263,7 +263,7 @@ namespace CollectionsManagement.Tests
 			var bill = Contact("bill");
 			var primary = Contact("primary");
 			var coll = Contact("coll");
-			var withRecipients = Customer("C1", "P", 10, bill: bill);
+			var withRecipients = Customer("C1", "P", 10, bill: bill, primary: to);
 			Customer("C2", "P", 10, bill: bill, primary: primary, coll: coll);
 			Customer("C3", "P", 10, primary: primary, coll: coll);
 			Customer("C4", "P", 10, coll: coll);
@@ -272,7 +272,7 @@ namespace CollectionsManagement.Tests
 			customers.BAccount.Current = customers.BAccount.Search<Customer.bAccountID>(withRecipients);
 			var ext = customers.GetExtension<TALNEMEXCustomerMaintExt>();
 			ext.TALNEMEXCollectionRecipient.Insert(new TALNEMEXRecipient { MailingID = "M1", NotificationID = "REMIND" });
-			ext.TALNEMEXCollectionRecipientDet.Insert(new TALNEMEXRecipientDet { ContactType = "C", ContactID = to });
+			ext.TALNEMEXCollectionRecipientDet.Insert(new TALNEMEXRecipientDet { ContactType = "P" });
 			ext.TALNEMEXCollectionRecipientDet.Insert(new TALNEMEXRecipientDet { ContactType = "C", ContactID = bcc, Hidden = true });
 			customers.Actions["Save"].Press();
 

@@ -91,6 +91,23 @@ namespace CollectionsManagement.Tests
 		}
 
 		[Fact]
+		public void RefusedSaveGivesTheDrawnNumberBack()
+		{
+			var graph = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
+			var row = graph.Promises.Insert();
+			graph.Promises.Cache.SetValueExt<TALNEMEXPromises.payAmount>(row, 10m);
+			graph.Promises.Cache.SetValueExt<TALNEMEXPromises.payByDate>(row, Today.AddDays(10));
+			graph.Promises.Update(row);
+			Assert.Equal("'Customer' cannot be empty.", Assert.ThrowsAny<PXException>(() => graph.Actions["Save"].Press()).Message);
+			Assert.Equal("<NEW>", row.PromiseID);
+
+			graph.Promises.Cache.SetValueExt<TALNEMEXPromises.customerID>(row, customer);
+			graph.Promises.Update(row);
+			graph.Actions["Save"].Press();
+			Assert.Equal(("PRO000001", "PRO000002"), (row.PromiseID, NewPromise("PM", 100m, 10).PromiseID));
+		}
+
+		[Fact]
 		public void ReferenceIsForInvoicePromisesOnlyAndClearedByTypePaymentOrANewCustomer()
 		{
 			var graph = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();

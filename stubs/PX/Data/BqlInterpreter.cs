@@ -271,7 +271,10 @@ namespace PX.Data
 			var dac = FieldDac(field);
 			if (c.Outer != null && dac.IsInstanceOfType(c.Outer)) return Get(c.Outer, field.Name);
 			var cache = c.Graph?.Caches[dac];
-			return cache == null ? null : Get(cache.Current, field.Name);
+			if (cache == null) return null;
+			// The current row of a derived DAC's cache answers for its base DAC.
+			var current = cache.Current ?? c.Graph.Caches.Values.FirstOrDefault(d => d.GetItemType().IsSubclassOf(dac) && d.Current != null)?.Current;
+			return Get(current, field.Name);
 		}
 		internal static object Get(object row, string field) => row == null ? null : DacInfo.Get(row.GetType()).Field(field)?.Get(row);
 

@@ -389,10 +389,16 @@ namespace PX.Data
 		}
 		public void PersistUpdated(object row) => Persist(row, PXDBOperation.Update);
 
+		/// <summary>A row whose save throws gets its values back (a drawn number is undone with the transaction).</summary>
 		void PersistItem(Item item, PXDBOperation op)
 		{
+			var copy = CreateCopy(item.Row);
+			try { PersistItem(item, op, copy); }
+			catch { CopyValues(copy, item.Row); throw; }
+		}
+		void PersistItem(Item item, PXDBOperation op, object copy)
+		{
 			var row = item.Row;
-			var copy = CreateCopy(row);
 			var before = Meta.Fields.Where(f => f.IsDB).ToDictionary(f => f.Name, f => f.Get(row), StringComparer.OrdinalIgnoreCase);
 			var ep = new PXRowPersistingEventArgs(op, row);
 			Raise(EvKind.RowPersisting, null, ep);

@@ -138,7 +138,12 @@ namespace PX.Data
 		{
 			var q = BqlInterpreter.Compile(View.BqlSelect);
 			var cmd = View.BqlSelect;
-			foreach (var f in fields) cmd = cmd.WhereAnd(typeof(Where<,>).MakeGenericType(f, typeof(Equal<>).MakeGenericType(typeof(Required<>).MakeGenericType(f))));
+			foreach (var field in fields)
+			{
+				// The host matches a search field by its name on the view's rows.
+				var f = BqlInterpreter.FieldDac(field).IsAssignableFrom(typeof(Table)) ? field : DacInfo.Get(typeof(Table)).Field(field.Name)?.BqlType ?? field;
+				cmd = cmd.WhereAnd(typeof(Where<,>).MakeGenericType(f, typeof(Equal<>).MakeGenericType(typeof(Required<>).MakeGenericType(f))));
+			}
 			var pars = new object[q.ParamCount + values.Length];
 			for (int i = 0; i < q.ParamCount; i++) pars[i] = i < args.Length ? args[i] : null;
 			for (int i = args.Length; i < q.ParamCount; i++) pars[i] = BqlInterpreter.Missing;

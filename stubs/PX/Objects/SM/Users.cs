@@ -108,6 +108,13 @@ namespace PX.SM
 		[PXUIField(DisplayName = "URL")]
 		public virtual string Url { get; set; }
 		#endregion
+		#region Graphtype
+		public abstract class graphtype : PX.Data.BQL.BqlString.Field<graphtype> { }
+		/// <summary>The full name of the graph the screen opens.</summary>
+		[PXDBString(255)]
+		[PXUIField(DisplayName = "Graph Type")]
+		public virtual string Graphtype { get; set; }
+		#endregion
 	}
 
 	/// <summary>The branch as the system module names it; the same rows as PX.Objects.GL.Branch.</summary>
