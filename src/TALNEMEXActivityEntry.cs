@@ -514,10 +514,10 @@ namespace Alvinix.CM
                                 // and the completion save. Example: due 40 days ago gives pastDue
                                 // 40.
                                 pastDue = (int)((DateTime.Now - dueDate)?.TotalDays);
-                                // Both bounds are exclusive: with daysOverdue 30 and maxDays 60,
-                                // invoices 31 to 59 days past due are attached, while exactly 30
-                                // or 60 are not.
-                                if (pastDue > daysOverdue && pastDue < maxDays)
+                                // Both bounds are inclusive, as in the step choice: with
+                                // daysOverdue 30 and maxDays 60, invoices 30 to 60 days past due
+                                // are attached.
+                                if (pastDue >= daysOverdue && pastDue <= maxDays)
                                 {
                                     parameters = new Dictionary<string, string>();
                                     parameters["DocType"] = invc.DocType;
@@ -544,9 +544,10 @@ namespace Alvinix.CM
 
                     // The same file IDs are linked to the activity, so it shows what was sent.
                     // Setting the field directly bypasses field events, unlike Send which uses
-                    // SetValueExt.
+                    // SetValueExt; the update marks the row changed so the save writes it.
                     PXNoteAttribute.SetFileNotes(CMActivities.Cache, CMActivities.Current, _createdFilesIDs.ToArray());
                     CMActivities.Current.CompletedDate = this.Accessinfo.BusinessDate;
+                    CMActivities.Update(CMActivities.Current);
                     this.Actions.PressSave();
                 }
             }

@@ -440,10 +440,9 @@ namespace Alvinix.CM
                     // throws.
                     daysDue = (int)(businessDate - invoiceDueDate).Value.TotalDays;
 
-                    // Both bounds are exclusive. With a minimum of 30 and a maximum of 60,
-                    // invoices 31 to 59 days past due are linked, while ones at exactly 30 or 60
-                    // days are not.
-                    if ((daysDue > minDaysPastDue) && (daysDue < maxDaysPastDue))
+                    // Both bounds are inclusive, as in the step choice. With a minimum of 30 and
+                    // a maximum of 60, invoices 30 to 60 days past due are linked.
+                    if ((daysDue >= minDaysPastDue) && (daysDue <= maxDaysPastDue))
                     {
                         graphTALNEMEXActivityMaint.RelatedDocsInvc.Insert(graphTALNEMEXActivityMaint.CreateNewActivityDoc(new TALNEMEXActivityDocs(), arInvoiceRow));
                     }

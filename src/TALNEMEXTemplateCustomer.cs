@@ -108,7 +108,7 @@ namespace Alvinix.CM
 			TALNEMEXLateDocs myRow = new TALNEMEXLateDocs();
 			// The setup aging values are nullable. The (int) cast throws if one is not set, so
 			// every bucket view requires the setup record to be filled in. With Aging1 = 30 this
-			// bucket takes invoices due between 30 days ago and today, both ends excluded.
+			// bucket takes invoices 1 to 30 days past due.
 			DateTime aging1date = System.DateTime.Today.AddDays(-(int)SetupRecord.Current.Aging1);
 			var invoiceTemplate = GetInvoiceTemplate(false, aging1date, DateTime.Today);
 			SetTemplateValues(ref myRow, invoiceTemplate);
@@ -119,8 +119,8 @@ namespace Alvinix.CM
 			{
 			var result = new List<TALNEMEXLateDocs>();
 			TALNEMEXLateDocs myRow = new TALNEMEXLateDocs();
-			// With Aging1 = 30 and Aging2 = 60, this takes invoices due more than 30 and fewer
-			// than 60 days ago. The older date is the lower bound, so it is passed first.
+			// With Aging1 = 30 and Aging2 = 60, this takes invoices more than 30 and up to 60
+			// days past due. The older date is the lower bound, so it is passed first.
 			DateTime aging1date = System.DateTime.Today.AddDays(-(int)SetupRecord.Current.Aging1);
 			DateTime aging2date = System.DateTime.Today.AddDays(-(int)SetupRecord.Current.Aging2);
 			var invoiceTemplate = GetInvoiceTemplate(false, aging2date, aging1date);
@@ -172,8 +172,7 @@ namespace Alvinix.CM
 			{
 			var result = new List<TALNEMEXLateDocs>();
 			TALNEMEXLateDocs myRow = new TALNEMEXLateDocs();
-			// With UpcomingDays = 14 this takes invoices due after today and before 14 days from
-			// now. Invoices due today fall in neither this view nor AllLateInvcs.
+			// With UpcomingDays = 14 this takes invoices due from today to 13 days from now.
 			DateTime futureDate = System.DateTime.Today.AddDays((int)SetupRecord.Current.UpcomingDays);
 			var invoiceTemplate = GetInvoiceTemplate(false, System.DateTime.Today, futureDate);
 			SetTemplateValues(ref myRow, invoiceTemplate);
@@ -523,8 +522,8 @@ namespace Alvinix.CM
 
 		/// <summary>
 		/// Builds one text block per column from open invoices of the customer, or of the customer
-		/// and its children, whose due date lies strictly between minDate and maxDate. Both bounds
-		/// are exclusive, so an invoice due exactly on a bound is left out of that range.
+		/// and its children, due on or after minDate and before maxDate, so an invoice due on a
+		/// bucket's bound falls in exactly one bucket.
 		/// </summary>
 		private InvoiceTemplate GetInvoiceTemplate(Boolean includeChildren, DateTime? minDate, DateTime? maxDate)
 			{
@@ -548,7 +547,7 @@ namespace Alvinix.CM
 							LeftJoin<Branch, On<Branch.branchID, Equal<ARInvoice.branchID>>,
 							LeftJoin<PMProject, On<PMProject.contractID, Equal<ARInvoice.projectID>>>>,
 							Where<ARInvoice.customerID, In<Required<ARInvoice.customerID>>,
-							And<ARInvoice.dueDate, Greater<Required<ARInvoice.dueDate>>,
+							And<ARInvoice.dueDate, GreaterEqual<Required<ARInvoice.dueDate>>,
 							And<ARInvoice.dueDate, Less<Required<ARInvoice.dueDate>>,
 							And<ARInvoice.status, Equal<ARDocStatus.open>>>>>>.Select(this, baccounts, minDate, maxDate))
 				{

@@ -58,8 +58,8 @@ namespace CollectionsManagement.Tests
 			return id;
 		}
 
-		static void Invoice(int customer, string refNbr, int dueDaysAgo, bool released = true, string type = "INV") =>
-			Row(new ARInvoice { DocType = type, RefNbr = refNbr, CustomerID = customer, BranchID = 1, Status = "N", Released = released,
+		static void Invoice(int customer, string refNbr, int dueDaysAgo, bool released = true) =>
+			Row(new ARInvoice { DocType = "INV", RefNbr = refNbr, CustomerID = customer, BranchID = 1, Status = "N", Released = released,
 				DocDate = Today.AddDays(-dueDaysAgo - 30), DueDate = Today.AddDays(-dueDaysAgo), OrigDocAmt = 100, DocBal = 100, CuryDocBal = 100 });
 
 		static TALNEMEXPlanRunDetails Line(int customer, string type, int step, string subject = "Subject", string to = "ap@example.com") =>
@@ -119,6 +119,7 @@ namespace CollectionsManagement.Tests
 
 			var mail = acts.Values.Single(a => a.ClassID == 13);
 			Assert.Equal(("Late: PARENT Inc", "plans@example.com", "ap@example.com"), (mail.Subject, mail.MailFrom, mail.MailTo));
+			Assert.Equal(PXHost.Accessinfo.BusinessDate, mail.CompletedDate);
 			Assert.Equal("P-045,P-100", Sorted(mail.Body.Split('|')[0]));
 			Assert.Equal(string.Format("{0:C}<br/>", 100m), mail.Body.Split('|')[1]);
 			// Report type A: every released open invoice is attached and related; the step window adds nothing more.
@@ -131,8 +132,8 @@ namespace CollectionsManagement.Tests
 
 			var taskAct = acts.Values.Single(a => a.ClassID == 10);
 			Assert.Equal(Today.AddDays(3), taskAct.DueDate.Value.Date);
-			// Related documents: days past due strictly inside the step window 1-30.
-			Assert.Equal(new[] { "T-010" }, Docs(taskAct));
+			// Related documents: days past due inside the step window 1-30, bounds included.
+			Assert.Equal(new[] { "T-010", "T-030" }, Docs(taskAct));
 
 			var records = All<TALNEMEXCustomerPlanExecution>().OrderBy(r => r.CustomerID).ToList();
 			Assert.Equal(new[] { (parent, 4), (task, 1), (phone, 2) }, records.Select(r => (r.CustomerID.Value, r.LastExecutedStep.Value)));
@@ -182,8 +183,8 @@ namespace CollectionsManagement.Tests
 
 		[Theory]
 		[InlineData("C", "AR641000 PARENT.PDF")]
-		[InlineData("A", "AR641000 PARENT P-045.PDF,AR641000 PARENT P-100.PDF")]
-		[InlineData("S", "AR641000 PARENT P-100.PDF")]
+		[InlineData("A", "AR641000 PARENT P-045.PDF,AR641000 PARENT P-091.PDF,AR641000 PARENT P-100.PDF")]
+		[InlineData("S", "AR641000 PARENT P-091.PDF,AR641000 PARENT P-100.PDF")]
 		public void TheStepsReportTypeChoosesTheAttachments(string reportType, string expected)
 		{
 			var plans = PXGraph.CreateInstance<TALNEMEXPlanMaint>();
@@ -198,6 +199,7 @@ namespace CollectionsManagement.Tests
 			templates.Notifications.Update(template);
 			templates.Actions["Save"].Press();
 			Invoice(parent, "P-100", 100);
+			Invoice(parent, "P-091", 91);
 			Invoice(parent, "P-045", 45);
 			Invoice(parent, "P-200", 200, released: false);
 			Invoice(child, "K-100", 100);
@@ -243,7 +245,8 @@ namespace CollectionsManagement.Tests
 		{
 			foreach (var (nbr, days) in new[] { ("B0", 10), ("B1", 45), ("B2", 75), ("B3", 100), ("B4", 150), ("UP", -5), ("FAR", -20) })
 				Invoice(parent, nbr, days);
-			Invoice(parent, "CM", 0, type: "CRM");
+			// A credit memo has no due date.
+			Row(new ARInvoice { DocType = "CRM", RefNbr = "CM", CustomerID = parent, BranchID = 1, Status = "N", Released = true, DocDate = Today, OrigDocAmt = 100, DocBal = 100, CuryDocBal = 100 });
 			Invoice(child, "K4", 200);
 			Invoice(child, "KUP", -3);
 			// The host's running balances (kept at release): the full balances add them up.
@@ -272,17 +275,20 @@ namespace CollectionsManagement.Tests
 		}
 
 		[Fact]
-		public void BucketBoundsAreExclusive()
+		public void InvoiceOnABucketBoundIsInTheBucketItEnds()
 		{
-			// Due exactly 30, 60, 90 or 120 days ago, or today, or 14 days ahead: each falls in neither neighbour.
+			// Due exactly 30, 60, 90 or 120 days ago (the child's too), today, or 14 days ahead.
 			foreach (var days in new[] { 0, 30, 60, 90, 120, -14 })
 				Invoice(parent, "D" + days, days);
+			Invoice(child, "K60", 60);
 
 			var g = PXGraph.CreateInstance<TALNEMEXTemplateCustomer>();
 			g.Customers.Current = g.Customers.Search<Customer.bAccountID>(parent);
-			foreach (var view in new[] { "LateInvcs0to1st", "LateInvcs1stto2nd", "LateInvcs2ndto3rd", "LateInvcs3rdto4th", "LateInvcsGreater4th", "UpcomingInvoices" })
-				Assert.Equal("", Late(g, view).RefNbr);
-			Assert.Equal("D120,D30,D60,D90", Sorted(Late(g, "AllLateInvcs").RefNbr));
+			string Refs(string view) => Sorted(Late(g, view).RefNbr);
+			Assert.Equal(("D30", "D60", "D90", "D120", "", "D0"),
+				(Refs("LateInvcs0to1st"), Refs("LateInvcs1stto2nd"), Refs("LateInvcs2ndto3rd"), Refs("LateInvcs3rdto4th"), Refs("LateInvcsGreater4th"), Refs("UpcomingInvoices")));
+			Assert.Equal(("D60,K60", "D0"), (Refs("LateInvcs1stto2ndWithChildren"), Refs("UpcomingInvoicesWithChildren")));
+			Assert.Equal("D120,D30,D60,D90", Refs("AllLateInvcs"));
 		}
 
 		[Theory]

@@ -64,6 +64,7 @@ namespace PX.Data
 	public sealed class Equal<T1> { }
 	public sealed class NotEqual<T1> { }
 	public sealed class Greater<T1> { }
+	public sealed class GreaterEqual<T1> { }
 	public sealed class Less<T1> { }
 	public sealed class LessEqual<T1> { }
 	public sealed class Like<T1> { }
