@@ -32,7 +32,7 @@ namespace Alvinix.CM
         }
         public abstract class usrTALNEMEXPastDue : PX.Data.BQL.BqlType<IBqlInt, int>.Field<usrTALNEMEXPastDue> { }
         #endregion
-        #region UsrCWCMdaysOld
+        #region UsrTALNEMEXDaysOld
         [PXInt]
         [PXUIField(Enabled = false, DisplayName = "Days Old")]
         public Int32? UsrTALNEMEXDaysOld
@@ -44,7 +44,7 @@ namespace Alvinix.CM
 
             }
         }
-        public abstract class usrCWCMdaysOld : PX.Data.BQL.BqlType<IBqlInt, int>.Field<usrCWCMdaysOld> { }
+        public abstract class usrTALNEMEXDaysOld : PX.Data.BQL.BqlType<IBqlInt, int>.Field<usrTALNEMEXDaysOld> { }
         #endregion
         #region UsrTALNEMEXAgingBucket
         /// <summary>

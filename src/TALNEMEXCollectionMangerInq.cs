@@ -632,7 +632,7 @@ namespace Alvinix.CM
             ordRecord = PXSelect<SOOrder, Where<SOOrder.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>>, OrderBy<Desc<SOOrder.orderDate>>>.Select(this, children.BAccountID);
             if (ordRecord != null)
             {
-              myCustInfo.LastOrdDate = ordRecord.OrderDate > myCustInfo.LastOrdDate ? ordRecord.OrderDate : myCustInfo.LastOrdDate;
+              myCustInfo.LastOrdDate = myCustInfo.LastOrdDate == null || ordRecord.OrderDate > myCustInfo.LastOrdDate ? ordRecord.OrderDate : myCustInfo.LastOrdDate;
             }
           }
         }
@@ -654,7 +654,7 @@ namespace Alvinix.CM
             arRegister = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.invoice>>>, OrderBy<Desc<ARRegister.docDate>>>.Select(this, children.BAccountID);
             if (arRegister != null)
             {
-              myCustInfo.LastInvDate = arRegister.DocDate > myCustInfo.LastInvDate ? arRegister.DocDate : myCustInfo.LastInvDate;
+              myCustInfo.LastInvDate = myCustInfo.LastInvDate == null || arRegister.DocDate > myCustInfo.LastInvDate ? arRegister.DocDate : myCustInfo.LastInvDate;
             }
           }
         }
@@ -673,7 +673,7 @@ namespace Alvinix.CM
           arRegister = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.payment>>>, OrderBy<Desc<ARRegister.docDate>>>.Select(this, children.BAccountID);
           if (arRegister != null)
           {
-            myCustInfo.LastPmtDate = arRegister.DocDate > myCustInfo.LastPmtDate ? arRegister.DocDate : myCustInfo.LastPmtDate;
+            myCustInfo.LastPmtDate = myCustInfo.LastPmtDate == null || arRegister.DocDate > myCustInfo.LastPmtDate ? arRegister.DocDate : myCustInfo.LastPmtDate;
           }
         }
         #endregion
@@ -1205,8 +1205,7 @@ namespace Alvinix.CM
     private decimal? CalculatePastDueBalance(int? customerID)
     {
       decimal? result = decimal.Zero;
-      // This sums the original invoice amounts of open invoices due on or before today, not their
-      // remaining balances.
+      // This sums the remaining balances of open invoices due on or before today.
       ARRegister past = PXSelectGroupBy<ARRegister, 
                                   Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, 
                                         And<ARRegister.docType, Equal<ARDocType.invoice>, 
@@ -1214,11 +1213,11 @@ namespace Alvinix.CM
                                                 And<ARRegister.dueDate, IsNotNull, 
                                                     And<ARRegister.dueDate, LessEqual<Required<ARRegister.dueDate>>, 
                                                         And<ARRegister.origDocAmt, Greater<decimal0>>>>>>>, 
-                                    Aggregate<GroupBy<ARRegister.customerID, Sum<ARRegister.origDocAmt>>>>
+                                    Aggregate<GroupBy<ARRegister.customerID, Sum<ARRegister.docBal>>>>
                                     .Select(this, customerID, DateTime.Today);
       if (past != null)
       {
-        result = past.OrigDocAmt;
+        result = past.DocBal;
       }
       return result;
     }
@@ -1322,9 +1321,10 @@ namespace Alvinix.CM
 
       if (selectedContact != null)
       {
-        // A direct property assignment does not raise FieldUpdated, so CustomerID_FieldUpdated
-        // does not run from here.
-        filterRow.CustomerID = selectedContact.BAccountID;
+        // SetValueExt raises CustomerID_FieldUpdated, which sets the current customer, status and
+        // level and clears the contact, so the chosen contact is put back after it.
+        sender.SetValueExt<TALNEMEXCollMgrFilter.customerID>(filterRow, selectedContact.BAccountID);
+        filterRow.ContactID = selectedContact.ContactID;
       }
     }
     public virtual void TALNEMEXCollMgrFilter_CustomerID_FieldUpdated(PXCache sender, PXFieldUpdatedEventArgs e)

@@ -407,9 +407,9 @@ namespace Alvinix.CM
             {
                 case "B":
                 case "S":
-                    // When OverrideBillContact is set the customer's own DefContactID is used;
-                    // otherwise DefBillContactID is used.
-                    int? billingContactID = Base.CurrentCustomer.Current.OverrideBillContact == true ? Base.CurrentCustomer.Current.DefContactID : Base.CurrentCustomer.Current.DefBillContactID;
+                    // When OverrideBillContact is set the customer's separate DefBillContactID is
+                    // used; otherwise its own DefContactID is used.
+                    int? billingContactID = Base.CurrentCustomer.Current.OverrideBillContact == true ? Base.CurrentCustomer.Current.DefBillContactID : Base.CurrentCustomer.Current.DefContactID;
                     Contact selBilling = PXSelect<Contact, Where<Contact.contactID, Equal<Required<Contact.contactID>>>>.Select(Base, billingContactID);
                     if (selBilling != null)
                     {

@@ -424,8 +424,8 @@ namespace Alvinix.CM
 			}
 
 		/// <summary>
-		/// Sums the original amount, not the remaining balance, of open invoices with a positive
-		/// amount that are due on or before today, per customer. Invoices due today count here,
+		/// Sums the remaining balance of open invoices with a positive amount that are due on or
+		/// before today, per customer. Invoices due today count here,
 		/// although the AllLateInvcs range (due before today) excludes them.
 		/// </summary>
 		private string GetPastDueBalance(Boolean includeChildren)
@@ -447,11 +447,11 @@ namespace Alvinix.CM
 					And<ARRegister.dueDate, LessEqual<Required<ARRegister.dueDate>>,
 					And<ARRegister.origDocAmt, Greater<decimal0>>>>>>>,
 					Aggregate<GroupBy<ARRegister.customerID,
-					Sum<ARRegister.origDocAmt>>>>.Select(this, customer.BAccountID, DateTime.Today);
+					Sum<ARRegister.docBal>>>>.Select(this, customer.BAccountID, DateTime.Today);
 				if (pastDue != null)
 					{
-					if (pastDue.OrigDocAmt != null)
-						amount += pastDue.OrigDocAmt;
+					if (pastDue.DocBal != null)
+						amount += pastDue.DocBal;
 					}
 				}
 			return String.Format("{0:C}", amount);

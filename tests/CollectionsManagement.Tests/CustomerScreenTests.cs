@@ -65,12 +65,12 @@ namespace CollectionsManagement.Tests
 			ext.TALNEMEXCollectionRecipient.Insert(new TALNEMEXRecipient { MailingID = "STATEMENT" });
 			var cache = ext.TALNEMEXCollectionRecipientDet.Cache;
 			var det = Set<TALNEMEXRecipientDet.contactType>(cache, ext.TALNEMEXCollectionRecipientDet.Insert(new TALNEMEXRecipientDet()), NotificationContactType.Billing);
-			Assert.Equal("billing@example.com", det.Email);
+			Assert.Equal("office@example.com", det.Email);
 			det = Set<TALNEMEXRecipientDet.contactType>(cache, det, NotificationContactType.Primary);
 			Assert.Equal("office@example.com", det.Email);
 			graph.BAccount.Current.OverrideBillContact = true;
 			det = Set<TALNEMEXRecipientDet.contactType>(cache, det, NotificationContactType.Shipping);
-			Assert.Equal("office@example.com", det.Email);
+			Assert.Equal("billing@example.com", det.Email);
 
 			det = Set<TALNEMEXRecipientDet.contactType>(cache, det, NotificationContactType.Contact);
 			Assert.Null(det.Email);

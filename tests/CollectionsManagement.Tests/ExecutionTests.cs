@@ -58,9 +58,9 @@ namespace CollectionsManagement.Tests
 			return id;
 		}
 
-		static void Invoice(int customer, string refNbr, int dueDaysAgo, bool released = true) =>
+		static void Invoice(int customer, string refNbr, int dueDaysAgo, bool released = true, decimal bal = 100) =>
 			Row(new ARInvoice { DocType = "INV", RefNbr = refNbr, CustomerID = customer, BranchID = 1, Status = "N", Released = released,
-				DocDate = Today.AddDays(-dueDaysAgo - 30), DueDate = Today.AddDays(-dueDaysAgo), OrigDocAmt = 100, DocBal = 100, CuryDocBal = 100 });
+				DocDate = Today.AddDays(-dueDaysAgo - 30), DueDate = Today.AddDays(-dueDaysAgo), OrigDocAmt = 100, DocBal = bal, CuryDocBal = bal });
 
 		static TALNEMEXPlanRunDetails Line(int customer, string type, int step, string subject = "Subject", string to = "ap@example.com") =>
 			new TALNEMEXPlanRunDetails { CustomerID = customer, ActivityType = type, Step = step, ActivitySubject = subject, EmailTo = to,
@@ -247,7 +247,8 @@ namespace CollectionsManagement.Tests
 				Invoice(parent, nbr, days);
 			// A credit memo has no due date.
 			Row(new ARInvoice { DocType = "CRM", RefNbr = "CM", CustomerID = parent, BranchID = 1, Status = "N", Released = true, DocDate = Today, OrigDocAmt = 100, DocBal = 100, CuryDocBal = 100 });
-			Invoice(child, "K4", 200);
+			// The child's late invoice is partly paid: 40 of 100 is still owed.
+			Invoice(child, "K4", 200, bal: 40);
 			Invoice(child, "KUP", -3);
 			// The host's running balances (kept at release): the full balances add them up.
 			Row(new ARBalances { BranchID = 1, CustomerID = parent, CurrentBal = 700 });
@@ -269,7 +270,7 @@ namespace CollectionsManagement.Tests
 			Assert.Equal("KUP,UP", Refs("UpcomingInvoicesWithChildren"));
 			Assert.Equal("B0,B1,B2,B3,B4", Refs("AllLateInvcs"));
 			Assert.Equal(string.Format("{0:C}", 500m), Late(g, "AllLateInvcs").PastDueBalance);
-			Assert.Equal(string.Format("{0:C}", 600m), Late(g, "AllLateInvcsWithChildren").PastDueBalance);
+			Assert.Equal(string.Format("{0:C}", 540m), Late(g, "AllLateInvcsWithChildren").PastDueBalance);
 			Assert.Equal(string.Format("{0:C}", 750m), Late(g, "AllLateInvcs").FullCustomerBalance);
 			Assert.Equal(string.Format("{0:C}", 950m), Late(g, "AllLateInvcsWithChildren").FullCustomerBalance);
 		}

@@ -85,7 +85,8 @@ namespace CollectionsManagement.Tests
 			Balance(child, 200m);
 			Doc(parent, INV, "INV1", -75, -45, 100m, 100m);
 			Doc(child, INV, "INV2", -105, -75, 200m, 200m);
-			Doc(parent, INV, "INV3", -130, -100, 300m, 300m);
+			// INV3 is partly paid: 300 of 350 is still owed.
+			Doc(parent, INV, "INV3", -130, -100, 350m, 300m);
 			Doc(parent, INV, "INV4", -180, -150, 400m, 400m);
 			Doc(parent, INV, "INV5", -5, 25, 1000m, 1000m);
 			Doc(parent, INV, "INV6", -60, -30, 500m, 0m, -40);
@@ -125,6 +126,33 @@ namespace CollectionsManagement.Tests
 		}
 
 		[Fact]
+		public void CustomerInfoTakesTheChildrensLastDatesWhenTheParentHasNone()
+		{
+			int parent = Customer("INQPARENT");
+			int child = Customer("INQCHILD", parent);
+			Doc(child, INV, "INV1", -50, -20, 250m, 250m);
+			Doc(child, PMT, "PMT1", -3, null, 100m, 0m);
+			Save(new SOOrder { OrderType = "SO", OrderNbr = "SO1", CustomerID = child, OrderDate = Today.AddDays(-2) });
+
+			var info = Info(parent, children: true);
+			Assert.Equal((Today.AddDays(-50), Today.AddDays(-3), Today.AddDays(-2)), (info.LastInvDate, info.LastPmtDate, info.LastOrdDate));
+		}
+
+		[Fact]
+		public void PickingAContactChoosesItsCustomer()
+		{
+			int other = Customer("INQOTHER");
+			int parent = Customer("INQPARENT");
+			Customer("INQCHILD", parent);
+			int contact = Save(new Contact { BAccountID = parent, DisplayName = "Pat Payer" }).ContactID.Value;
+
+			var graph = Open(other);
+			var filter = graph.Filter.Current;
+			graph.Filter.Cache.SetValueExt<TALNEMEXCollMgrFilter.contactID>(filter, contact);
+			Assert.Equal((parent, contact, parent, TALNEMEXCustLevel.Parent), (filter.CustomerID, filter.ContactID, graph.CurrentCustomer.Current?.BAccountID, filter.Level));
+		}
+
+		[Fact]
 		public void DocsListOpenDocumentsWithAgingLabelsAndTheirApplications()
 		{
 			int parent = Customer("INQPARENT");
@@ -152,6 +180,7 @@ namespace CollectionsManagement.Tests
 			Assert.Equal((121, 151, null, null), (invoice.UsrTALNEMEXPastDue, invoice.UsrTALNEMEXDaysOld, payment.UsrTALNEMEXPastDue, payment.UsrTALNEMEXDaysOld));
 			var template = PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<ARInvoice.refNbr>>>>.Select(graph, "B120").RowCast<ARInvoice>().Single().GetExtension<CWCMARInvoiceExt>();
 			Assert.Equal((121, 151), (template.UsrTALNEMEXPastDue, template.UsrTALNEMEXDaysOld));
+			Assert.Equal("Days Old", PXUIFieldAttribute.GetDisplayName<CWCMARInvoiceExt.usrTALNEMEXDaysOld>(graph.Caches[typeof(ARInvoice)]));
 
 			// The applications of the selected payment, and the documents they lead to.
 			graph.Docs.Current = docs[0];
