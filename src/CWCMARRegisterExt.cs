@@ -52,7 +52,7 @@ namespace Alvinix.CM
             }
         }
 
-        public abstract class usrCWCMdaysOld : PX.Data.BQL.BqlInt.Field<usrCWCMdaysOld> { }
+        public abstract class usrTALNEMEXDaysOld : PX.Data.BQL.BqlInt.Field<usrTALNEMEXDaysOld> { }
 
         #endregion
 

@@ -611,7 +611,7 @@ namespace Alvinix.CM
 				this._DSOPeriod1 = value;
 			}
 		}
-		public abstract class dsoPeriod1 : PX.Data.BQL.BqlType<PX.Data.BQL.IBqlDecimal, System.Decimal>.Field<aging1> { }
+		public abstract class dsoPeriod1 : PX.Data.BQL.BqlType<PX.Data.BQL.IBqlDecimal, System.Decimal>.Field<dsoPeriod1> { }
 		#endregion
 
 		#region DSOPeriod2
@@ -630,7 +630,7 @@ namespace Alvinix.CM
 				this._DSOPeriod2 = value;
 			}
 		}
-		public abstract class dsoPeriod2 : PX.Data.BQL.BqlType<PX.Data.BQL.IBqlDecimal, System.Decimal>.Field<aging1> { }
+		public abstract class dsoPeriod2 : PX.Data.BQL.BqlType<PX.Data.BQL.IBqlDecimal, System.Decimal>.Field<dsoPeriod2> { }
 		#endregion
 
 		#region DSOPeriod3
@@ -649,7 +649,7 @@ namespace Alvinix.CM
 				this._DSOPeriod3 = value;
 			}
 		}
-		public abstract class dsoPeriod3 : PX.Data.BQL.BqlType<PX.Data.BQL.IBqlDecimal, System.Decimal>.Field<aging1> { }
+		public abstract class dsoPeriod3 : PX.Data.BQL.BqlType<PX.Data.BQL.IBqlDecimal, System.Decimal>.Field<dsoPeriod3> { }
 		#endregion
 
 		#region Aging1Pct

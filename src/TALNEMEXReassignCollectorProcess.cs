@@ -66,8 +66,9 @@ namespace Alvinix.CM
                     }
 
                     // Removal from the origin also happens for customers the target already had,
-                    // so each customer ends up with one assignment.
-                    if (filter.Current?.RemoveCustomersFromOrigin == true)
+                    // so each customer ends up with one assignment; with the origin as target the
+                    // assignment is kept.
+                    if (filter.Current?.RemoveCustomersFromOrigin == true && filter.Current.TargetCollectorId != filter.Current.OriginCollectorId)
                     {
                         cache.Delete(customer);
                     }
