@@ -224,7 +224,7 @@ namespace Alvinix.CM
 			DescriptionField = typeof(EMailAccount.description))]
 		[PXUIField(DisplayName = "Default Email Account")]
 		public int? DefaultEmailAccount { get; set; }
-		public abstract class defaultEmailAccount : PX.Data.BQL.BqlBool.Field<defaultEmailAccount> { }
+		public abstract class defaultEmailAccount : PX.Data.BQL.BqlInt.Field<defaultEmailAccount> { }
 		#endregion
 
 		#region DSOPeriod1

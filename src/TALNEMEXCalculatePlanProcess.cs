@@ -94,7 +94,7 @@ namespace Alvinix.CM
         protected virtual void openPlanMaint()
         {
             var graph = CreateInstance<TALNEMEXPlanMaint>();
-            graph.CMPlan.Current = graph.CMPlan.Search<TALNEMEXPlan.cMPlanID>(Plans.Current.CMPlanID);
+            graph.CMPlan.Current = graph.CMPlan.Search<TALNEMEXPlan.cMPlanID>(Plans.Current?.CMPlanID);
             PXRedirectHelper.TryRedirect(graph, PXRedirectHelper.WindowMode.Same);
         }
 
@@ -599,9 +599,9 @@ namespace Alvinix.CM
                 case "B":
                 case "S":
                     if (currentCustomer == null) return null;
-                    // When the billing contact is overridden the customer's default contact is
-                    // used; otherwise the default billing contact is used.
-                    return currentCustomer.OverrideBillContact == true ? currentCustomer.DefContactID : currentCustomer.DefBillContactID;
+                    // When the billing contact is overridden the separate billing contact is
+                    // used; otherwise the customer's default contact is used.
+                    return currentCustomer.OverrideBillContact == true ? currentCustomer.DefBillContactID : currentCustomer.DefContactID;
                 case "P":
                     return currentCustomer == null ? (int?)null : currentCustomer.DefContactID;
             }

@@ -28,7 +28,7 @@ namespace Alvinix.CM
         protected virtual void openRunPlanMaint()
         {
             TALNEMEXPlanRunMaint graph = PXGraph.CreateInstance<TALNEMEXPlanRunMaint>();
-            graph.PlanRun.Current = graph.PlanRun.Search<TALNEMEXPlanRunHeader.planRefNbr>(Plans.Current.PlanRefNbr);
+            graph.PlanRun.Current = graph.PlanRun.Search<TALNEMEXPlanRunHeader.planRefNbr>(Plans.Current?.PlanRefNbr);
             PXRedirectHelper.TryRedirect(graph, PXRedirectHelper.WindowMode.NewWindow);
         }
 
@@ -38,7 +38,7 @@ namespace Alvinix.CM
         protected virtual void openPlanMaint()
         {
             TALNEMEXPlanMaint graph = PXGraph.CreateInstance<TALNEMEXPlanMaint>();
-            graph.CMPlan.Current = graph.CMPlan.Search<TALNEMEXPlan.cMPlanID>(Plans.Current.CMPlanID);
+            graph.CMPlan.Current = graph.CMPlan.Search<TALNEMEXPlan.cMPlanID>(Plans.Current?.CMPlanID);
             PXRedirectHelper.TryRedirect(graph, PXRedirectHelper.WindowMode.NewWindow);
         }
 
@@ -563,13 +563,17 @@ namespace Alvinix.CM
         {
             try
             {
-                // MailAddress throws FormatException for text it cannot parse as an address, and
-                // that maps to false.
+                // MailAddress throws FormatException for text it cannot parse as an address and
+                // ArgumentException for an empty one, and both map to false.
                 var emailAddress = new System.Net.Mail.MailAddress(emailaddress);
 
                 return true;
             }
             catch (FormatException)
+            {
+                return false;
+            }
+            catch (ArgumentException)
             {
                 return false;
             }

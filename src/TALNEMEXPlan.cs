@@ -68,7 +68,7 @@ namespace Alvinix.CM
         /// description.
         /// </summary>
         [PXDBString(50, IsUnicode = true)]
-        [PXDefault("")]
+        [PXDefault("", PersistingCheck = PXPersistingCheck.Nothing)]
         [PXUIField(DisplayName = "Description")]
         public virtual string Description
         {

@@ -47,9 +47,8 @@ namespace Alvinix.CM
         protected virtual void openCollectionManagement()
         {
             TALNEMEXCollectionMangerInq graph = PXGraph.CreateInstance<TALNEMEXCollectionMangerInq>();
-            // This assumes a detail line is selected, because PlanRunDetails.Current is
-            // dereferenced without a null check.
-            graph.Filter.Current.CustomerID = PlanRunDetails.Current.CustomerID;
+            // With no detail line selected the inquiry opens without a customer.
+            graph.Filter.Current.CustomerID = PlanRunDetails.Current?.CustomerID;
             PXRedirectHelper.TryRedirect(graph, PXRedirectHelper.WindowMode.NewWindow);
         }
 
@@ -172,6 +171,10 @@ namespace Alvinix.CM
             if (e.Row ==  null) return;
             TALNEMEXPlanRunHeader planRunHeader = (TALNEMEXPlanRunHeader)e.Row;
 
+            // Lines are editable again for a run that is not Executed.
+            PlanRunDetails.AllowDelete = true;
+            PlanRunDetails.AllowInsert = true;
+            PlanRunDetails.AllowUpdate = true;
             switch(planRunHeader.Status)
             {
                 case TALNEMEXPlanRunHeader.status.Calculated:

@@ -20,9 +20,8 @@ namespace Alvinix.CM
                 return;
 
             TALNEMEXSetup talnemexSetupRow = (TALNEMEXSetup)e.Row;
-            // This cast throws if NewValue is null, so a cleared field would fail here instead of
-            // being rejected with the bucket message.
-            int aging2Value = (int)e.NewValue;
+            // A cleared field (null) compares false and passes, like a null prior bucket.
+            int? aging2Value = (int?)e.NewValue;
             int? aging1Value = talnemexSetupRow.Aging1;
 
             if (aging2Value <= aging1Value && (int)e.NewValue != 0)
@@ -39,7 +38,7 @@ namespace Alvinix.CM
                 return;
 
             TALNEMEXSetup talnemexSetupRow = (TALNEMEXSetup)e.Row;
-            int aging3Value = (int)e.NewValue;
+            int? aging3Value = (int?)e.NewValue;
             int? aging2Value = talnemexSetupRow.Aging2;
 
             if (aging3Value <= aging2Value && (int)e.NewValue != 0)
@@ -56,7 +55,7 @@ namespace Alvinix.CM
                 return;
 
             TALNEMEXSetup talnemexSetupRow = (TALNEMEXSetup)e.Row;
-            int aging4Value = (int)e.NewValue;
+            int? aging4Value = (int?)e.NewValue;
             int? aging3Value = talnemexSetupRow.Aging3;
 
             if (aging4Value <= aging3Value && (int)e.NewValue != 0)

@@ -182,12 +182,34 @@ namespace CollectionsManagement.Tests
 		}
 
 		[Fact]
+		public void LinesOfAnExecutedRunAreReadOnlyButThoseOfTheNextRunAreNot()
+		{
+			SavePlan(new TALNEMEXPlan { CMPlanID = "P" });
+			var graph = NewRun("P");
+			graph.PlanRun.Current.Status = TALNEMEXPlanRunHeader.status.Executed;
+			graph.PlanRun.Update(graph.PlanRun.Current);
+			graph.Actions["Save"].Press();
+			NewRun("P");
+
+			graph = Open("COL000001");
+			foreach (var (status, editable) in new[] { ("E", false), ("N", true) })
+			{
+				graph.PlanRun.Cache.GetStateExt(graph.PlanRun.Current, nameof(TALNEMEXPlanRunHeader.CMPlanID));
+				Assert.Equal((status, editable, editable, editable), (graph.PlanRun.Current.Status, graph.PlanRunDetails.AllowInsert, graph.PlanRunDetails.AllowUpdate, graph.PlanRunDetails.AllowDelete));
+				graph.Actions["Next"].Press();
+			}
+		}
+
+		[Fact]
 		public void LineOpensCollectionsButNoActivityBeforeExecution()
 		{
 			SavePlan(new TALNEMEXPlan { CMPlanID = "P", ActiveStep1 = true, activity1Days = 1, activity1DaysMax = 30, activity1Type = "NOTE", activity1Note = "Noted" });
 			var customer = Customer("C1", "P", 10);
-			NewRun("P").Actions["CalculatePlan"].Press();
-			var graph = Open("COL000001");
+			var graph = NewRun("P");
+			// With no line current the inquiry opens without a customer.
+			Assert.Null(((TALNEMEXCollectionMangerInq)Assert.Throws<PXRedirectRequiredException>(() => graph.Actions["OpenCollectionManagement"].Press()).Graph).Filter.Current.CustomerID);
+			graph.Actions["CalculatePlan"].Press();
+			graph = Open("COL000001");
 			graph.PlanRunDetails.Current = graph.PlanRunDetails.Select();
 
 			Assert.Equal("You must execute the plan first to access the activity",
@@ -274,10 +296,14 @@ namespace CollectionsManagement.Tests
 			ext.TALNEMEXCollectionRecipient.Insert(new TALNEMEXRecipient { MailingID = "M1", NotificationID = "REMIND" });
 			ext.TALNEMEXCollectionRecipientDet.Insert(new TALNEMEXRecipientDet { ContactType = "P" });
 			ext.TALNEMEXCollectionRecipientDet.Insert(new TALNEMEXRecipientDet { ContactType = "C", ContactID = bcc, Hidden = true });
+			// Billing, with the billing contact overridden: the separate billing contact.
+			ext.TALNEMEXCollectionRecipientDet.Insert(new TALNEMEXRecipientDet { ContactType = "B" });
+			customers.BAccount.Current.OverrideBillContact = true;
+			customers.BAccount.Update(customers.BAccount.Current);
 			customers.Actions["Save"].Press();
 
 			var lines = Calculate("P");
-			Assert.Equal(new[] { ("to@example.com", "bcc@example.com"), ("bill@example.com", null), ("primary@example.com", null), ("coll@example.com", null) },
+			Assert.Equal(new[] { ("to@example.com;bill@example.com", "bcc@example.com"), ("bill@example.com", null), ("primary@example.com", null), ("coll@example.com", null) },
 				lines.Select(l => (l.EmailTo, l.BccTo)));
 			Assert.All(lines, l => Assert.Equal(("EMAIL", "Please pay", "REMIND"), (l.ActivityType, l.ActivitySubject, l.ActivityTemplate)));
 		}

@@ -126,6 +126,17 @@ namespace CollectionsManagement.Tests
 		}
 
 		[Fact]
+		public void PublishGoesOnWithoutAnEmailAccountOrACollectorsUser()
+		{
+			Save(new TALNEMEXSetup());
+			Save(new TALNEMEXCollectors { UserID = Guid.NewGuid(), FullName = "Gone User" });
+			Assert.Equal(new[] { "Collections Plugin - UpdateDatabaseY", "Default Collections Numbering Sequence Inserted",
+				"Default Collections Numbering Sequence Inserted", "Default Collections notification template Inserted" }, Publish());
+			Assert.Null(Setup().DefaultEmailAccount);
+			Assert.Equal("Gone User", All<TALNEMEXCollectors>().Single().FullName);
+		}
+
+		[Fact]
 		public void RepeatPublishAddsNoDuplicates()
 		{
 			Save(new TALNEMEXSetup { DefaultEmailAccount = 1 });

@@ -36,6 +36,12 @@ namespace CollectionsManagement.Tests
 
 			cache.SetValueExt<TALNEMEXSetup.aging2>(row, 0);
 			Assert.Equal(0, row.Aging2);
+
+			// A bucket can be cleared.
+			cache.SetValueExt<TALNEMEXSetup.aging2>(row, null);
+			cache.SetValueExt<TALNEMEXSetup.aging3>(row, null);
+			cache.SetValueExt<TALNEMEXSetup.aging4>(row, null);
+			Assert.Equal((null, null, null), (row.Aging2, row.Aging3, row.Aging4));
 		}
 
 		[Fact]

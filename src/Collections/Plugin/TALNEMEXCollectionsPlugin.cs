@@ -110,12 +110,11 @@ namespace Collections.Plugin
           PXSelect<TALNEMEXCollectors>.Select(graph).RowCast<TALNEMEXCollectors>().ToList();
             foreach (var collector in collectors)
             {
-                // Expects every collector's UserID to match a Users row; the result is read
-                // without a null check.
+                // A collector whose user is missing keeps its full name.
                 Users user = PXSelect<Users, Where<Users.pKID, Equal<Required<Users.pKID>>>>
                     .Select(graph, collector.UserID);
 
-                if (collector.FullName != user.FullName)
+                if (user != null && collector.FullName != user.FullName)
                 {
                     collector.FullName = user.FullName;
                     graph.Collectors.Update(collector);
@@ -241,10 +240,9 @@ namespace Collections.Plugin
             }
             if (record.DefaultEmailAccount == null)
             {
-                // Takes the first email account that the select returns; the result is used
-                // without a null check.
+                // Takes the first email account that the select returns; with none it stays null.
                 EMailAccount emailAccount = PXSelect<EMailAccount>.Select(graph);
-                record.DefaultEmailAccount = emailAccount.EmailAccountID;
+                record.DefaultEmailAccount = emailAccount?.EmailAccountID;
                 bUpdate = true;
             }
             if (record.PromiseSeq == null)
