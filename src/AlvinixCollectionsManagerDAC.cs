@@ -13,7 +13,7 @@ namespace Alvinix.CM
     public class TALNEMEXActivityDocs : IBqlTable
     {
         #region ActivityNoteID
-        [PXDBGuid(false)]
+        [PXDBGuid(false, IsKey = true)]
         [PXUIField(DisplayName = "ActivityNoteID", Visible = false)]
         [PXDBDefault(typeof(TALNEMEXActivity.noteID))]
         [PXParent(typeof(Select<TALNEMEXActivity, Where<TALNEMEXActivity.noteID, Equal<Current<TALNEMEXActivityDocs.activityNoteID>>>>))]
@@ -22,8 +22,8 @@ namespace Alvinix.CM
         protected Guid? _ActivityNoteID;
         #endregion
         #region DocType
-        // The key is type plus reference number only. The activity ID is not part of the key, so
-        // within one cache a given invoice can be linked to only one activity at a time.
+        // The key is the activity ID, type and reference number, so one invoice can be linked to
+        // several activities.
         [PXDBString(3, IsFixed = true, IsKey = true)]
         [ARInvoiceType.List()]
         [PXDefault(ARInvoiceType.Invoice)]

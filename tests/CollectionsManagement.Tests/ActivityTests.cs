@@ -87,6 +87,11 @@ namespace CollectionsManagement.Tests
 			saved.CMActivities.Current = Assert.Single(Activities());
 			Assert.Equal(11, saved.CMActivities.Current.ClassID);
 			Assert.Equal(500m, ((TALNEMEXActivityDocs)Assert.Single(saved.RelatedDocsInvc.Select())).DocBal);
+
+			// A second activity links the same invoice; each activity keeps its own link.
+			var second = NewActivity(12, "ACT001").CMActivities.Current.NoteID;
+			Assert.Equal(new[] { saved.CMActivities.Current.NoteID, second }.OrderBy(g => g),
+				PXSelect<TALNEMEXActivityDocs>.Select(saved).RowCast<TALNEMEXActivityDocs>().Select(d => d.ActivityNoteID).OrderBy(g => g));
 		}
 
 		[Fact]

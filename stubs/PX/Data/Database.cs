@@ -153,10 +153,10 @@ namespace PX.Data
 		public List<Type> Extensions = new List<Type>();
 		public Type ProjectionCommand;
 		public bool IsVirtual;
-		List<FieldMeta> _keys, _identity;
+		List<FieldMeta> _keys;
 		public List<FieldMeta> Keys => _keys ??= Fields.Where(f => f.IsKey).ToList();
-		// Keys plus the parent-link fields: identifies a row in caches and tables.
-		public List<FieldMeta> Identity => _identity ??= Fields.Where(f => f.IsKey || f.IsDB && f.Attributes.Any(a => a is PXDBDefaultAttribute || a is PXParentAttribute)).ToList();
+		// The key fields identify a row in caches and tables, as on the host.
+		public List<FieldMeta> Identity => Keys;
 		public FieldMeta Field(string name) => name != null && ByName.TryGetValue(name, out var f) ? f : null;
 
 		internal static void Forget() { lock (_cache) _cache.Clear(); }
