@@ -75,7 +75,7 @@ namespace Alvinix.CM
                                 pmEntryGraph.Promises.Update(promise);
                                 // Each promise is persisted on its own. A failure on one row lands
                                 // in the catch, and rows already saved stay saved.
-                                pmEntryGraph.Promises.Cache.Persist(PXDBOperation.Update);
+                                pmEntryGraph.Persist();
                                 break;
                             case "OPEN":
                                 PXProcessing<TALNEMEXPromises>.SetInfo(promises.IndexOf(promise), "Promise open");
@@ -83,7 +83,7 @@ namespace Alvinix.CM
                                 promise.Status = "Open";
                                 promise.LastChecked = pmEntryGraph.Accessinfo.BusinessDate;
                                 pmEntryGraph.Promises.Update(promise);
-                                pmEntryGraph.Promises.Cache.Persist(PXDBOperation.Update);
+                                pmEntryGraph.Persist();
                                 break;
                             case "COMPLETE":
                                 PXProcessing<TALNEMEXPromises>.SetInfo(promises.IndexOf(promise), "Promise fulfilled");
@@ -93,7 +93,7 @@ namespace Alvinix.CM
                                 promise.Status = "Closed";
                                 promise.LastChecked = pmEntryGraph.Accessinfo.BusinessDate;
                                 pmEntryGraph.Promises.Update(promise);
-                                pmEntryGraph.Promises.Cache.Persist(PXDBOperation.Update);
+                                pmEntryGraph.Persist();
                                 break;
                             default:
                                 //this should never happen but if it does we need to be aware;
@@ -108,6 +108,8 @@ namespace Alvinix.CM
                         // The exception raised after the loop then marks the whole run as failed.
                         error = true;
                         PXProcessing<TALNEMEXPromises>.SetError(promises.IndexOf(promise), "Promise Check had Errors" + e.Message);
+                        // The failed row is dropped, so the next promise's save does not retry it.
+                        pmEntryGraph.Clear();
                     }
                 }
 
@@ -121,8 +123,8 @@ namespace Alvinix.CM
         [PXUIField(DisplayName = "Open Promise Maintenence")]
         protected virtual void openPromiseMaint()
         {
+            if (Promises.Current == null) return;
             var graph = CreateInstance<TALNEMEXPromiseEntry>();
-            // A null current row here throws, so the action needs a selected promise.
             graph.Promises.Current = graph.Promises.Search<TALNEMEXPromises.promiseID>(Promises.Current.PromiseID);
             PXRedirectHelper.TryRedirect(graph, PXRedirectHelper.WindowMode.NewWindow);
         }
@@ -152,7 +154,7 @@ namespace Alvinix.CM
         }
 
         /// <summary>
-        /// Sums payments dated from the promise creation time up to PayByDate inclusive. PM counts
+        /// Sums payments dated from the promise creation date up to PayByDate inclusive. PM counts
         /// all payments for the customer, and other types count only payments applied to the
         /// promised document.
         /// </summary>
@@ -176,22 +178,25 @@ namespace Alvinix.CM
                             .And<ARRegister.voided.IsEqual<False>>>>>>>
                         .Aggregate<To<Sum<ARRegister.curyOrigDocAmt>>>
                         .View
-                        .Select(this, promise.CustomerID, promise.PayByDate, promise.CreatedByDateTime))
+                        .Select(this, promise.CustomerID, promise.PayByDate, promise.CreatedByDateTime?.Date))
                 {
                     amtReceived += docPayment?.CuryOrigDocAmt ?? 0m;
                 }
             }
             else
             {
-                // This path has no status or voided filter on the payment itself. Only the amount
-                // applied to the promise's DocType and RefNbr is added.
+                // Only open or closed payments that are not voided are counted, as above. Only the
+                // amount applied to the promise's DocType and RefNbr is added.
                 foreach (ARPayment payment in SelectFrom<ARPayment>
-                        .Where<ARPayment.customerID.IsEqual<@P.AsInt>
+                        .Where<Brackets<ARPayment.status.IsEqual<ARDocStatus.closed>
+                                .Or<ARPayment.status.IsEqual<ARDocStatus.open>>>
+                            .And<ARPayment.customerID.IsEqual<@P.AsInt>
                             .And<ARPayment.docType.IsEqual<ARDocType.payment>
                             .And<ARPayment.docDate.IsLessEqual<@P.AsDateTime>
-                            .And<ARPayment.docDate.IsGreaterEqual<@P.AsDateTime>>>>>
+                            .And<ARPayment.docDate.IsGreaterEqual<@P.AsDateTime>
+                            .And<ARPayment.voided.IsEqual<False>>>>>>>
                         .View
-                        .Select(this, promise.CustomerID, promise.PayByDate, promise.CreatedByDateTime))
+                        .Select(this, promise.CustomerID, promise.PayByDate, promise.CreatedByDateTime?.Date))
                 {
                     ARAdjust adjust = SelectFrom<ARAdjust>
                         .Where<ARAdjust.adjdDocType.IsEqual<@P.AsString>

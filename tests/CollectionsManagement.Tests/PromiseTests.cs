@@ -11,7 +11,7 @@ namespace CollectionsManagement.Tests
 {
 	public class PromiseTests : TestBase
 	{
-		// Promises count payments dated from the moment they are made, so payments are dated from tomorrow.
+		// Promises count payments dated from the day they are made.
 		static readonly DateTime Today = DateTime.Today;
 		readonly int customer;
 
@@ -206,6 +206,27 @@ namespace CollectionsManagement.Tests
 		}
 
 		[Fact]
+		public void APromiseThatFailsToSaveLeavesTheNextOnesToBeSaved()
+		{
+			var first = NewPromise("PM", 100m, 5);
+			// A promise saved before its amount was required.
+			var graph = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
+			TALNEMEXPromises legacy = graph.Promises.Search<TALNEMEXPromises.promiseID>(NewPromise("PM", 100m, 5).PromiseID);
+			legacy.PayAmount = null;
+			PXDefaultAttribute.SetPersistingCheck<TALNEMEXPromises.payAmount>(graph.Promises.Cache, legacy, PXPersistingCheck.Nothing);
+			graph.Promises.Update(legacy);
+			graph.Actions["Save"].Press();
+			var last = NewPromise("PM", 100m, 5);
+			Pay("PMT001", 1, 100m);
+
+			var checker = PXGraph.CreateInstance<TALNEMEXPromiseChecker>();
+			License(checker.Promises);
+			checker.Actions["ProcessAll"].Press();
+
+			Assert.Equal(new[] { "Closed", "Open", "Closed" }, new[] { first, legacy, last }.Select(p => Saved(p.PromiseID).Status));
+		}
+
+		[Fact]
 		public void PaymentPromiseCountsTheCustomersPaymentsAndInvoicePromiseOnlyWhatIsAppliedToTheInvoice()
 		{
 			var pm = NewPromise("PM", 1000m, 5);
@@ -213,14 +234,15 @@ namespace CollectionsManagement.Tests
 			Pay("PMT001", 1, 300m, "C", "INV001", 200m);
 			Pay("PMT002", 2, 100m, "N", "INV002", 100m);
 			Pay("PMT003", 3, 40m, "N", "INV001", 40m);
-			Pay("PMT004", 2, 50m, "V", voided: true);
-			Pay("PMT005", 2, 60m, "H");
+			Pay("PMT004", 2, 50m, "V", "INV001", 50m, voided: true);
+			Pay("PMT005", 2, 60m, "H", "INV001", 60m);
 			Pay("PMT006", 6, 70m, "C", "INV001", 70m);
 			Pay("PMT007", -1, 80m, "C", "INV001", 80m);
+			Pay("PMT008", 0, 20m, "C", "INV001", 20m);
 
 			var checker = PXGraph.CreateInstance<TALNEMEXPromiseChecker>();
-			Assert.Equal(440m, checker.CalculateAmtReceived(Saved(pm.PromiseID)));
-			Assert.Equal(240m, checker.CalculateAmtReceived(Saved(pi.PromiseID)));
+			Assert.Equal(460m, checker.CalculateAmtReceived(Saved(pm.PromiseID)));
+			Assert.Equal(260m, checker.CalculateAmtReceived(Saved(pi.PromiseID)));
 		}
 
 		[Fact]
