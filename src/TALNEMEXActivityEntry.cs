@@ -136,9 +136,8 @@ namespace Alvinix.CM
                 emailActivity.Message.Current.MailTo = CMActivities.Current.MailTo;
                 emailActivity.Message.Current.MailCc = CMActivities.Current.MailCc;
                 emailActivity.Message.Current.MailBcc = CMActivities.Current.MailBcc;
-                // PreProcess queues the message for the mail processor; saving it here creates it
-                // before attachments exist. The second save below adds the file links.
-                emailActivity.Message.Current.MPStatus = MailStatusListAttribute.PreProcess;
+                // Saving it here creates it as a draft before attachments exist. The second save
+                // below adds the file links and queues it for the mail processor (PreProcess).
                 emailActivity.Actions.PressSave();
 
                 List<Guid> _createdFilesIDs = new List<Guid>();
@@ -176,6 +175,8 @@ namespace Alvinix.CM
                 PXNoteAttribute.SetNote(emailActivity.Message.Cache, emailActivity.Message.Current, PXNoteAttribute.GetNote(CMActivities.Cache, CMActivities.Current));
 
                 PXNoteAttribute.SetFileNotes(emailActivity.Message.Cache, emailActivity.Message.Current, _createdFilesIDs.ToArray());
+                emailActivity.Message.Current.MPStatus = MailStatusListAttribute.PreProcess;
+                emailActivity.Message.Update(emailActivity.Message.Current);
                 emailActivity.Actions.PressSave();
 
                 //Copy attach to activity
@@ -192,6 +193,7 @@ namespace Alvinix.CM
             {
                 PXTrace.WriteError("Activity Maintenance Send error : " + exc.Message);
                 PXTrace.WriteError("Activity Maintenance Send inner error : " + exc.InnerException);
+                throw;
             }
         }
 
@@ -277,6 +279,13 @@ namespace Alvinix.CM
                 PXUIFieldAttribute.SetEnabled<TALNEMEXActivity.body>(sender, null, true);
                 PXUIFieldAttribute.SetEnabled<TALNEMEXActivity.body>(sender, null, false);
                 RelatedDocsInvc.AllowUpdate = false;
+            }
+            else
+            {
+                // An open activity is editable again after a completed one was shown.
+                CMActivities.AllowUpdate = true;
+                PXUIFieldAttribute.SetEnabled<TALNEMEXActivity.body>(sender, null, true);
+                RelatedDocsInvc.AllowUpdate = true;
             }
 
             // ClassID 13 and 14 show the mail fields, 11 shows the phone field. Class can be
@@ -377,7 +386,7 @@ namespace Alvinix.CM
         /// Sends the current activity's e-mail for one plan run detail. The report type of the
         /// detail's step picks the attachments: C gives one statement for the customer, A one PDF
         /// per released open invoice, S only invoices inside the step's overdue window. Errors are
-        /// traced, not rethrown, so callers cannot detect a failed send.
+        /// traced and rethrown.
         /// </summary>
         public virtual void SendWithReportModified(TALNEMEXPlanRunDetails myDet, Notification notification)
         {
@@ -412,7 +421,7 @@ namespace Alvinix.CM
                 // Replies go to the activity's own MailFrom, not to the sending account. Cc is not
                 // copied in this path.
                 emailActivity.Message.Current.MailReply = CMActivities.Current.MailFrom;
-                emailActivity.Message.Current.MPStatus = MailStatusListAttribute.PreProcess;
+                // Saved as a draft; it is queued (PreProcess) only with its attachments below.
                 emailActivity.Actions.PressSave();
 
                 List<Guid> _createdFilesIDs = new List<Guid>();
@@ -423,7 +432,7 @@ namespace Alvinix.CM
                 TALNEMEXPlan plan;
                 header = PXSelect<TALNEMEXPlanRunHeader, Where<TALNEMEXPlanRunHeader.planRefNbr, Equal<Required<TALNEMEXPlanRunHeader.planRefNbr>>>>.Select(this, myDet.PlanRefNbr);
                 // header is dereferenced without a null check, so an unknown PlanRefNbr throws
-                // here and the catch below ends the send with only a trace entry.
+                // here and the catch below traces and rethrows it.
                 plan = PXSelect<TALNEMEXPlan, Where<TALNEMEXPlan.cMPlanID, Equal<Required<TALNEMEXPlan.cMPlanID>>>>.Select(this, header.CMPlanID);
 
                 string reportType = "";
@@ -447,7 +456,7 @@ namespace Alvinix.CM
                 Where<BAccountR.bAccountID, Equal<Required<BAccountR.bAccountID>>>>.Select(this, myDet.CustomerID);
 
                 // Attachments, the second e-mail save and completion all need a customer account
-                // code. Without one, the e-mail saved above stays with no files and the activity
+                // code. Without one, the e-mail saved above stays an unsent draft and the activity
                 // is not completed.
                 if (bAcctR != null && bAcctR.AcctCD != null)
                 {
@@ -510,9 +519,8 @@ namespace Alvinix.CM
                                 int pastDue = 0;
                                 DateTime? dueDate = invc.DueDate;
                                 // The ?. yields null when DueDate is null, so the int cast throws
-                                // and the catch below swallows it, skipping every later attachment
-                                // and the completion save. Example: due 40 days ago gives pastDue
-                                // 40.
+                                // and the catch below rethrows it, so the send fails. Example: due
+                                // 40 days ago gives pastDue 40.
                                 pastDue = (int)((DateTime.Now - dueDate)?.TotalDays);
                                 // Both bounds are inclusive, as in the step choice: with
                                 // daysOverdue 30 and maxDays 60, invoices 30 to 60 days past due
@@ -540,6 +548,8 @@ namespace Alvinix.CM
                     // File notes are set only after the files are saved, so every ID refers to a
                     // stored file. The e-mail is saved again so the links persist.
                     PXNoteAttribute.SetFileNotes(emailActivity.Message.Cache, emailActivity.Message.Current, _createdFilesIDs.ToArray());
+                    emailActivity.Message.Current.MPStatus = MailStatusListAttribute.PreProcess;
+                    emailActivity.Message.Update(emailActivity.Message.Current);
                     emailActivity.Actions.PressSave();
 
                     // The same file IDs are linked to the activity, so it shows what was sent.
@@ -555,6 +565,7 @@ namespace Alvinix.CM
             {
                 PXTrace.WriteError("ReportProcessor.ProcessReport error : " + exc.Message);
                 PXTrace.WriteError("ReportProcessor.ProcessReport inner error : " + exc.InnerException);
+                throw;
             }
         }
 
@@ -744,15 +755,14 @@ namespace Alvinix.CM
         [PXButton(Tooltip = "Add Promise For One", OnClosingPopup = PXSpecialButtonType.Cancel)]
         public virtual IEnumerable addPromiseForOne(PXAdapter adapter)
         {
-            if (CMActivities.Current == null) return adapter.Get();
+            // Needs a selected related document; with none, no promise is made.
+            if (CMActivities.Current == null || RelatedDocsInvc.Current == null) return adapter.Get();
 
             TALNEMEXPromiseEntry talneMexActivityEntry = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
 
             talneMexActivityEntry.Promises.Current = talneMexActivityEntry.Promises.Insert();
             talneMexActivityEntry.Promises.Current.CustomerID = CMActivities.Current.CustomerID;
             talneMexActivityEntry.Promises.Current.ContactID = CMActivities.Current.ContactID;
-            // Needs a selected related document; with none, RelatedDocsInvc.Current is null and
-            // this throws.
             talneMexActivityEntry.Promises.Current.RefNbr = RelatedDocsInvc.Current.RefNbr;
             talneMexActivityEntry.Promises.Current.DocType = RelatedDocsInvc.Current.DocType;
             talneMexActivityEntry.Promises.Current.Type = "PI";

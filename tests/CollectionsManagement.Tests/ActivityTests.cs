@@ -136,6 +136,12 @@ namespace CollectionsManagement.Tests
 			Assert.False(graph.CMActivities.Cache.GetStateExt<TALNEMEXActivity.body>(act).Enabled);
 			Assert.False(graph.CMActivities.Cache.AllowUpdate);
 			Assert.False(graph.RelatedDocsInvc.Cache.AllowUpdate);
+
+			// An open activity shown next on the same screen is editable again.
+			var open = graph.CMActivities.Current = NewActivity(11).CMActivities.Current;
+			Assert.True(graph.CMActivities.Cache.GetStateExt<TALNEMEXActivity.body>(open).Enabled);
+			Assert.True(graph.CMActivities.Cache.AllowUpdate);
+			Assert.True(graph.RelatedDocsInvc.Cache.AllowUpdate);
 		}
 
 		[Fact]
@@ -188,6 +194,14 @@ namespace CollectionsManagement.Tests
 			NewActivity(13).Actions["Send"].Press();
 			var second = Activities().Single(a => a.NoteID != act.NoteID);
 			Assert.Equal((BusinessDate, "OPEN"), (second.CompletedDate, second.Status));
+
+			// A setup saved before its invoice report was required: the send fails, shows the error and queues no mail.
+			row.DefaultInvoice = null;
+			PXDefaultAttribute.SetPersistingCheck<TALNEMEXSetup.defaultInvoice>(setup.SetupRecord.Cache, row, PXPersistingCheck.Nothing);
+			setup.SetupRecord.Update(row);
+			setup.Actions["Save"].Press();
+			Assert.StartsWith("Unable to call", Assert.ThrowsAny<Exception>(() => NewActivity(13, "ACT001").Actions["Send"].Press()).Message);
+			Assert.Equal(2, PXGraph.CreateInstance<CREmailActivityMaint>().Message.Select().RowCast<CRSMEmail>().Count(m => m.MPStatus == MailStatusListAttribute.PreProcess));
 		}
 
 		[Fact]
@@ -235,6 +249,11 @@ namespace CollectionsManagement.Tests
 		[Fact]
 		public void PromisesForOneOrAllDocumentsTakeTheirBalances()
 		{
+			// With no document selected, no promise is made.
+			var none = NewActivity(11);
+			none.Actions["AddPromiseForOne"].Press();
+			Assert.Empty(none.Promises.Select());
+
 			var graph = NewActivity(11, "ACT001", "ACT002");
 			graph.RelatedDocsInvc.Current = graph.RelatedDocsInvc.Select().RowCast<TALNEMEXActivityDocs>().First(d => d.RefNbr == "ACT001");
 			var one = Redirect<TALNEMEXPromiseEntry>(graph, "AddPromiseForOne").Promises.Current;

@@ -181,6 +181,21 @@ namespace CollectionsManagement.Tests
 			Assert.Empty(All<TALNEMEXCustomerPlanExecution>());
 		}
 
+		[Fact]
+		public void AFailedSendStopsTheRunAndRollsItBack()
+		{
+			Invoice(parent, "P-100", 100);
+			var bad = Line(parent, "EMAIL", 4);
+			bad.ActivityReport = null;
+
+			var run = Execute(Run(Line(parent, "TASK", 1), bad));
+
+			Assert.StartsWith("Unable to call", PXHost.LastOperationError?.Message);
+			Assert.Equal("C", run.PlanRun.Current.Status);
+			Assert.Empty(All<TALNEMEXActivity>());
+			Assert.Empty(All<CRSMEmail>());
+		}
+
 		[Theory]
 		[InlineData("C", "AR641000 PARENT.PDF")]
 		[InlineData("A", "AR641000 PARENT P-045.PDF,AR641000 PARENT P-091.PDF,AR641000 PARENT P-100.PDF")]
