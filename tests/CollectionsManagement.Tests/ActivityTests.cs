@@ -297,6 +297,12 @@ namespace CollectionsManagement.Tests
 			Assert.Equal(new[] { newer.NoteID, older.NoteID }, rows.Select(r => r.NoteID));
 			Assert.Equal(("Ada Admin", "Bea Boss", "ACT001, ACT003", 800m, UserID), (rows[1].OwnerName, rows[1].ReportsTo, rows[1].Invoices, rows[1].Balance, rows[1].CollectorID));
 			Assert.Equal((null, null), (rows[0].Invoices, rows[0].Balance));
+			// Without a graph nothing is looked up, and the rows still come back.
+			var joined = PXSelectJoin<TALNEMEXActivityInquiry, LeftJoin<Users, On<Users.pKID, Equal<TALNEMEXActivity.ownerID>>,
+				LeftJoin<PX.Objects.CR.Standalone.EPEmployee, On<PX.Objects.CR.Standalone.EPEmployee.userID, Equal<Users.pKID>>,
+				LeftJoin<BAccountR, On<BAccountR.bAccountID, Equal<PX.Objects.CR.Standalone.EPEmployee.supervisorID>>>>>>.Select(list);
+			var bare = Collections.Common.TALNEMEXCommon.GetCustomActivitiyList(joined, null).Single(r => r.NoteID == older.NoteID);
+			Assert.Equal(("Ada Admin", null), (bare.OwnerName, bare.Invoices));
 			// The documents panel follows the selected activity.
 			list.CMActivities.Current = rows[1];
 			Assert.Equal("ACT001,ACT003", string.Join(",", list.ActivityDocs.Select().RowCast<TALNEMEXActivityDocs>().Select(d => d.RefNbr).OrderBy(n => n)));

@@ -31,8 +31,8 @@ namespace Collections.Common
                 myrow.Invoices = null;
                 myrow.Balance = null;
 
-                // Without a graph the collector is not looked up, but the document query below
-                // still runs with it.
+                // Without a graph neither the collector nor the linked documents below are looked
+                // up.
                 if (graph != null)
                 {
                     //Collector ID
@@ -56,12 +56,15 @@ namespace Collections.Common
                 }
 
                 //Sum balances and invoice numbers of the linked documents
-                foreach (TALNEMEXActivityDocs myactivityDocs in PXSelect<TALNEMEXActivityDocs, Where<TALNEMEXActivityDocs.activityNoteID, Equal<@P.AsGuid>>>.Select(graph, myrow.NoteID))
+                if (graph != null)
                 {
-                    // Balance is summed before Invoices is extended; each call reads the running
-                    // value already on the row.
-                    myrow.Balance = SetActivityBalance(myrow, myactivityDocs);
-                    myrow.Invoices = SetActivityInvoiceRefNbrs(myrow, myactivityDocs);
+                    foreach (TALNEMEXActivityDocs myactivityDocs in PXSelect<TALNEMEXActivityDocs, Where<TALNEMEXActivityDocs.activityNoteID, Equal<@P.AsGuid>>>.Select(graph, myrow.NoteID))
+                    {
+                        // Balance is summed before Invoices is extended; each call reads the running
+                        // value already on the row.
+                        myrow.Balance = SetActivityBalance(myrow, myactivityDocs);
+                        myrow.Invoices = SetActivityInvoiceRefNbrs(myrow, myactivityDocs);
+                    }
                 }
                 res.Add(myrow);
             }
