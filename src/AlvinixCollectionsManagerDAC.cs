@@ -126,7 +126,7 @@ namespace Alvinix.CM
         // affect only what the selector offers. They do not filter rows already read.
         [PX.Objects.PM.ProjectBase(Enabled = false, BqlField = typeof(ARInvoice.projectID))]
         [PXRestrictor(typeof(Where<PX.Objects.PM.PMProject.isActive, Equal<True>>), "Given Project/Contract '{0}' is inactive", typeof(PX.Objects.PM.PMProject.contractCD))]
-        [PXRestrictor(typeof(Where<PX.Objects.PM.PMProject.visibleInAP, Equal<True>>), "The '{0}' project is invisible in the module.", typeof(PX.Objects.PM.PMProject.contractCD))]
+        [PXRestrictor(typeof(Where<PX.Objects.PM.PMProject.visibleInAR, Equal<True>>), "The '{0}' project is invisible in the module.", typeof(PX.Objects.PM.PMProject.contractCD))]
         public virtual int? ProjectID { get { return _ProjectID; } set { _ProjectID = value; } }
         public abstract class projectID : PX.Data.BQL.BqlInt.Field<projectID> { }
         protected int? _ProjectID;

@@ -34,8 +34,8 @@ namespace Alvinix.CM
         public TALNEMEXCloseActivitiesProcess()
         {
             ActivityToCheck.SetSelected<TALNEMEXActivity.selected>();
-            // Each batch gets one fresh entry graph shared by all its items, so cached changes can
-            // carry from one item to the next.
+            // Each batch gets one fresh entry graph shared by all its items; a failed item's cached
+            // changes are cleared so they do not carry to the next.
             ActivityToCheck.SetProcessDelegate(delegate (List<TALNEMEXActivityInquiry> list) { ProcessActivities(list, PXGraph.CreateInstance<TALNEMEXActivityEntry>()); });
         }
 
@@ -121,7 +121,8 @@ namespace Alvinix.CM
                 catch(PXFieldValueProcessingException e)
                 {
                     hasError = true;
-                    PXProcessing<TALNEMEXActivityInquiry>.SetError(e.InnerException);
+                    PXProcessing<TALNEMEXActivityInquiry>.SetError(items.IndexOf(cur), (e.InnerException ?? e).Message);
+                    graph.Clear();
 
                     PXTrace.WriteError(e);
                 }

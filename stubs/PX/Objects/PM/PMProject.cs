@@ -34,6 +34,13 @@ namespace PX.Objects.PM
 		[PXUIField(DisplayName = "Visible in AP")]
 		public virtual bool? VisibleInAP { get; set; }
 		#endregion
+		#region VisibleInAR
+		public abstract class visibleInAR : PX.Data.BQL.BqlBool.Field<visibleInAR> { }
+		[PXDBBool]
+		[PXDefault(true)]
+		[PXUIField(DisplayName = "Visible in AR")]
+		public virtual bool? VisibleInAR { get; set; }
+		#endregion
 	}
 
 	/// <summary>A project ID field (an int holding PMProject.ContractID).</summary>
