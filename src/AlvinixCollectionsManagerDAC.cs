@@ -13,7 +13,7 @@ namespace Alvinix.CM
     public class TALNEMEXActivityDocs : IBqlTable
     {
         #region ActivityNoteID
-        [PXDBGuid(false)]
+        [PXDBGuid(false, IsKey = true)]
         [PXUIField(DisplayName = "ActivityNoteID", Visible = false)]
         [PXDBDefault(typeof(TALNEMEXActivity.noteID))]
         [PXParent(typeof(Select<TALNEMEXActivity, Where<TALNEMEXActivity.noteID, Equal<Current<TALNEMEXActivityDocs.activityNoteID>>>>))]
@@ -22,8 +22,8 @@ namespace Alvinix.CM
         protected Guid? _ActivityNoteID;
         #endregion
         #region DocType
-        // The key is type plus reference number only. The activity ID is not part of the key, so
-        // within one cache a given invoice can be linked to only one activity at a time.
+        // The key is the activity ID, type and reference number, so one invoice can be linked to
+        // several activities.
         [PXDBString(3, IsFixed = true, IsKey = true)]
         [ARInvoiceType.List()]
         [PXDefault(ARInvoiceType.Invoice)]
@@ -126,7 +126,7 @@ namespace Alvinix.CM
         // affect only what the selector offers. They do not filter rows already read.
         [PX.Objects.PM.ProjectBase(Enabled = false, BqlField = typeof(ARInvoice.projectID))]
         [PXRestrictor(typeof(Where<PX.Objects.PM.PMProject.isActive, Equal<True>>), "Given Project/Contract '{0}' is inactive", typeof(PX.Objects.PM.PMProject.contractCD))]
-        [PXRestrictor(typeof(Where<PX.Objects.PM.PMProject.visibleInAP, Equal<True>>), "The '{0}' project is invisible in the module.", typeof(PX.Objects.PM.PMProject.contractCD))]
+        [PXRestrictor(typeof(Where<PX.Objects.PM.PMProject.visibleInAR, Equal<True>>), "The '{0}' project is invisible in the module.", typeof(PX.Objects.PM.PMProject.contractCD))]
         public virtual int? ProjectID { get { return _ProjectID; } set { _ProjectID = value; } }
         public abstract class projectID : PX.Data.BQL.BqlInt.Field<projectID> { }
         protected int? _ProjectID;

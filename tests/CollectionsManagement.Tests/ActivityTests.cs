@@ -87,6 +87,11 @@ namespace CollectionsManagement.Tests
 			saved.CMActivities.Current = Assert.Single(Activities());
 			Assert.Equal(11, saved.CMActivities.Current.ClassID);
 			Assert.Equal(500m, ((TALNEMEXActivityDocs)Assert.Single(saved.RelatedDocsInvc.Select())).DocBal);
+
+			// A second activity links the same invoice; each activity keeps its own link.
+			var second = NewActivity(12, "ACT001").CMActivities.Current.NoteID;
+			Assert.Equal(new[] { saved.CMActivities.Current.NoteID, second }.OrderBy(g => g),
+				PXSelect<TALNEMEXActivityDocs>.Select(saved).RowCast<TALNEMEXActivityDocs>().Select(d => d.ActivityNoteID).OrderBy(g => g));
 		}
 
 		[Fact]
@@ -131,6 +136,12 @@ namespace CollectionsManagement.Tests
 			Assert.False(graph.CMActivities.Cache.GetStateExt<TALNEMEXActivity.body>(act).Enabled);
 			Assert.False(graph.CMActivities.Cache.AllowUpdate);
 			Assert.False(graph.RelatedDocsInvc.Cache.AllowUpdate);
+
+			// An open activity shown next on the same screen is editable again.
+			var open = graph.CMActivities.Current = NewActivity(11).CMActivities.Current;
+			Assert.True(graph.CMActivities.Cache.GetStateExt<TALNEMEXActivity.body>(open).Enabled);
+			Assert.True(graph.CMActivities.Cache.AllowUpdate);
+			Assert.True(graph.RelatedDocsInvc.Cache.AllowUpdate);
 		}
 
 		[Fact]
@@ -183,6 +194,14 @@ namespace CollectionsManagement.Tests
 			NewActivity(13).Actions["Send"].Press();
 			var second = Activities().Single(a => a.NoteID != act.NoteID);
 			Assert.Equal((BusinessDate, "OPEN"), (second.CompletedDate, second.Status));
+
+			// A setup saved before its invoice report was required: the send fails, shows the error and queues no mail.
+			row.DefaultInvoice = null;
+			PXDefaultAttribute.SetPersistingCheck<TALNEMEXSetup.defaultInvoice>(setup.SetupRecord.Cache, row, PXPersistingCheck.Nothing);
+			setup.SetupRecord.Update(row);
+			setup.Actions["Save"].Press();
+			Assert.StartsWith("Unable to call", Assert.ThrowsAny<Exception>(() => NewActivity(13, "ACT001").Actions["Send"].Press()).Message);
+			Assert.Equal(2, PXGraph.CreateInstance<CREmailActivityMaint>().Message.Select().RowCast<CRSMEmail>().Count(m => m.MPStatus == MailStatusListAttribute.PreProcess));
 		}
 
 		[Fact]
@@ -230,6 +249,11 @@ namespace CollectionsManagement.Tests
 		[Fact]
 		public void PromisesForOneOrAllDocumentsTakeTheirBalances()
 		{
+			// With no document selected, no promise is made.
+			var none = NewActivity(11);
+			none.Actions["AddPromiseForOne"].Press();
+			Assert.Empty(none.Promises.Select());
+
 			var graph = NewActivity(11, "ACT001", "ACT002");
 			graph.RelatedDocsInvc.Current = graph.RelatedDocsInvc.Select().RowCast<TALNEMEXActivityDocs>().First(d => d.RefNbr == "ACT001");
 			var one = Redirect<TALNEMEXPromiseEntry>(graph, "AddPromiseForOne").Promises.Current;
@@ -273,6 +297,12 @@ namespace CollectionsManagement.Tests
 			Assert.Equal(new[] { newer.NoteID, older.NoteID }, rows.Select(r => r.NoteID));
 			Assert.Equal(("Ada Admin", "Bea Boss", "ACT001, ACT003", 800m, UserID), (rows[1].OwnerName, rows[1].ReportsTo, rows[1].Invoices, rows[1].Balance, rows[1].CollectorID));
 			Assert.Equal((null, null), (rows[0].Invoices, rows[0].Balance));
+			// Without a graph nothing is looked up, and the rows still come back.
+			var joined = PXSelectJoin<TALNEMEXActivityInquiry, LeftJoin<Users, On<Users.pKID, Equal<TALNEMEXActivity.ownerID>>,
+				LeftJoin<PX.Objects.CR.Standalone.EPEmployee, On<PX.Objects.CR.Standalone.EPEmployee.userID, Equal<Users.pKID>>,
+				LeftJoin<BAccountR, On<BAccountR.bAccountID, Equal<PX.Objects.CR.Standalone.EPEmployee.supervisorID>>>>>>.Select(list);
+			var bare = Collections.Common.TALNEMEXCommon.GetCustomActivitiyList(joined, null).Single(r => r.NoteID == older.NoteID);
+			Assert.Equal(("Ada Admin", null), (bare.OwnerName, bare.Invoices));
 			// The documents panel follows the selected activity.
 			list.CMActivities.Current = rows[1];
 			Assert.Equal("ACT001,ACT003", string.Join(",", list.ActivityDocs.Select().RowCast<TALNEMEXActivityDocs>().Select(d => d.RefNbr).OrderBy(n => n)));
