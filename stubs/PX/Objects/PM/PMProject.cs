@@ -27,13 +27,6 @@ namespace PX.Objects.PM
 		[PXUIField(DisplayName = "Active")]
 		public virtual bool? IsActive { get; set; }
 		#endregion
-		#region VisibleInAP
-		public abstract class visibleInAP : PX.Data.BQL.BqlBool.Field<visibleInAP> { }
-		[PXDBBool]
-		[PXDefault(true)]
-		[PXUIField(DisplayName = "Visible in AP")]
-		public virtual bool? VisibleInAP { get; set; }
-		#endregion
 		#region VisibleInAR
 		public abstract class visibleInAR : PX.Data.BQL.BqlBool.Field<visibleInAR> { }
 		[PXDBBool]
