@@ -24,7 +24,7 @@ namespace Alvinix.CM
             int? aging2Value = (int?)e.NewValue;
             int? aging1Value = talnemexSetupRow.Aging1;
 
-            if (aging2Value <= aging1Value && (int)e.NewValue != 0)
+            if (aging2Value <= aging1Value && aging2Value != 0)
                 throw new PXSetPropertyException("Aging Buckets must have value greater than prior bucket.");
         }
 
@@ -41,7 +41,7 @@ namespace Alvinix.CM
             int? aging3Value = (int?)e.NewValue;
             int? aging2Value = talnemexSetupRow.Aging2;
 
-            if (aging3Value <= aging2Value && (int)e.NewValue != 0)
+            if (aging3Value <= aging2Value && aging3Value != 0)
                 throw new PXSetPropertyException("Aging Buckets must have value greater than prior bucket.");
         }
 
@@ -58,7 +58,7 @@ namespace Alvinix.CM
             int? aging4Value = (int?)e.NewValue;
             int? aging3Value = talnemexSetupRow.Aging3;
 
-            if (aging4Value <= aging3Value && (int)e.NewValue != 0)
+            if (aging4Value <= aging3Value && aging4Value != 0)
                 throw new PXSetPropertyException("Aging Buckets must have value greater than prior bucket.");
         }
     }

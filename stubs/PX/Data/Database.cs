@@ -154,9 +154,8 @@ namespace PX.Data
 		public Type ProjectionCommand;
 		public bool IsVirtual;
 		List<FieldMeta> _keys;
-		public List<FieldMeta> Keys => _keys ??= Fields.Where(f => f.IsKey).ToList();
 		// The key fields identify a row in caches and tables, as on the host.
-		public List<FieldMeta> Identity => Keys;
+		public List<FieldMeta> Keys => _keys ??= Fields.Where(f => f.IsKey).ToList();
 		public FieldMeta Field(string name) => name != null && ByName.TryGetValue(name, out var f) ? f : null;
 
 		internal static void Forget() { lock (_cache) _cache.Clear(); }
@@ -254,7 +253,7 @@ namespace PX.Data
 		public bool Sees(Record r) => Effective.IsAssignableFrom(r.Tag);
 
 		public static string Norm(object v) => v is string s ? s.TrimEnd().ToUpperInvariant() : v?.ToString() ?? "\0";
-		public bool SameKey(object a, object b) => Keys.Count > 0 && Identity.All(k => Norm(k.Get(a)) == Norm(k.Get(b)));
-		public bool RecordMatches(Record r, object row) => Keys.Count > 0 && Identity.Where(k => k.IsDB).All(k => Norm(r.Values.TryGetValue(k.Name, out var v) ? v : null) == Norm(k.Get(row)));
+		public bool SameKey(object a, object b) => Keys.Count > 0 && Keys.All(k => Norm(k.Get(a)) == Norm(k.Get(b)));
+		public bool RecordMatches(Record r, object row) => Keys.Count > 0 && Keys.Where(k => k.IsDB).All(k => Norm(r.Values.TryGetValue(k.Name, out var v) ? v : null) == Norm(k.Get(row)));
 	}
 }
