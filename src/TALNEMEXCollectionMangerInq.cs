@@ -145,7 +145,7 @@ namespace Alvinix.CM
       if (row == null)
         return;
       TALNEMEXActivityEntry graph = PXGraph.CreateInstance<TALNEMEXActivityEntry>();
-      graph.CMActivities.Current = (TALNEMEXActivity)row;
+      graph.CMActivities.Current = row;
       PXRedirectHelper.TryRedirect(graph, PXRedirectHelper.WindowMode.NewWindow);
     }
     #endregion
@@ -308,7 +308,7 @@ namespace Alvinix.CM
         return adapter.Get();
       TALNEMEXActivityEntry graph = PXGraph.CreateInstance<TALNEMEXActivityEntry>();
       // The activity is reloaded by note ID in its own graph so that Complete runs there.
-      graph.CMActivities.Current = (TALNEMEXActivity)graph.CMActivities.Search<TALNEMEXActivity.noteID>((object)row.NoteID);
+      graph.CMActivities.Current = graph.CMActivities.Search<TALNEMEXActivity.noteID>(row.NoteID);
       graph.Complete.PressButton();
       // The query cache is cleared so the grid shows the completed status.
       CMCustActivities.Cache.ClearQueryCache();
@@ -326,7 +326,7 @@ namespace Alvinix.CM
         return;
 
       var graph = PXGraph.CreateInstance<TALNEMEXCollectorMaint>();
-      graph.Collectors.Current = (TALNEMEXCollectors)graph.Collectors.Search<TALNEMEXCollectors.userID>((object)row.UserID);
+      graph.Collectors.Current = graph.Collectors.Search<TALNEMEXCollectors.userID>(row.UserID);
       if (graph.Collectors.Current != null)
       {
         throw new PXRedirectRequiredException(graph, true, null);
@@ -1336,8 +1336,8 @@ namespace Alvinix.CM
 
       // The current customer and children must be set before SetCustomerLevel, which reads
       // CurrentCustomer.
-      CurrentCustomer.Current = (Customer)CurrentCustomer.Select(filterRow.CustomerID);
-      ChildrenCustomers.Current = (TALNEMEXCustomerCol)ChildrenCustomers.Select(filterRow.CustomerID);
+      CurrentCustomer.Current = CurrentCustomer.Select(filterRow.CustomerID);
+      ChildrenCustomers.Current = ChildrenCustomers.Select(filterRow.CustomerID);
       filterRow.Status = CurrentCustomer.Current?.Status;
       SetCustomerLevel(filterRow);
     }
