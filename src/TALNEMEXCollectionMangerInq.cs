@@ -787,7 +787,7 @@ namespace Alvinix.CM
     {
       // The first date binds to IsLessEqual, so it is the end of the window, and the second is the
       // start. Both ends are inclusive.
-      ARRegister arRegister = SelectFrom<ARRegister>
+      return SelectFrom<ARRegister>
                                 .Where<ARRegister.customerID.IsEqual<P.AsInt>
                                   .And<ARRegister.released.IsEqual<True>>
                                   .And<ARRegister.docDate.IsLessEqual<P.AsDateTime>>
@@ -796,14 +796,13 @@ namespace Alvinix.CM
                                   .And<Brackets<ARRegister.status.IsEqual<ARDocStatus.closed>.Or<ARRegister.status.IsEqual<ARDocStatus.open>>>>>
                                 .AggregateTo<Sum<ARRegister.origDocAmt>>
                                 .View.Select(this, customerID, maxDate, minDate);
-      return arRegister;
     }
 
     private ARRegister _GetGroupedOpenARRegisterBalance(int? customerID, DateTime maxDate)
     {
       // Only open released invoices and debit memos dated up to maxDate count toward the DSO
       // numerator.
-      ARRegister arRegister = SelectFrom<ARRegister>
+      return SelectFrom<ARRegister>
                                 .Where<ARRegister.customerID.IsEqual<P.AsInt>
                                   .And<ARRegister.status.IsEqual<ARDocStatus.open>>
                                   .And<ARRegister.released.IsEqual<True>>
@@ -811,7 +810,6 @@ namespace Alvinix.CM
                                   .And<Brackets<ARRegister.docType.IsEqual<ARDocType.invoice>.Or<ARRegister.docType.IsEqual<ARDocType.debitMemo>>>>>
                                 .AggregateTo<Sum<ARRegister.docBal>>
                                 .View.Select(this, customerID, maxDate);
-      return arRegister;
     }
 
     private decimal _GetCustomerRemainingCredit(Customer customer)
@@ -957,17 +955,15 @@ namespace Alvinix.CM
       {
         ARHistory rowHist = result;
         var rowARHistBalPer = (BaseARHistoryByPeriod)result;
-        string period = rowHist.FinPeriodID;
         // The year comes from the machine date, not the business date. A period counts when its
         // first four characters equal that year.
-        if (IsPeriodWithinRange(period, DateTime.Today.AddYears(-1).Year))
+        if (IsPeriodWithinRange(rowHist.FinPeriodID, DateTime.Today.AddYears(-1).Year))
         {
           // Sales are added only where the period row is its own last activity period.
           if (rowARHistBalPer.FinPeriodID == rowARHistBalPer.LastActivityPeriod)
             LYSales += (decimal)rowHist.FinPtdSales;
         }
-        period = rowHist.FinPeriodID;
-        if (IsPeriodWithinRange(period, DateTime.Today.Year))
+        if (IsPeriodWithinRange(rowHist.FinPeriodID, DateTime.Today.Year))
         {
           if (rowARHistBalPer.FinPeriodID == rowARHistBalPer.LastActivityPeriod)
             YTDSales += (decimal)rowHist.FinPtdSales;
@@ -1155,8 +1151,7 @@ namespace Alvinix.CM
     {
       // The first four characters of the period are read as the year. Convert.ToInt16 throws if
       // they are not digits or the string is shorter.
-      var PeriodYear = Convert.ToInt16(Period.Substring(0, 4));
-      return PeriodYear == year;
+      return Convert.ToInt16(Period.Substring(0, 4)) == year;
     }
 
     #region Past Due days info
@@ -1181,10 +1176,9 @@ namespace Alvinix.CM
       ARRegister lastDue = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.invoice>, And<ARRegister.status, Equal<ARDocStatus.open>, And<ARRegister.dueDate, IsNotNull, And<ARRegister.origDocAmt, Greater<decimal0>>>>>>, OrderBy<Asc<ARRegister.dueDate>>>.Select(this, customerID);
       if (lastDue != null)
       {
-        var date = DateTime.Today;
         // Counted from the machine date. The result is negative when the earliest due date is
         // still in the future.
-        result = (int)(date - (DateTime)lastDue.DueDate).TotalDays;
+        result = (int)(DateTime.Today - (DateTime)lastDue.DueDate).TotalDays;
       }
       return result;
     }
@@ -1234,10 +1228,9 @@ namespace Alvinix.CM
                                                                         LeftJoin<BAccountR, On<BAccountR.bAccountID, Equal<PX.Objects.CR.Standalone.EPEmployee.supervisorID>>>>>,
                                   Where<TALNEMEXActivity.noteID, Equal<Required<TALNEMEXActivity.noteID>>>>
                                   .Select(this, myactivity.NoteID);
-        var resList = TALNEMEXCommon.GetCustomActivitiyList(result, this);
         // The helper is expected to return one row for the note ID. If its first entry is null,
         // the unenriched activity is kept.
-        return resList[0] ?? myactivity; //only 1 row expected
+        return TALNEMEXCommon.GetCustomActivitiyList(result, this)[0] ?? myactivity; //only 1 row expected
 
       }
       return myactivity;
