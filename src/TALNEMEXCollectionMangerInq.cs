@@ -457,8 +457,8 @@ namespace Alvinix.CM
           // same grid keep an empty bucket.
           if (rec.DocType != ARDocType.Invoice || rec.Status != ARDocStatus.Open || rec.Released == false)
             continue;
-          CWCMARRegisterExt arRegister = rec.GetExtension<CWCMARRegisterExt>();
-          if (arRegister == null)
+          CWCMARRegisterExt registerExt = rec.GetExtension<CWCMARRegisterExt>();
+          if (registerExt == null)
             continue;
 
           if (rec.DueDate != null)
@@ -466,17 +466,17 @@ namespace Alvinix.CM
             // A document goes in the bucket whose lower bound it exceeds and whose upper bound it
             // does not. Example: with Aging1=30 and Aging2=60, 45 days past due is labelled "> 30
             // Days". A document at or below Aging1 gets no label.
-            if (arRegister.UsrTALNEMEXPastDue > SetupRecord.Current.Aging1
-                && arRegister.UsrTALNEMEXPastDue <= SetupRecord.Current.Aging2)
-              arRegister.UsrTALNEMEXAgingBucket = _GetBucketDisplayValue(SetupRecord.Current.Aging1.ToString());
-            else if (arRegister.UsrTALNEMEXPastDue > SetupRecord.Current.Aging2
-                    && arRegister.UsrTALNEMEXPastDue <= SetupRecord.Current.Aging3)
-              arRegister.UsrTALNEMEXAgingBucket = _GetBucketDisplayValue(SetupRecord.Current.Aging2.ToString());
-            else if (arRegister.UsrTALNEMEXPastDue > SetupRecord.Current.Aging3
-                    && arRegister.UsrTALNEMEXPastDue <= SetupRecord.Current.Aging4)
-              arRegister.UsrTALNEMEXAgingBucket = _GetBucketDisplayValue(SetupRecord.Current.Aging3.ToString());
-            else if (arRegister.UsrTALNEMEXPastDue > SetupRecord.Current.Aging4)
-              arRegister.UsrTALNEMEXAgingBucket = _GetBucketDisplayValue(SetupRecord.Current.Aging4.ToString());
+            if (registerExt.UsrTALNEMEXPastDue > SetupRecord.Current.Aging1
+                && registerExt.UsrTALNEMEXPastDue <= SetupRecord.Current.Aging2)
+              registerExt.UsrTALNEMEXAgingBucket = _GetBucketDisplayValue(SetupRecord.Current.Aging1.ToString());
+            else if (registerExt.UsrTALNEMEXPastDue > SetupRecord.Current.Aging2
+                    && registerExt.UsrTALNEMEXPastDue <= SetupRecord.Current.Aging3)
+              registerExt.UsrTALNEMEXAgingBucket = _GetBucketDisplayValue(SetupRecord.Current.Aging2.ToString());
+            else if (registerExt.UsrTALNEMEXPastDue > SetupRecord.Current.Aging3
+                    && registerExt.UsrTALNEMEXPastDue <= SetupRecord.Current.Aging4)
+              registerExt.UsrTALNEMEXAgingBucket = _GetBucketDisplayValue(SetupRecord.Current.Aging3.ToString());
+            else if (registerExt.UsrTALNEMEXPastDue > SetupRecord.Current.Aging4)
+              registerExt.UsrTALNEMEXAgingBucket = _GetBucketDisplayValue(SetupRecord.Current.Aging4.ToString());
           }
         }
       } //end checking if valid lic
@@ -627,9 +627,9 @@ namespace Alvinix.CM
 
         if (includeChildren)
         {
-          foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(filterRow.CustomerID))
+          foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(filterRow.CustomerID))
           {
-            ordRecord = PXSelect<SOOrder, Where<SOOrder.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>>, OrderBy<Desc<SOOrder.orderDate>>>.Select(this, children.BAccountID);
+            ordRecord = PXSelect<SOOrder, Where<SOOrder.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>>, OrderBy<Desc<SOOrder.orderDate>>>.Select(this, child.BAccountID);
             if (ordRecord != null)
             {
               myCustInfo.LastOrdDate = myCustInfo.LastOrdDate == null || ordRecord.OrderDate > myCustInfo.LastOrdDate ? ordRecord.OrderDate : myCustInfo.LastOrdDate;
@@ -649,9 +649,9 @@ namespace Alvinix.CM
 
         if (includeChildren)
         {
-          foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(filterRow.CustomerID))
+          foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(filterRow.CustomerID))
           {
-            arRegister = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.invoice>>>, OrderBy<Desc<ARRegister.docDate>>>.Select(this, children.BAccountID);
+            arRegister = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.invoice>>>, OrderBy<Desc<ARRegister.docDate>>>.Select(this, child.BAccountID);
             if (arRegister != null)
             {
               myCustInfo.LastInvDate = myCustInfo.LastInvDate == null || arRegister.DocDate > myCustInfo.LastInvDate ? arRegister.DocDate : myCustInfo.LastInvDate;
@@ -668,9 +668,9 @@ namespace Alvinix.CM
           myCustInfo.LastPmtDate = arRegister.DocDate;
         }
         if(includeChildren)
-        foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(filterRow.CustomerID))
+        foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(filterRow.CustomerID))
         {
-          arRegister = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.payment>>>, OrderBy<Desc<ARRegister.docDate>>>.Select(this, children.BAccountID);
+          arRegister = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.payment>>>, OrderBy<Desc<ARRegister.docDate>>>.Select(this, child.BAccountID);
           if (arRegister != null)
           {
             myCustInfo.LastPmtDate = myCustInfo.LastPmtDate == null || arRegister.DocDate > myCustInfo.LastPmtDate ? arRegister.DocDate : myCustInfo.LastPmtDate;
@@ -768,17 +768,17 @@ namespace Alvinix.CM
       {
         // With children, the open balances and the invoiced amounts are each totalled across all
         // customers first, and only then divided. The individual ratios are not averaged.
-        decimal currAvgDaystoPay = arRegBalOpen?.DocBal ?? decimal.Zero;
+        decimal openBalTotal = arRegBalOpen?.DocBal ?? decimal.Zero;
         decimal divAmt = arRegBalClosed?.OrigDocAmt ?? decimal.Zero;
-        foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(customerFilter.CustomerID))
+        foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(customerFilter.CustomerID))
         {
-          arRegBalOpen = _GetGroupedOpenARRegisterBalance(children.BAccountID, endDate);
-          arRegBalClosed = _GetGroupedClosedARRegisterAmount(children.BAccountID, endDate, startDate);
-          currAvgDaystoPay = currAvgDaystoPay + (arRegBalOpen?.DocBal == null ? 0m : arRegBalOpen.DocBal.Value);
+          arRegBalOpen = _GetGroupedOpenARRegisterBalance(child.BAccountID, endDate);
+          arRegBalClosed = _GetGroupedClosedARRegisterAmount(child.BAccountID, endDate, startDate);
+          openBalTotal = openBalTotal + (arRegBalOpen?.DocBal == null ? 0m : arRegBalOpen.DocBal.Value);
           divAmt = divAmt + (arRegBalClosed?.OrigDocAmt == null ? 0m : arRegBalClosed.OrigDocAmt.Value);
         } //end foreach childrencustomer
 
-        return divAmt != 0m ? ((currAvgDaystoPay / divAmt) * (decimal)dSOPeriod ): decimal.Zero;
+        return divAmt != 0m ? ((openBalTotal / divAmt) * (decimal)dSOPeriod ): decimal.Zero;
         
       }
     } 
@@ -814,7 +814,7 @@ namespace Alvinix.CM
 
     private decimal _GetCustomerRemainingCredit(Customer customer)
     {
-      decimal? currentMaxCreditAmt = decimal.Zero;
+      decimal? remainingCredit = decimal.Zero;
       // Remaining credit is computed only under a credit-limit rule. Any other rule returns 0.
       if (customer.CreditRule == CreditRuleTypes.CS_CREDIT_LIMIT || customer.CreditRule == CreditRuleTypes.CS_BOTH)
       {
@@ -828,16 +828,16 @@ namespace Alvinix.CM
         decimal? creditLimit = customer.CreditLimit;
         // Exposure is current + unreleased + open orders + shipped - prepayments. Example: limit
         // 10000 and exposure 4000+500+1000+0-200 = 5300 leave 4700 remaining.
-        decimal? currCreditLimit = (actualBalance.CurrentBal ?? 0m)
+        decimal? creditExposure = (actualBalance.CurrentBal ?? 0m)
                                     + (actualBalance.UnreleasedBal ?? 0m)
                                     + (actualBalance.TotalOpenOrders ?? 0m)
                                     + (actualBalance.TotalShipped ?? 0m)
                                     - (actualBalance.TotalPrepayments ?? 0m);
 
-        currentMaxCreditAmt = creditLimit - currCreditLimit; //MAX CREDIT - CURRENT TOTAL CREDIT = REMAINING CREDIT
+        remainingCredit = creditLimit - creditExposure; //MAX CREDIT - CURRENT TOTAL CREDIT = REMAINING CREDIT
       }
       // A null limit or a null exposure gives 0.
-      return !currentMaxCreditAmt.HasValue ? decimal.Zero: currentMaxCreditAmt.Value;
+      return !remainingCredit.HasValue ? decimal.Zero: remainingCredit.Value;
     }
     #region Display Value Methods
 
@@ -977,12 +977,12 @@ namespace Alvinix.CM
         return currentBal;
 
       var result = currentBal;
-      foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(customerID))
+      foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(customerID))
       {
         var balances = (ARBalances)PXSelectGroupBy<ARBalances, 
                         Where<ARBalances.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>>, 
                         Aggregate<Sum<ARBalances.currentBal,
-                        GroupBy<ARBalances.customerID>>>>.Select(this, children.BAccountID);
+                        GroupBy<ARBalances.customerID>>>>.Select(this, child.BAccountID);
         // A child with no balance row adds 0.
         result = (result ?? 0) + (balances?.CurrentBal ?? 0);
       }
@@ -1029,7 +1029,7 @@ namespace Alvinix.CM
         else
         {
           decimal? result = arRegister?.DocBal ?? decimal.Zero;
-          foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(customerID))
+          foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(customerID))
           {
             arRegister = PXSelectGroupBy<ARRegister,
                   Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>,
@@ -1038,7 +1038,7 @@ namespace Alvinix.CM
                     And<ARRegister.dueDate, Greater<Required<ARRegister.dueDate>>,
                     And<ARRegister.dueDate, LessEqual<Required<ARRegister.dueDate>>>>>>>,
                   Aggregate<Sum<ARRegister.docBal, GroupBy<ARRegister.customerID>>>
-                  >.Select(this, children.BAccountID, maxDate, minDate);
+                  >.Select(this, child.BAccountID, maxDate, minDate);
             result = (result ?? 0) + (arRegister?.DocBal ?? 0);
           }
           return result;
@@ -1059,7 +1059,7 @@ namespace Alvinix.CM
         else
         {
           decimal? result = arRegister?.DocBal ?? decimal.Zero;
-          foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(customerID))
+          foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(customerID))
           {
             arRegister = PXSelectGroupBy<ARRegister,
                   Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>,
@@ -1067,7 +1067,7 @@ namespace Alvinix.CM
                     And<ARRegister.released, Equal<True>,
                     And<ARRegister.dueDate, LessEqual<Required<ARRegister.dueDate>>>>>>,
                   Aggregate<Sum<ARRegister.docBal, GroupBy<ARRegister.customerID>>>
-                  >.Select(this, children.BAccountID, minDate);
+                  >.Select(this, child.BAccountID, minDate);
             result = (result ?? 0) + (arRegister?.DocBal ?? 0);
           }          
           return result;
@@ -1160,9 +1160,9 @@ namespace Alvinix.CM
       var result = CalculatePastDueDays(customerID);
       if (includeChildren == false)
         return result;
-      foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(customerID))
+      foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(customerID))
       {
-        var childrenPastDueDays = CalculatePastDueDays(children.BAccountID);
+        var childrenPastDueDays = CalculatePastDueDays(child.BAccountID);
         // Across children the largest day count is kept. The values are not added.
         result = childrenPastDueDays > result ? childrenPastDueDays : result;
       }
@@ -1173,12 +1173,12 @@ namespace Alvinix.CM
       var result = 0;
       // Ordered by ascending due date, so the first row is the earliest-due open invoice with a
       // positive amount.
-      ARRegister lastDue = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.invoice>, And<ARRegister.status, Equal<ARDocStatus.open>, And<ARRegister.dueDate, IsNotNull, And<ARRegister.origDocAmt, Greater<decimal0>>>>>>, OrderBy<Asc<ARRegister.dueDate>>>.Select(this, customerID);
-      if (lastDue != null)
+      ARRegister earliestDue = PXSelect<ARRegister, Where<ARRegister.customerID, Equal<Required<TALNEMEXCollMgrFilter.customerID>>, And<ARRegister.docType, Equal<ARDocType.invoice>, And<ARRegister.status, Equal<ARDocStatus.open>, And<ARRegister.dueDate, IsNotNull, And<ARRegister.origDocAmt, Greater<decimal0>>>>>>, OrderBy<Asc<ARRegister.dueDate>>>.Select(this, customerID);
+      if (earliestDue != null)
       {
         // Counted from the machine date. The result is negative when the earliest due date is
         // still in the future.
-        result = (int)(DateTime.Today - (DateTime)lastDue.DueDate).TotalDays;
+        result = (int)(DateTime.Today - (DateTime)earliestDue.DueDate).TotalDays;
       }
       return result;
     }
@@ -1189,10 +1189,10 @@ namespace Alvinix.CM
       var result = CalculatePastDueBalance(customerID);
       if (includeChildren == false)
         return result;
-      foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(customerID))
+      foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(customerID))
       {
         // Child past-due amounts are added to the parent's total.
-        result = result + CalculatePastDueBalance(children.BAccountID);
+        result = result + CalculatePastDueBalance(child.BAccountID);
       }
       return result;
     }
@@ -1338,13 +1338,13 @@ namespace Alvinix.CM
     {
       TALNEMEXCollMgrFilter row = (TALNEMEXCollMgrFilter)e.Row;
       if (row == null) return;
-      Customer val = PXSelect<
+      Customer customer = PXSelect<
           Customer,
           Where<Customer.bAccountID, Equal<Required<Customer.bAccountID>>>>
           .Select(this, row.CustomerID);
 
       // If the customer has a popup note, it is shown on the customer field.
-      var result = PXNoteAttribute.GetPopupNote(this.custDummy.Cache, val);
+      var result = PXNoteAttribute.GetPopupNote(this.custDummy.Cache, customer);
       if (result != null)
       {
         PopupNoteManager.RegisterText(sender, e.Row, nameof(TALNEMEXCollMgrFilter.CustomerID), result);
@@ -1438,8 +1438,8 @@ namespace Alvinix.CM
       var customers = new List<int?> { customerID };
       if (includeChildren)
       {
-        foreach (TALNEMEXCustomerCol children in ChildrenCustomers.Select(customerID))
-          customers.Add(children.BAccountID);
+        foreach (TALNEMEXCustomerCol child in ChildrenCustomers.Select(customerID))
+          customers.Add(child.BAccountID);
       }
       return GetCustomersADP(customers);
 
