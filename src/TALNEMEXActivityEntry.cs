@@ -290,13 +290,13 @@ namespace Alvinix.CM
 
             // ClassID 13 and 14 show the mail fields, 11 shows the phone field. Class can be
             // chosen only while it is unset or 0, matching the FieldVerifying rule.
-            bool email = row.ClassID == 13 || row.ClassID == 14;
+            bool email = row.ClassID == TALNEMEXActivityClass.CollectionsEmail || row.ClassID == TALNEMEXActivityClass.CollectionsFax;
             PXUIFieldAttribute.SetVisible<TALNEMEXActivity.mailBcc>(sender, null, email);
             PXUIFieldAttribute.SetVisible<TALNEMEXActivity.mailTo>(sender, null, email);
             PXUIFieldAttribute.SetVisible<TALNEMEXActivity.mailCc>(sender, null, email);
             PXUIFieldAttribute.SetVisible<TALNEMEXActivity.mailFrom>(sender, null, email);
 
-            bool phoneCall = row.ClassID == 11;
+            bool phoneCall = row.ClassID == TALNEMEXActivityClass.CollectionsPhone;
             PXUIFieldAttribute.SetVisible<TALNEMEXActivity.phoneToCall>(sender, null, phoneCall);
 
             bool classIDenabled = row.ClassID == 0 || !row.ClassID.HasValue;
@@ -308,7 +308,7 @@ namespace Alvinix.CM
             TALNEMEXActivity row = e.Row as TALNEMEXActivity;
             if (row == null) return;
             Contact Contactrow = PXSelect<Contact, Where<Contact.contactID, Equal<Required<TALNEMEXActivity.contactID>>>>.Select(this, row.ContactID);
-            if (Contactrow != null && row.ClassID == 11)
+            if (Contactrow != null && row.ClassID == TALNEMEXActivityClass.CollectionsPhone)
             {
                 // Contact data only fills empty fields, so a phone or address the user typed is
                 // never overwritten. MailTo is filled only for class 13, not 14.
@@ -317,7 +317,7 @@ namespace Alvinix.CM
                     row.PhoneToCall = Contactrow.Phone1;
                 }
             }
-            if (Contactrow != null && row.ClassID == 13)
+            if (Contactrow != null && row.ClassID == TALNEMEXActivityClass.CollectionsEmail)
             {
                 if (row.MailTo == null || row.MailTo.Trim() == "")
                 {

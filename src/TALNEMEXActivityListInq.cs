@@ -134,7 +134,7 @@ namespace Alvinix.CM
             inqGraph.CMActivities.Insert();
             // Class 10 is used for tasks. The new-note action uses 12, and email and fax use 13
             // and 14.
-            inqGraph.CMActivities.Current.ClassID = 10;
+            inqGraph.CMActivities.Current.ClassID = TALNEMEXActivityClass.CollectionsTask;
             inqGraph.CMActivities.Current.OwnerID = Accessinfo.UserID;
             inqGraph.CMActivities.Current.StartDate = Accessinfo.BusinessDate;
             PXRedirectHelper.TryRedirect(inqGraph, PXRedirectHelper.WindowMode.NewWindow);
@@ -148,7 +148,7 @@ namespace Alvinix.CM
         {
             TALNEMEXActivityEntry inqGraph = CreateInstance<TALNEMEXActivityEntry>();
             inqGraph.CMActivities.Insert();
-            inqGraph.CMActivities.Current.ClassID = 11;
+            inqGraph.CMActivities.Current.ClassID = TALNEMEXActivityClass.CollectionsPhone;
             inqGraph.CMActivities.Current.OwnerID = Accessinfo.UserID;
             inqGraph.CMActivities.Current.StartDate = Accessinfo.BusinessDate;
             PXRedirectHelper.TryRedirect(inqGraph, PXRedirectHelper.WindowMode.NewWindow);
@@ -160,7 +160,7 @@ namespace Alvinix.CM
         [PXButton(Tooltip = "New Email", OnClosingPopup = PXSpecialButtonType.RefreshNoSave)]
         public virtual IEnumerable newEmailActivity(PXAdapter adapter)
         {
-            CreateNewEmailOrFaxActivity(13);
+            CreateNewEmailOrFaxActivity(TALNEMEXActivityClass.CollectionsEmail);
             return adapter.Get();
         }
 
@@ -168,7 +168,7 @@ namespace Alvinix.CM
         [PXButton(Tooltip = "New Fax", OnClosingPopup = PXSpecialButtonType.RefreshNoSave)]
         public virtual IEnumerable newFaxActivity(PXAdapter adapter)
         {
-            CreateNewEmailOrFaxActivity(14);
+            CreateNewEmailOrFaxActivity(TALNEMEXActivityClass.CollectionsFax);
             return adapter.Get();
         }
 
@@ -178,7 +178,7 @@ namespace Alvinix.CM
         {
             TALNEMEXActivityEntry inqGraph = CreateInstance<TALNEMEXActivityEntry>();
             inqGraph.CMActivities.Insert();
-            inqGraph.CMActivities.Current.ClassID = 12;
+            inqGraph.CMActivities.Current.ClassID = TALNEMEXActivityClass.CollectionsActivity;
             inqGraph.CMActivities.Current.OwnerID = Accessinfo.UserID;
             inqGraph.CMActivities.Current.StartDate = Accessinfo.BusinessDate;
             // Only the note action also defaults DueDate, to the business date.

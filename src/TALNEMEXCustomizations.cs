@@ -195,7 +195,7 @@ namespace Alvinix.CM
         {
             if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
                 return adapter.Get();
-            TALNEMEXCommon.RedirectToActivityScreen(13, Base.CurrentCustomer.Current, Base);
+            TALNEMEXCommon.RedirectToActivityScreen(TALNEMEXActivityClass.CollectionsEmail, Base.CurrentCustomer.Current, Base);
             return adapter.Get();
         }
         /// <summary>
@@ -207,7 +207,7 @@ namespace Alvinix.CM
         {
             if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
                 return adapter.Get();
-            TALNEMEXCommon.RedirectToActivityScreen(12, Base.CurrentCustomer.Current, Base);
+            TALNEMEXCommon.RedirectToActivityScreen(TALNEMEXActivityClass.CollectionsActivity, Base.CurrentCustomer.Current, Base);
             return adapter.Get();
         }
 
@@ -218,7 +218,7 @@ namespace Alvinix.CM
         [PXButton(OnClosingPopup = PXSpecialButtonType.Refresh, Tooltip = "New Phone")]
         public virtual IEnumerable talnemexnewPhone(PXAdapter adapter)
         {
-            TALNEMEXCommon.RedirectToActivityScreen(11, Base.CurrentCustomer.Current, Base);
+            TALNEMEXCommon.RedirectToActivityScreen(TALNEMEXActivityClass.CollectionsPhone, Base.CurrentCustomer.Current, Base);
             return adapter.Get();
         }
         /// <summary>
@@ -230,7 +230,7 @@ namespace Alvinix.CM
         {
             if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
                 return adapter.Get();
-            TALNEMEXCommon.RedirectToActivityScreen(10, Base.CurrentCustomer.Current, Base);
+            TALNEMEXCommon.RedirectToActivityScreen(TALNEMEXActivityClass.CollectionsTask, Base.CurrentCustomer.Current, Base);
             return adapter.Get();
         }
         /// <summary>
