@@ -221,7 +221,7 @@ namespace Alvinix.CM
         [PXDeleteButton]
         protected virtual void delete()
         {
-            var currentTALNEMEXActivity = CMActivities.Current as TALNEMEXActivity;
+            var currentTALNEMEXActivity = CMActivities.Current;
             if (currentTALNEMEXActivity == null) return;
 
             CMActivities.Delete(currentTALNEMEXActivity);
@@ -234,7 +234,7 @@ namespace Alvinix.CM
         [PXButton(Tooltip = "Complete (Ctrl + K)")]
         protected virtual void complete()
         {
-            var currentTALNEMEXActivity = CMActivities.Current as TALNEMEXActivity;
+            var currentTALNEMEXActivity = CMActivities.Current;
             if (currentTALNEMEXActivity == null) return;
             CMActivities.SetValueExt<TALNEMEXActivity.completedDate>(CMActivities.Current, this.Accessinfo.BusinessDate);
             CMActivities.Cache.SetStatus(CMActivities.Current, PXEntryStatus.Updated);
@@ -246,7 +246,7 @@ namespace Alvinix.CM
         [PXButton(Tooltip = "Complete & Follow Up (Ctrl + Shift + K)", ShortcutCtrl = true, ShortcutShift = true, ShortcutChar = (char)75)]
         protected virtual void completeAndFollowUp()
         {
-            var currentTALNEMEXActivity = CMActivities.Current as TALNEMEXActivity;
+            var currentTALNEMEXActivity = CMActivities.Current;
             if (currentTALNEMEXActivity == null) return;
 
             // When open documents exist and the user answers No, nothing happens at all: the

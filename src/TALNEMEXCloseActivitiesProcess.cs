@@ -88,7 +88,7 @@ namespace Alvinix.CM
         [PXButton(OnClosingPopup = PXSpecialButtonType.Refresh)]
         public virtual void editActivity()
         {
-            TALNEMEXActivityInquiry current = (TALNEMEXActivityInquiry)ActivityToCheck.Current;
+            TALNEMEXActivityInquiry current = ActivityToCheck.Current;
 
             if (current == null) return;
             TALNEMEXActivityEntry graph = PXGraph.CreateInstance<TALNEMEXActivityEntry>();

@@ -158,7 +158,7 @@ namespace Alvinix.CM
             {
                 foreach (TALNEMEXActivityInquiry talnemexActivity in PXSelect<TALNEMEXActivityInquiry, Where<TALNEMEXActivity.customerID, Equal<Required<TALNEMEXActivity.customerID>>>>.Select(Base, customer.BAccountID))
                 {
-                    TALNEMEXActivityInquiry activityInquiry = (TALNEMEXActivityInquiry)talnemexActivity;
+                    TALNEMEXActivityInquiry activityInquiry = talnemexActivity;
                     string strRefNbr = "";
                     decimal? tot = decimal.Zero;
                     foreach (TALNEMEXActivityDocs activitydoc in PXSelect<TALNEMEXActivityDocs, Where<TALNEMEXActivityDocs.activityNoteID, Equal<Required<TALNEMEXActivityDocs.activityNoteID>>>>.Select(Base, activityInquiry.NoteID))
@@ -193,7 +193,7 @@ namespace Alvinix.CM
         [PXButton]
         public virtual IEnumerable talnemexnewEmailActivity(PXAdapter adapter)
         {
-            if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
+            if (Base.CurrentCustomer.Current == null)
                 return adapter.Get();
             TALNEMEXCommon.RedirectToActivityScreen(TALNEMEXActivityClass.CollectionsEmail, Base.CurrentCustomer.Current, Base);
             return adapter.Get();
@@ -205,7 +205,7 @@ namespace Alvinix.CM
         [PXButton(OnClosingPopup = PXSpecialButtonType.Refresh, Tooltip = "New Activity")]
         public virtual IEnumerable talnemexnewNote(PXAdapter adapter)
         {
-            if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
+            if (Base.CurrentCustomer.Current == null)
                 return adapter.Get();
             TALNEMEXCommon.RedirectToActivityScreen(TALNEMEXActivityClass.CollectionsActivity, Base.CurrentCustomer.Current, Base);
             return adapter.Get();
@@ -228,7 +228,7 @@ namespace Alvinix.CM
         [PXButton(OnClosingPopup = PXSpecialButtonType.Refresh, Tooltip = "New Task")]
         public virtual IEnumerable talnemexnewTask(PXAdapter adapter)
         {
-            if (((PXSelectBase<Customer>)Base.CurrentCustomer).Current == null)
+            if (Base.CurrentCustomer.Current == null)
                 return adapter.Get();
             TALNEMEXCommon.RedirectToActivityScreen(TALNEMEXActivityClass.CollectionsTask, Base.CurrentCustomer.Current, Base);
             return adapter.Get();
@@ -418,7 +418,7 @@ namespace Alvinix.CM
 
                     break;
                 case "P":
-                    Contact selPrimary = PXSelect<Contact, Where<Contact.contactID, Equal<Required<Contact.contactID>>>>.Select(Base, ((Customer)Base.CurrentCustomer.Current).DefContactID);
+                    Contact selPrimary = PXSelect<Contact, Where<Contact.contactID, Equal<Required<Contact.contactID>>>>.Select(Base, Base.CurrentCustomer.Current.DefContactID);
                     if (selPrimary != null)
                     {
                         recipientDetRow.Email = selPrimary.EMail;
