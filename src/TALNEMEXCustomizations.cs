@@ -376,12 +376,10 @@ namespace Alvinix.CM
         {
             // The link is found by the collector's user and the current customer; if there is no
             // current customer, the customer parameter is null.
-            var returnValue = GraphHelper.RowCast<TALNEMEXCollectorCustomer>(PXSelect<TALNEMEXCollectorCustomer,
+            return GraphHelper.RowCast<TALNEMEXCollectorCustomer>(PXSelect<TALNEMEXCollectorCustomer,
                 Where<TALNEMEXCollectorCustomer.userID, Equal<Required<TALNEMEXCollectorCustomer.userID>>,
                 And<TALNEMEXCollectorCustomer.customerID, Equal<Required<TALNEMEXCollectorCustomer.customerID>>>>>
-                .Select(Base, collectorRow.UserID, Base.CurrentCustomer?.Current?.BAccountID));
-
-            return returnValue.FirstOrDefault();
+                .Select(Base, collectorRow.UserID, Base.CurrentCustomer?.Current?.BAccountID)).FirstOrDefault();
         }
 
         private void _SaveNewCustomerCollectorRecord(TALNEMEXCollectors collectorRow)
