@@ -61,14 +61,13 @@ namespace Alvinix.CM
                 Where<TALNEMEXActivity.noteID, IsNotNull>,
                 OrderBy<Desc<TALNEMEXActivity.startDate>>>());
 
-            int startRow = 0;
-            // PXView.StartRow is passed in by reference as the total-row argument, and the local
-            // startRow takes the start-row slot, so the paging start and total are handled
-            // opposite to the usual pattern.
-            int aTotalRow = PXView.StartRow;
+            int totalRows = 0;
+            // PXView.StartRow is passed in by reference as the start-row argument, and the local
+            // totalRows takes the total-row slot.
+            int startRow = PXView.StartRow;
             // Currents, parameters, searches, sorts, filters and the page size are passed through,
             // so the grid's sorting, filtering and paging are applied in the query.
-            List<object> list =  v.Select(PXView.Currents, PXView.Parameters, PXView.Searches, PXView.SortColumns, PXView.Descendings, PXView.Filters, ref aTotalRow, PXView.MaximumRows, ref startRow);
+            List<object> list =  v.Select(PXView.Currents, PXView.Parameters, PXView.Searches, PXView.SortColumns, PXView.Descendings, PXView.Filters, ref startRow, PXView.MaximumRows, ref totalRows);
             // Zero PXView.StartRow once the select has consumed it, so the framework does not
             // apply the same offset again to the returned list.
             PXView.StartRow = 0;

@@ -67,12 +67,12 @@ namespace Alvinix.CM
             // Read-only view; the paging and sorting taken from the grid are passed to it by hand.
             PXView view = new PXView(this, true, cmd);
 
-            int startRow = 0;
+            int totalRows = 0;
             int startIndex = PXView.StartRow;
 
             List<object> result = view.Select(PXView.Currents,
                 PXView.Parameters, PXView.Searches, PXView.SortColumns, PXView.Descendings,
-                PXView.Filters, ref startIndex, PXView.MaximumRows, ref startRow);
+                PXView.Filters, ref startIndex, PXView.MaximumRows, ref totalRows);
 
             // Reset so the grid does not page the returned list a second time.
             PXView.StartRow = 0;
