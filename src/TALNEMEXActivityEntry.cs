@@ -734,18 +734,18 @@ namespace Alvinix.CM
         {
             if (CMActivities.Current == null) return adapter.Get();
 
-            TALNEMEXPromiseEntry talneMexActivityEntry = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
+            TALNEMEXPromiseEntry talneMexPromiseEntry = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
 
-            talneMexActivityEntry.Promises.Current = talneMexActivityEntry.Promises.Insert();
-            talneMexActivityEntry.Promises.Current.CustomerID = CMActivities.Current.CustomerID;
-            talneMexActivityEntry.Promises.Current.ContactID = CMActivities.Current.ContactID;
+            talneMexPromiseEntry.Promises.Current = talneMexPromiseEntry.Promises.Insert();
+            talneMexPromiseEntry.Promises.Current.CustomerID = CMActivities.Current.CustomerID;
+            talneMexPromiseEntry.Promises.Current.ContactID = CMActivities.Current.ContactID;
             // The collector comes from the current user for this customer. Status "Open" is set
             // after Insert, so defaults from Insert are overwritten.
-            talneMexActivityEntry.Promises.Current.Collector = talneMexActivityEntry.GetCollectorFromUser(Accessinfo.UserID, CMActivities.Current.CustomerID);
-            talneMexActivityEntry.Promises.Current.Status = "Open";
+            talneMexPromiseEntry.Promises.Current.Collector = talneMexPromiseEntry.GetCollectorFromUser(Accessinfo.UserID, CMActivities.Current.CustomerID);
+            talneMexPromiseEntry.Promises.Current.Status = "Open";
 
-            talneMexActivityEntry.Actions.PressSave();
-            PXRedirectHelper.TryRedirect(talneMexActivityEntry, PXRedirectHelper.WindowMode.NewWindow);
+            talneMexPromiseEntry.Actions.PressSave();
+            PXRedirectHelper.TryRedirect(talneMexPromiseEntry, PXRedirectHelper.WindowMode.NewWindow);
 
             return adapter.Get();
         }
@@ -758,20 +758,20 @@ namespace Alvinix.CM
             // Needs a selected related document; with none, no promise is made.
             if (CMActivities.Current == null || RelatedDocsInvc.Current == null) return adapter.Get();
 
-            TALNEMEXPromiseEntry talneMexActivityEntry = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
+            TALNEMEXPromiseEntry talneMexPromiseEntry = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
 
-            talneMexActivityEntry.Promises.Current = talneMexActivityEntry.Promises.Insert();
-            talneMexActivityEntry.Promises.Current.CustomerID = CMActivities.Current.CustomerID;
-            talneMexActivityEntry.Promises.Current.ContactID = CMActivities.Current.ContactID;
-            talneMexActivityEntry.Promises.Current.RefNbr = RelatedDocsInvc.Current.RefNbr;
-            talneMexActivityEntry.Promises.Current.DocType = RelatedDocsInvc.Current.DocType;
-            talneMexActivityEntry.Promises.Current.Type = "PI";
-            talneMexActivityEntry.Promises.Current.Collector = talneMexActivityEntry.GetCollectorFromUser(Accessinfo.UserID, CMActivities.Current.CustomerID);
-            talneMexActivityEntry.Promises.Current.Status = "Open";
-            talneMexActivityEntry.Promises.Current.PayAmount = RelatedDocsInvc.Current.CuryDocBal;
+            talneMexPromiseEntry.Promises.Current = talneMexPromiseEntry.Promises.Insert();
+            talneMexPromiseEntry.Promises.Current.CustomerID = CMActivities.Current.CustomerID;
+            talneMexPromiseEntry.Promises.Current.ContactID = CMActivities.Current.ContactID;
+            talneMexPromiseEntry.Promises.Current.RefNbr = RelatedDocsInvc.Current.RefNbr;
+            talneMexPromiseEntry.Promises.Current.DocType = RelatedDocsInvc.Current.DocType;
+            talneMexPromiseEntry.Promises.Current.Type = "PI";
+            talneMexPromiseEntry.Promises.Current.Collector = talneMexPromiseEntry.GetCollectorFromUser(Accessinfo.UserID, CMActivities.Current.CustomerID);
+            talneMexPromiseEntry.Promises.Current.Status = "Open";
+            talneMexPromiseEntry.Promises.Current.PayAmount = RelatedDocsInvc.Current.CuryDocBal;
 
-            talneMexActivityEntry.Actions.PressSave();
-            PXRedirectHelper.TryRedirect(talneMexActivityEntry, PXRedirectHelper.WindowMode.NewWindow);
+            talneMexPromiseEntry.Actions.PressSave();
+            PXRedirectHelper.TryRedirect(talneMexPromiseEntry, PXRedirectHelper.WindowMode.NewWindow);
 
             return adapter.Get();
         }
@@ -791,19 +791,19 @@ namespace Alvinix.CM
             {
                 // A separate graph and save are used for each document, so every promise is stored
                 // before the next one starts. An empty document list creates no promises.
-                TALNEMEXPromiseEntry talneMexActivityEntry = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
+                TALNEMEXPromiseEntry talneMexPromiseEntry = PXGraph.CreateInstance<TALNEMEXPromiseEntry>();
 
-                talneMexActivityEntry.Promises.Current = talneMexActivityEntry.Promises.Insert();
-                talneMexActivityEntry.Promises.Current.CustomerID = CMActivities.Current.CustomerID;
-                talneMexActivityEntry.Promises.Current.ContactID = CMActivities.Current.ContactID;
-                talneMexActivityEntry.Promises.Current.RefNbr = row.RefNbr;
-                talneMexActivityEntry.Promises.Current.DocType = row.DocType;
-                talneMexActivityEntry.Promises.Current.Type = "PI";
-                talneMexActivityEntry.Promises.Current.Collector = talneMexActivityEntry.GetCollectorFromUser(Accessinfo.UserID, CMActivities.Current.CustomerID);
-                talneMexActivityEntry.Promises.Current.Status = "Open";
-                talneMexActivityEntry.Promises.Current.PayAmount = row.CuryDocBal;
+                talneMexPromiseEntry.Promises.Current = talneMexPromiseEntry.Promises.Insert();
+                talneMexPromiseEntry.Promises.Current.CustomerID = CMActivities.Current.CustomerID;
+                talneMexPromiseEntry.Promises.Current.ContactID = CMActivities.Current.ContactID;
+                talneMexPromiseEntry.Promises.Current.RefNbr = row.RefNbr;
+                talneMexPromiseEntry.Promises.Current.DocType = row.DocType;
+                talneMexPromiseEntry.Promises.Current.Type = "PI";
+                talneMexPromiseEntry.Promises.Current.Collector = talneMexPromiseEntry.GetCollectorFromUser(Accessinfo.UserID, CMActivities.Current.CustomerID);
+                talneMexPromiseEntry.Promises.Current.Status = "Open";
+                talneMexPromiseEntry.Promises.Current.PayAmount = row.CuryDocBal;
 
-                talneMexActivityEntry.Actions.PressSave();
+                talneMexPromiseEntry.Actions.PressSave();
             }
 
             return adapter.Get();

@@ -88,13 +88,13 @@ namespace Alvinix.CM
                     return user;
                 }
 
-            var customer = PXSelect<TALNEMEXCollectorCustomer,
+            var firstAssignment = PXSelect<TALNEMEXCollectorCustomer,
                 Where<TALNEMEXCollectorCustomer.customerID,
                     Equal<@P.AsInt>>>
                 .Select(this, customerid).TopFirst;
 
-            if (customer != null) 
-                return customer.UserID;
+            if (firstAssignment != null) 
+                return firstAssignment.UserID;
             else
                 return null;
         }
