@@ -257,7 +257,7 @@ namespace Alvinix.CM
                                 graphTALNEMEXActivityEntry.Clear(PXClearOption.ClearAll);
 
                                 graphTALNEMEXActivityEntry.CMActivities.Insert();
-                                graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = 13;
+                                graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = TALNEMEXActivityClass.CollectionsEmail;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.CustomerID = currentPlanRunDetailsRow.CustomerID;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.OwnerID = plan.RunAsUser;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.StartDate = businessDate;
@@ -293,7 +293,7 @@ namespace Alvinix.CM
                                 //Handle Task Activity
                                 graphTALNEMEXActivityEntry.Clear(PXClearOption.ClearAll);
                                 graphTALNEMEXActivityEntry.CMActivities.Insert();
-                                graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = 10;
+                                graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = TALNEMEXActivityClass.CollectionsTask;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.CustomerID = currentPlanRunDetailsRow.CustomerID;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.OwnerID = plan.RunAsUser;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.StartDate = businessDate;
@@ -321,7 +321,7 @@ namespace Alvinix.CM
                                 //Handle Note Activity
                                 graphTALNEMEXActivityEntry.Clear(PXClearOption.ClearAll);
                                 graphTALNEMEXActivityEntry.CMActivities.Insert();
-                                graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = 12;
+                                graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = TALNEMEXActivityClass.CollectionsActivity;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.CustomerID = currentPlanRunDetailsRow.CustomerID;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.OwnerID = plan.RunAsUser;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.StartDate = businessDate;
@@ -345,7 +345,7 @@ namespace Alvinix.CM
                                 //Handle Phone Activity
                                 graphTALNEMEXActivityEntry.Clear(PXClearOption.ClearAll);
                                 graphTALNEMEXActivityEntry.CMActivities.Insert();
-                                graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = 11;
+                                graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = TALNEMEXActivityClass.CollectionsPhone;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.CustomerID = currentPlanRunDetailsRow.CustomerID;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.OwnerID = plan.RunAsUser;
                                 graphTALNEMEXActivityEntry.CMActivities.Current.StartDate = businessDate;
