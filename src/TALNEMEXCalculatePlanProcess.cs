@@ -54,23 +54,23 @@ namespace Alvinix.CM
 					}
 					else
 					{
-						foreach (var ar in plans)
+						foreach (var plan in plans)
 						{
 							try
 							{
 								// The user chosen in the filter overrides the one on each plan row
 								// before the calculation checks that it is set.
-								ar.RunAsUser = filter.Current.RunAsUser;
-								int planResult = graph.CalculatePlan(ar);
+								plan.RunAsUser = filter.Current.RunAsUser;
+								int planResult = graph.CalculatePlan(plan);
 								if (planResult > 0)
-									PXProcessing<TALNEMEXPlan>.SetInfo(plans.IndexOf(ar), "Plan calculated successfully");
+									PXProcessing<TALNEMEXPlan>.SetInfo(plans.IndexOf(plan), "Plan calculated successfully");
 								else
-									PXProcessing<TALNEMEXPlan>.SetWarning(plans.IndexOf(ar), "Plan calculation didn't generate any results");
+									PXProcessing<TALNEMEXPlan>.SetWarning(plans.IndexOf(plan), "Plan calculation didn't generate any results");
 							}
 							catch (Exception ex)
 							{
 								anyError = true;
-								PXProcessing<TALNEMEXPlan>.SetError(plans.IndexOf(ar),
+								PXProcessing<TALNEMEXPlan>.SetError(plans.IndexOf(plan),
 									"Error calculating plan: " + ex.Message);
 							}
 						}

@@ -220,39 +220,39 @@ namespace Alvinix.CM
 						case "EMAIL":
 							{
                                 //Handle EAMIL Activity 
-                                Notification wb = PXSelect<Notification, Where<Notification.name, Equal<Required<Notification.name>>>>.Select(graphTALNEMEXPlanRunMaint, currentPlanRunDetailsRow.ActivityTemplate);
+                                Notification notification = PXSelect<Notification, Where<Notification.name, Equal<Required<Notification.name>>>>.Select(graphTALNEMEXPlanRunMaint, currentPlanRunDetailsRow.ActivityTemplate);
 
-                                if (wb == null)
+                                if (notification == null)
                                 {
                                     throw new PXException(PXLocalizer.LocalizeFormat("Error on detail line {0}: {1}", currentPlanRunDetailsRow.PlanLine, "Notification Template doesn't exist"));
                                 }
 
 
-                                Customer customerDacModifed = PXSelect<Customer, Where<Customer.bAccountID, Equal<Required<Customer.bAccountID>>>>.Select(graphTALNEMEXPlanRunMaint, currentPlanRunDetailsRow.CustomerID);
+                                Customer customer = PXSelect<Customer, Where<Customer.bAccountID, Equal<Required<Customer.bAccountID>>>>.Select(graphTALNEMEXPlanRunMaint, currentPlanRunDetailsRow.CustomerID);
 
                                 // The template graph is cleared so that Customers.Current, which
                                 // drives template field substitution, holds only this line's
                                 // customer.
                                 graphTALNEMEXTemplateCustomerEntry.Clear(PXClearOption.ClearAll);
-                                if (customerDacModifed == null)
+                                if (customer == null)
                                 {
                                     throw new PXException(PXLocalizer.LocalizeFormat("Error on detail line {0}: {1}", currentPlanRunDetailsRow.PlanLine, "Customer doesn't exist"));
                                 }
-                                graphTALNEMEXTemplateCustomerEntry.Customers.Current = customerDacModifed;
+                                graphTALNEMEXTemplateCustomerEntry.Customers.Current = customer;
                                 //init
-                                Notification nTemplate = PXCache<Notification>.CreateCopy(wb);
-                                EMailAccount emailAccount = PXSelect<EMailAccount, Where<EMailAccount.emailAccountID, Equal<Required<EMailAccount.emailAccountID>>>>.Select(graphTALNEMEXPlanRunMaint, wb.NFrom);
+                                Notification nTemplate = PXCache<Notification>.CreateCopy(notification);
+                                EMailAccount emailAccount = PXSelect<EMailAccount, Where<EMailAccount.emailAccountID, Equal<Required<EMailAccount.emailAccountID>>>>.Select(graphTALNEMEXPlanRunMaint, notification.NFrom);
 
                                 //Apply obtain email subject
-                                nTemplate.Subject = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(wb.Subject, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
+                                nTemplate.Subject = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(notification.Subject, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
 
-                                nTemplate.Body = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(wb.Body, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
+                                nTemplate.Body = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(notification.Body, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
 
-                                nTemplate.NTo = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(wb.NTo, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
+                                nTemplate.NTo = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(notification.NTo, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
 
-                                nTemplate.NCc = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(wb.NCc, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
+                                nTemplate.NCc = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(notification.NCc, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
 
-                                nTemplate.NBcc = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(wb.NBcc, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
+                                nTemplate.NBcc = PX.Data.Wiki.Parser.PXTemplateContentParser.Instance.Process(notification.NBcc, graphTALNEMEXTemplateCustomerEntry, typeof(Customer), null);
 
                                 graphTALNEMEXActivityEntry.Clear(PXClearOption.ClearAll);
 
@@ -411,7 +411,7 @@ namespace Alvinix.CM
         /// Links the customer's released open invoices whose age falls strictly between the step's
         /// minimum and maximum days past due. The bounds stay 0 when there are no open invoices.
         /// </summary>
-        private void AddRelatedInvoices(TALNEMEXActivityEntry graphTALNEMEXActivityMaint, TALNEMEXPlan planRow, int? step, int? customerID)
+        private void AddRelatedInvoices(TALNEMEXActivityEntry graphTALNEMEXActivityEntry, TALNEMEXPlan planRow, int? step, int? customerID)
         {
             int daysDue = 0;
             int minDaysPastDue = 0;
@@ -424,7 +424,7 @@ namespace Alvinix.CM
 
             if (results.Count > 0)
             {
-                graphTALNEMEXActivityMaint.SetStepDetais(planRow, step, ref minDaysPastDue, ref maxDaysPastDue);
+                graphTALNEMEXActivityEntry.SetStepDetais(planRow, step, ref minDaysPastDue, ref maxDaysPastDue);
             }
 
             foreach (ARInvoice arInvoiceRow in results)
@@ -444,7 +444,7 @@ namespace Alvinix.CM
                     // a maximum of 60, invoices 30 to 60 days past due are linked.
                     if ((daysDue >= minDaysPastDue) && (daysDue <= maxDaysPastDue))
                     {
-                        graphTALNEMEXActivityMaint.RelatedDocsInvc.Insert(graphTALNEMEXActivityMaint.CreateNewActivityDoc(new TALNEMEXActivityDocs(), arInvoiceRow));
+                        graphTALNEMEXActivityEntry.RelatedDocsInvc.Insert(graphTALNEMEXActivityEntry.CreateNewActivityDoc(new TALNEMEXActivityDocs(), arInvoiceRow));
                     }
                 }
             }

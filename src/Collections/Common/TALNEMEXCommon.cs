@@ -113,18 +113,18 @@ namespace Collections.Common
         /// </summary>
         public static void RedirectToActivityScreen(int? activityClassID, Customer customer, CustomerMaint graphCustomerMaint)
         {
-            var createTask = PXGraph.CreateInstance<TALNEMEXActivityEntry>();
-            createTask.CMActivities.Insert();
-            createTask.CMActivities.Current.ClassID = activityClassID;
-            createTask.CMActivities.Current.CustomerID = customer.BAccountID;
-            createTask.CMActivities.Current.OwnerID = graphCustomerMaint.Accessinfo.UserID;
-            createTask.CMActivities.Current.StartDate = graphCustomerMaint.Accessinfo.BusinessDate;
+            var graphTALNEMEXActivityEntry = PXGraph.CreateInstance<TALNEMEXActivityEntry>();
+            graphTALNEMEXActivityEntry.CMActivities.Insert();
+            graphTALNEMEXActivityEntry.CMActivities.Current.ClassID = activityClassID;
+            graphTALNEMEXActivityEntry.CMActivities.Current.CustomerID = customer.BAccountID;
+            graphTALNEMEXActivityEntry.CMActivities.Current.OwnerID = graphCustomerMaint.Accessinfo.UserID;
+            graphTALNEMEXActivityEntry.CMActivities.Current.StartDate = graphCustomerMaint.Accessinfo.BusinessDate;
             // Class 12 is treated as a task and gets a due date equal to the start date.
             if (activityClassID == 12)//Task
             {
-                createTask.CMActivities.Current.DueDate = graphCustomerMaint.Accessinfo.BusinessDate;
+                graphTALNEMEXActivityEntry.CMActivities.Current.DueDate = graphCustomerMaint.Accessinfo.BusinessDate;
             }
-            PXRedirectHelper.TryRedirect(createTask, PXRedirectHelper.WindowMode.Same);
+            PXRedirectHelper.TryRedirect(graphTALNEMEXActivityEntry, PXRedirectHelper.WindowMode.Same);
         }
     }
 }
