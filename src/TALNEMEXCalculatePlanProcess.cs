@@ -61,8 +61,7 @@ namespace Alvinix.CM
 								// The user chosen in the filter overrides the one on each plan row
 								// before the calculation checks that it is set.
 								plan.RunAsUser = filter.Current.RunAsUser;
-								int planResult = graph.CalculatePlan(plan);
-								if (planResult > 0)
+								if (graph.CalculatePlan(plan) > 0)
 									PXProcessing<TALNEMEXPlan>.SetInfo(plans.IndexOf(plan), "Plan calculated successfully");
 								else
 									PXProcessing<TALNEMEXPlan>.SetWarning(plans.IndexOf(plan), "Plan calculation didn't generate any results");
@@ -178,8 +177,7 @@ namespace Alvinix.CM
                     continue;
                 // A customer already at this step is skipped only when the plan stops after the
                 // last step; any other setting lets the same step be planned again.
-                var hasNewActivity = CanAddNewActivity(talneMexCustomerPlanExecutionRow, planNextMaxStep, plan);
-                if (hasNewActivity)
+                if (CanAddNewActivity(talneMexCustomerPlanExecutionRow, planNextMaxStep, plan))
                     AddActivityFromPlan(graphTALNEMEXPlanRunMaint, talneMexCustomerRow.CustomerID, planNextMaxStep, plan, overdueDays);
             }
 
@@ -460,11 +458,9 @@ namespace Alvinix.CM
 
             if (lastRunByCustomer != null)
             {
-                var nullableNow = DateTime.Now;
-                var nullableDateCompare = lastRunByCustomer.PlanDate;
                 // The subtraction uses local time, so the day count depends on the server clock
                 // and the time zone the plan date was stored in.
-                return (int)(nullableNow - nullableDateCompare).Value.TotalDays;
+                return (int)(DateTime.Now - lastRunByCustomer.PlanDate).Value.TotalDays;
             }
             else
             {

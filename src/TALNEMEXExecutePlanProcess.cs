@@ -433,12 +433,10 @@ namespace Alvinix.CM
                 {
                     daysDue = 0;
 
-                    System.DateTime? businessDate = System.DateTime.Now;
-                    System.DateTime? invoiceDueDate = arInvoiceRow.DueDate;
                     // Age is measured from the due date to now and truncated to whole days. For
                     // example, 10.8 days past due counts as 10. If the due date is null, .Value
                     // throws.
-                    daysDue = (int)(businessDate - invoiceDueDate).Value.TotalDays;
+                    daysDue = (int)(System.DateTime.Now - arInvoiceRow.DueDate).Value.TotalDays;
 
                     // Both bounds are inclusive, as in the step choice. With a minimum of 30 and
                     // a maximum of 60, invoices 30 to 60 days past due are linked.
@@ -565,7 +563,7 @@ namespace Alvinix.CM
             {
                 // MailAddress throws FormatException for text it cannot parse as an address and
                 // ArgumentException for an empty one, and both map to false.
-                var emailAddress = new System.Net.Mail.MailAddress(emailaddress);
+                new System.Net.Mail.MailAddress(emailaddress);
 
                 return true;
             }

@@ -44,8 +44,7 @@ namespace Collections.Common
         /// </summary>
         public static int GetOverdueDays(DateTime dueDate)
         {
-            var diffDays = (DateTime.Today - dueDate.Date).TotalDays;
-            return (int)diffDays;
+            return (int)(DateTime.Today - dueDate.Date).TotalDays;
         }
     }
 }
