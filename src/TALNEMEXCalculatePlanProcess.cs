@@ -561,7 +561,7 @@ namespace Alvinix.CM
             {
                 var recipient = (TALNEMEXRecipient)customerRecipient;
                 var receipientDetRow = customerRecipient.GetItem<TALNEMEXRecipientDet>();
-                var contactID = _GetContactIDByNotificationType(receipientDetRow, (Customer)ccm.CurrentCustomer.Current);
+                var contactID = _GetContactIDByNotificationType(receipientDetRow, ccm.CurrentCustomer.Current);
                 Contact contact = SelectFrom<Contact>
                     .Where<Contact.contactID.IsEqual<@P.AsInt>>
                     .View.Select(graphTALNEMEXPlanRunMaint, contactID);

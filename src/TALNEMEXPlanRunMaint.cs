@@ -118,7 +118,7 @@ namespace Alvinix.CM
                 using (PXTransactionScope tranScope = new PXTransactionScope())
                 {
                     TALNEMEXPlanRunMaint planRunMaintGraph = PXGraph.CreateInstance<TALNEMEXPlanRunMaint>();
-                    TALNEMEXPlanRunHeader cmPlanRunHeader = (TALNEMEXPlanRunHeader) planRunMaintGraph.PlanRun.Search<TALNEMEXPlanRunHeader.planRefNbr>(cmPlanRefNbr);
+                    TALNEMEXPlanRunHeader cmPlanRunHeader = planRunMaintGraph.PlanRun.Search<TALNEMEXPlanRunHeader.planRefNbr>(cmPlanRefNbr);
                     TALNEMEXExecutePlanProcess graph = PXGraph.CreateInstance<TALNEMEXExecutePlanProcess>();
                     graph.ExecutePlan(cmPlanRunHeader);
 
