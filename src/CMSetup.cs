@@ -576,7 +576,7 @@ namespace Alvinix.CM
 		public const int CollectionsFax = 14;
 
 		public TALNEMEXActivityClass() : base(
-			new int[] { 10, 11, 12, 13, 14},
+			new int[] { CollectionsTask, CollectionsPhone, CollectionsActivity, CollectionsEmail, CollectionsFax },
 			new string[] { "Collections Task", "Collections Phone Call", "Collections Note", "Collections Email", "Collections Fax" })
 		{ ;}
 
