@@ -52,7 +52,7 @@ namespace Alvinix.CM
 				case TALNEMEXReportType_Values.CUSTOMER_REPORT:
 					foreach (PXResult<SiteMap> r in PXSelect<SiteMap>.Select(this._Graph))
 					{
-						SiteMap report = (SiteMap)r;
+						SiteMap report = r;
 						switch (report.ScreenID)
 						{
 							case "AR632500": // A/R Aging Summary (0011168)
@@ -72,7 +72,7 @@ namespace Alvinix.CM
 				case TALNEMEXReportType_Values.THIS_STEP:
 					foreach (PXResult<SiteMap> r in PXSelect<SiteMap>.Select(this._Graph))
 					{
-						SiteMap report = (SiteMap)r;
+						SiteMap report = r;
 						switch (report.ScreenID)
 						{
 							case "AR641000": // A/R unreleased transaction details (0011168)
