@@ -18,11 +18,11 @@ namespace Alvinix.CM
         protected virtual void _(Events.FieldUpdated<TALNEMEXCustomerImport, TALNEMEXCustomerImport.userID> e)
         {
             if (e.Row == null) { return; }
-            TALNEMEXCollectors collectors = PXSelect<TALNEMEXCollectors, Where<TALNEMEXCollectors.userID, Equal<Required<TALNEMEXCollectors.userID>>>>.Select(this, e.Row.UserID);
-            if (collectors != null && collectors.DefaultPlan != null)
+            TALNEMEXCollectors collector = PXSelect<TALNEMEXCollectors, Where<TALNEMEXCollectors.userID, Equal<Required<TALNEMEXCollectors.userID>>>>.Select(this, e.Row.UserID);
+            if (collector != null && collector.DefaultPlan != null)
             {
                 // SetValueExt also raises the plan field's own events.
-                e.Cache.SetValueExt<TALNEMEXCustomerImport.planID>(e.Row, collectors.DefaultPlan);
+                e.Cache.SetValueExt<TALNEMEXCustomerImport.planID>(e.Row, collector.DefaultPlan);
             }
         }
     }

@@ -102,15 +102,15 @@ namespace Alvinix.CM
                         // The left join on the latest flag gives one row per active branch. A
                         // branch with no earlier history still appears, with empty history fields,
                         // so it gets its first calculation.
-                        foreach (PXResult<PX.Objects.GL.Branch, TALNEMEXBranchDSOCalculatioHistory> temp in
+                        foreach (PXResult<PX.Objects.GL.Branch, TALNEMEXBranchDSOCalculatioHistory> branchResult in
                             SelectFrom<Branch>.
                             LeftJoin<TALNEMEXBranchDSOCalculatioHistory>.On<Branch.branchID.IsEqual<TALNEMEXBranchDSOCalculatioHistory.branchID>.
                             And<TALNEMEXBranchDSOCalculatioHistory.isTheLatestCalculation.IsEqual<True>>>.
                             Where<Branch.active.IsEqual<True>>.
                             View.Select(this))
                         {
-                            PX.Objects.GL.Branch branch = temp;
-                            TALNEMEXBranchDSOCalculatioHistory dsoLastCalculation = temp;
+                            PX.Objects.GL.Branch branch = branchResult;
+                            TALNEMEXBranchDSOCalculatioHistory dsoLastCalculation = branchResult;
 
                             // if there was a saved last calculation, update it and now set the current calculation as the latest calculation
                             if (dsoLastCalculation.CalculationHistoryID != null)
