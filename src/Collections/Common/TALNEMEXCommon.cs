@@ -119,8 +119,8 @@ namespace Collections.Common
             graphTALNEMEXActivityEntry.CMActivities.Current.CustomerID = customer.BAccountID;
             graphTALNEMEXActivityEntry.CMActivities.Current.OwnerID = graphCustomerMaint.Accessinfo.UserID;
             graphTALNEMEXActivityEntry.CMActivities.Current.StartDate = graphCustomerMaint.Accessinfo.BusinessDate;
-            // Class 12 is treated as a task and gets a due date equal to the start date.
-            if (activityClassID == 12)//Task
+            // A note gets a due date equal to the start date, as on the activity list.
+            if (activityClassID == TALNEMEXActivityClass.CollectionsActivity)
             {
                 graphTALNEMEXActivityEntry.CMActivities.Current.DueDate = graphCustomerMaint.Accessinfo.BusinessDate;
             }
