@@ -15,7 +15,7 @@ namespace Alvinix.CM
 		public CWCMPCustomerLevel() : base(new[] { Parent, Child, None }, new[] { "Parent", "Child", "None" })
 		{
 		}
-		#region CM_PromiseStatus
+		#region CM_CustomerLevel
 		public class parent : BqlType<IBqlString, string>.Constant<parent> 
 		{
 			public parent() : base(Parent) {}

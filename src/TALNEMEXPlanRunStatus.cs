@@ -40,7 +40,7 @@ namespace Alvinix.CM
         {
 
         }
-        #region AP_PromiseStatus
+        #region AP_PlanRunStatus
         /// <summary>
         /// Named newStatus because new is a reserved word in C#.
         /// </summary>
